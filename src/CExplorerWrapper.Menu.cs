@@ -938,7 +938,7 @@ namespace DuplicateRemover
 						string sEntryID, sStoreID;
 						if (!GetSingleSelectedContactID(m_explorer, out sEntryID, out sStoreID))
 							break;
-						Wizard.RunWizard(EWizardMode.SimilarContactsSel, null, sEntryID, sStoreID);
+						Wizard.RunWizard(EWizardMode.SimilarContactsSel, null, new EntryStoreID(sEntryID, sStoreID));
 						break;
 					case "MergeContacts":
 						// Получим выбранные контакты

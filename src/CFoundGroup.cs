@@ -92,7 +92,7 @@ namespace DuplicateRemover
 				if (cSelectable == 0)
 					return null;
 				// The Original is selected, so if all duplicates are also selected, then return Checked else return Intermediate
-				return (cSelectable == cSelected) ? ECheckboxState.Checked : ECheckboxState.Indeterminate;
+				return (cSelectable == cSelected) ? ECheckboxState.Checked : ECheckboxState.Mixed;
 				}
 			}
 

@@ -421,7 +421,7 @@ namespace DuplicateRemover
                 EWizardsSwitching Value = (EWizardsSwitching)ReadDWORDOptionCU("WizardsSwitching", (int)EWizardsSwitching.OnPickFolder);
                 // A value outside the enum range is logged and replaced with OnPickFolder. The
                 // stored value is not rewritten.
-                if ((Value < 0) || (Value > EWizardsSwitching.Off))
+                if ((Value < 0) || (Value > EWizardsSwitching.OnNext))
                 {
                     Globals.Log.Error("COptions.WizardsSwitching", "Invalid reg value");
                     Value = EWizardsSwitching.OnPickFolder;

@@ -241,7 +241,7 @@ namespace DuplicateRemover
                 Globals.Log.Error("CtlOutlookFolders.InitSelection", ex);
             }
             finally {
-                Globals.Log.TimingEnd3("CtlOutlookFolders.InitSelection");
+                Globals.Log.TimingEnd3("CtlOutlookFolders.InitSelection", "InitSelection");
             } // try/finally            
         } // InitSelection
 
@@ -400,7 +400,7 @@ namespace DuplicateRemover
                         // and becomes childless once expanded.
                         if ((m_flags & EFlags.ShowHiddenFolders) == EFlags.None) {
                             while (rdoFirstChild != null) {
-                                object fld = rdoFirstChild.Fields[DefineMissingRdoProperties.PR_ATTR_HIDDEN];
+                                object fld = rdoFirstChild.Fields[MAPITags.PR_ATTR_HIDDEN];
                                 if (fld == null || !((bool)fld)) break;
                                 Globals.ReleaseCOM(rdoFirstChild);
                                 rdoFirstChild = null;
@@ -867,7 +867,7 @@ namespace DuplicateRemover
                     }
                 }
                 if ((m_flags & EFlags.ShowHiddenFolders) == EFlags.None) {
-                    object fld = rdoFolder.Fields[DefineMissingRdoProperties.PR_ATTR_HIDDEN];
+                    object fld = rdoFolder.Fields[MAPITags.PR_ATTR_HIDDEN];
                     if (fld != null && ((bool)fld)) {
                         Globals.Log.InfoFormat3("CtlOutlookFolders.IsSupportedFolder", "--Skipping hidden folder \"{0}\"", GetSafeFolderPath(rdoFolder));
                         return false;

@@ -1,8 +1,6 @@
 using System;
-using JaldaRel.CommonUtils;
 using System.Drawing;
 using System.Windows.Forms;
-using JaldaRel.VersionData;
 
 namespace DuplicateRemover {
     internal class CtlWizard2PageDone: CtlWizardPageBase {

@@ -31,7 +31,7 @@ namespace DuplicateRemover
                 // When wizard switching is disabled, when no folder is chosen, or when the folder
                 // is a contact folder, the flow stays in this wizard; any other folder hands over
                 // to Wizard #1.
-                if (Globals.Options.WizardsSwitching == Globals.EWizardsSwitching.wsNever || Wizard.fp.oFolder == null || Globals.IsContactFolder(Wizard.fp.oFolder))
+                if (Globals.Options.WizardsSwitching == EWizardsSwitching.Disabled || Wizard.fp.oFolder == null || Globals.IsContactFolder(Wizard.fp.oFolder))
                 {
                     m_wizard.ShowNextPage(key: "welcome", bNext: false);
                 }

@@ -93,7 +93,7 @@ internal partial class CtlWizard2PageWelcome : CtlWizardPageBase
 				m_profile_SetFolder(Wizard.fp.oFolder);
 			}
 
-			Button btnNext = m_wizard.GetWizardButton(EWizardButton.wbNext);
+			Button btnNext = (Button)m_wizard.GetWizardButton(EWizardButton.wbNext);
 			this.m_wizard.Text = this.lang[@"FormCaption"].Replace("{PN}", Globals.Lang["LID_PRODUCT_NAME"]);
 			// These saved Next button properties are put back in OnPageLeave, undoing the bold
 			// font and auto-size changes made below.

@@ -461,7 +461,7 @@ namespace DuplicateRemover
             try
             {
                 // Select and fill previously selected items
-                this.Wizard.SetFormText(Data.SearchSeparatly ? FormWizard3.EPageKey.Props : FormWizard3.EPageKey.Selection, lang["PageCaption"]);
+                this.Wizard.SetFormText(Data.SearchSeparatly ? 2 : 3, lang["PageCaption"]);
 
                 // The combo is set before InitProps, but InitProps reads Data.CompareAlgorithm for
                 // its bold choice, so both agree when the page is built.

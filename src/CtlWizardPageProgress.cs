@@ -34,8 +34,8 @@ namespace DuplicateRemover
 		{
 			try
 			{
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbNext).Visible = false;
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbDebug).Visible = false;
+				m_wizard.GetWizardButton(EWizardButton.wbNext).Visible = false;
+				m_wizard.GetWizardButton(EWizardButton.wbDebug).Visible = false;
 
 				lblFolder.Visible = Wizard.fp.nMode == EWizardMode.Normal;
 				lblFolderMC.Visible = Wizard.fp.nMode == EWizardMode.MergeConflicts;
@@ -221,8 +221,8 @@ namespace DuplicateRemover
 
 				lblNoteFV_Update ();
 
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbActivate).Visible = ! bLicensed;
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbActivate).Enabled = false;
+				m_wizard.GetWizardButton(EWizardButton.wbActivate).Visible = ! bLicensed;
+				m_wizard.GetWizardButton(EWizardButton.wbActivate).Enabled = false;
 				m_wizard.UpdateLayout ();
 			}
 			catch (Exception exc)
@@ -598,19 +598,19 @@ namespace DuplicateRemover
 		{
 			if (!bWizardClosing)
 			{
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbNext).Visible = true;
-				m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbActivate).Enabled = true;
-			    m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbDebug).Visible = Globals.Options.DebugButton;
+				m_wizard.GetWizardButton(EWizardButton.wbNext).Visible = true;
+				m_wizard.GetWizardButton(EWizardButton.wbActivate).Enabled = true;
+			    m_wizard.GetWizardButton(EWizardButton.wbDebug).Visible = Globals.Options.DebugButton;
             }
 
 			m_bFormClosingMsgbox = false;
 		}
 
-		public override bool	OnWizardButtonClick (CtlWizardBase.EWizardButton nBtn)
+		public override bool	OnWizardButtonClick (EWizardButton nBtn)
 		{
 			switch (nBtn)
 			{
-			    case CtlWizardBase.EWizardButton.wbNext:
+			    case EWizardButton.wbNext:
 				    return (true);
 			}
 			
@@ -631,7 +631,7 @@ namespace DuplicateRemover
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
 				{
 					Wizard.fp.Progress_bCancelling = true;
-					m_wizard.GetWizardButton(CtlWizardBase.EWizardButton.wbCancel).Enabled = false;
+					m_wizard.GetWizardButton(EWizardButton.wbCancel).Enabled = false;
 				}
 
 				ea.Cancel = true;

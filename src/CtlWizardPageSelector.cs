@@ -46,10 +46,10 @@ namespace DuplicateRemover
 					}
 				}
 
-				// This switches to the contacts wizard only when switching is set to Always, the
-				// mode is manual and the chosen folder is a contact folder; otherwise the auto
+				// This switches to the contacts wizard only when switching is set to OnPickFolder, the
+				// mode is Normal and the chosen folder is a contact folder; otherwise the auto
 				// wizard continues on its welcome page.
-				if ( EWizardsSwitching.wsAlways == Globals.Options.WizardsSwitching && EFormMode.fmManual == Wizard.fp.nMode
+				if ( EWizardsSwitching.OnPickFolder == Globals.Options.WizardsSwitching && EWizardMode.Normal == Wizard.fp.nMode
 					&& null != Wizard.fp.oFolder && Globals.IsContactFolder( Wizard.fp.oFolder ) )
 				{
 					CtlWizardPageWelcome.SwitchToWizard2_Welcome( (FormWizard) m_wizard );

@@ -581,7 +581,7 @@ namespace DuplicateRemover
         {
             // A handover to the second wizard happens only in interactive Normal mode, when
             // switching is allowed and the selected folder is a contacts folder.
-            get { return !Wizard.fp.bSilentMode  &&  Globals.Options.WizardsSwitching != EWizardsSwitching.Never && Wizard.fp.nMode == EWizardMode.Normal  &&  Wizard.fp.oFolder != null  &&  Globals.IsContactFolder( Wizard.fp.oFolder ); }
+            get { return !Wizard.fp.bSilentMode  &&  Globals.Options.WizardsSwitching != EWizardsSwitching.Disabled && Wizard.fp.nMode == EWizardMode.Normal  &&  Wizard.fp.oFolder != null  &&  Globals.IsContactFolder( Wizard.fp.oFolder ); }
         }
         
         /// <summary>

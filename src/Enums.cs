@@ -110,6 +110,12 @@ namespace DuplicateRemover
         NoItemType = 0x02,
         NoFolder = 0x04,
         ResolveSelected2CustomProps = 0x08,
+        // Writer flags (CProfile.ToXmlElement); the ones above are the reader's.
+        WriteHeader = 0x10,         // Name and ItemType
+        WriteCreateEntryID = 0x20,  // EntryID/StoreID of the written folders
+        WriteFolder = 0x40,         // the profile's folders and the action folder
+        WritePropset = 0x80,        // each search as the property list it resolves to
+        WriteSelected = 0x100,      // each search as selected (Selected, Propset, custom properties)
     }
 
     internal enum EWizardsSwitching
@@ -410,5 +416,131 @@ namespace DuplicateRemover
         wmmDefault = wmmModeless,
     }
     #endregion Form for Wizard
+
+    #region Wizard modes and search/merge settings
+
+    /// <summary>
+    /// What a wizard run does (Wizard.fp.nMode). Normal is 0, so a new TFP starts in Normal.
+    /// </summary>
+    internal enum EWizardMode
+    {
+        Normal = 0,                     // find and remove/merge duplicates (DR) or run a DK profile
+        MergeConflicts = 1,             // merge the conflicting duplicates too
+        JunkContacts = 2,               // find junk contacts
+        SimilarContacts = 3,            // find similar contacts in a folder
+        SimilarContactsSel = 4,         // find contacts similar to the one selected in Outlook
+        SimilarContactsSelCustom = 5,   // merge contacts chosen by the caller (Wizard.ManualMerge)
+        NormalSimulation = 6,           // Normal, the contacts wizard starting on its selector page
+    }
+
+    /// <summary>
+    /// How MergeDR merges one duplicate into the original.
+    /// </summary>
+    internal enum EMergeItemsMode
+    {
+        DetectOnly = 0,         // change nothing, only report whether the items conflict
+        Merge = 1,              // merge; the first conflict turns the rest into DetectOnly
+        MergeConflicts = 2,     // merge, the duplicate's conflicting values are joined in
+        MergeSkipConflicts = 3, // merge what fits, skip the conflicting values
+    }
+
+    /// <summary>
+    /// Compare algorithm of a search. Crosses into CompareLib.dll as an int (Search_Create2
+    /// nCompareAlgorithm): Similar = 0, Identical = 1.
+    /// </summary>
+    internal enum ECompareAlgorithm
+    {
+        Similar = 0,    // the selected properties must be equal (the default)
+        Identical = 1,  // the items must be identical in the selected properties and their contents
+    }
+
+    /// <summary>
+    /// Comparison exceptions handed to CompareLib.dll as an int[] (Search_Create2 lpExceptions).
+    /// Numbers 1 to 9 in the order CCompareLib.CompareLibException2Str lists them; 0 is no value.
+    /// </summary>
+    internal enum ECompareLibException
+    {
+        ApntSubject = 1,                // if a subject is empty on at least one side, compare the duration
+        ContCompanyContact = 2,         // a company contact never equals a personal contact
+        ContFirstLastOnDiffSides = 3,   // first name on one side may equal last name on the other
+        ContFirstLast = 4,              // first or last equal (or personal and empty): one email, address, personal phone or birthday must match too
+        TaskSubjectEmptyOnOneSide = 5,
+        TaskStartAndDueOnDiffSides = 6,
+        MailSubjectEmptyOnOneSide = 7,
+        JrnlSubjectEmptyOnOneSide = 8,
+        JrnlSubjectEmptyOnBothSides = 9,    // if both subjects are empty, compare the duration
+    }
+
+    /// <summary>
+    /// Property sets of the DR (automatic) searches, PropsDR.GetPropsetProperties.
+    /// </summary>
+    internal enum EPropsetDR
+    {
+        Default = 0,
+        Mails_In = 1,                   // mails compared by their senders
+        Mails_Out = 2,                  // mails compared by their recipients (sent mail, drafts, outbox)
+        Appointments_NonAlldaylike = 3, // appointments compared by their exact start
+        Appointments_Alldaylike = 4,    // all-day-like appointments compared by their approximate start
+    }
+
+    /// <summary>
+    /// Which item of a duplicate group is the original. Crosses into CompareLib.dll as
+    /// TOriginalDefinition.dwDefinition: MostFilled = 0, Oldest = 1, LastModified = 2,
+    /// FieldValue = 3, Mails2Mails = 4, Appointments = 5.
+    /// </summary>
+    internal enum EProfileOriginalDefinition
+    {
+        MostFilled = 0,     // the item with the most filled properties
+        Oldest = 1,         // the first by creation time (Wizard sorts the items so)
+        LastModified = 2,   // the last modified (Wizard sorts the items so)
+        FieldValue = 3,     // the item whose field (TOriginalDefinition.nFieldIndex) holds the given value
+        Mails2Mails = 4,    // DR rule for mails and the other types: the first item in search order
+        Appointments = 5,   // DR rule for appointments: a meeting's organizer copy, else the first item
+    }
+
+    /// <summary>
+    /// Error numbers handed to Log.Error.
+    /// </summary>
+    internal enum EResult
+    {
+        eResultGeneral = -1,
+    }
+
+    /// <summary>
+    /// Kind of one change of a duplicate search (CCompareLib.SearchBuildEx). Crosses from
+    /// CompareLib.dll as an int (Search_GetBuildChange nType): OriginalAdd = 1, DuplicateAdd = 2,
+    /// OriginalRemove = 3, DuplicateRemove = 4; 0 is no value.
+    /// </summary>
+    internal enum ESearchBuildChange
+    {
+        OriginalAdd = 1,        // a new group with this original
+        DuplicateAdd = 2,       // a duplicate joined the group of sOriginal* at nDuplicateIndex
+        OriginalRemove = 3,     // the group of sOriginal* is gone (with its duplicates)
+        DuplicateRemove = 4,    // the duplicate left the group of sOriginal*
+    }
+
+    /// <summary>
+    /// Folder picker flags of the wizard welcome pages (Globals.PickFolder, FormPickFolder); one bit
+    /// each.
+    /// </summary>
+    [Flags]
+    internal enum EPickFolderFlags
+    {
+        resizable = 0x0001,
+        repsysFolder = 0x0002,      // show the replication system folders
+        hidden = 0x0004,            // show hidden folders
+        virtualFolder = 0x0008,     // show virtual (search) folders
+        unreadItems = 0x0010,       // show the unread item counts
+        newFolder = 0x0020,         // show the New folder button
+        contactFolderOnly = 0x0040, // only contact folders can be chosen
+        anyFolder = 0x0080,         // any supported folder can be chosen
+        NEW_DESIGN = 0x0100,
+        USE_HWND = 0x0200,          // use the given parent window
+        ENABLEFS = 0x0400,          // enable the folder search box
+        RESTRICTED = 0x0800,        // only contact folders can be chosen
+        ALL = 0x1000,               // any supported folder can be chosen
+    }
+
+    #endregion Wizard modes and search/merge settings
 
 }

@@ -8,12 +8,9 @@ namespace DuplicateRemover
     using System.Windows.Forms;
     using System.Xml.Serialization;
 
-    using JaldaRel.Licensing.Lib; // pro typ Version
     using Redemption;
 
     using FormWizard3Classes;
-    using DestinationList;
-using Product4Outlook;
 
     /// <summary>
     /// Multi-page duplicate wizard. All six pages are always created, and the chosen start page

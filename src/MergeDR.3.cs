@@ -342,12 +342,12 @@ namespace DuplicateRemover
                             #endregion
                             // When the allowed slots are all taken by unrelated addresses,
                             // MergeSkipConflicts moves on to the next address. It gives
-                            // mirOKAndKeepItem if something was already merged and mirConflict if
-                            // not. Other modes stop at the first conflict.
+                            // mirOK if something was already merged (the skipped address is left
+                            // out) and mirConflict if not. Other modes stop at the first conflict.
                             if (nAddrDest == -1 && nAddrSame == -1) { // no same and no free item
                                 if (nMode == EMergeItemsMode.MergeSkipConflicts) {
                                     result = (nAddrMerged > 0) ?
-                                        EMergeItemsResult.mirOKAndKeepItem : EMergeItemsResult.mirConflict;
+                                        EMergeItemsResult.mirOK : EMergeItemsResult.mirConflict;
                                     continue;
                                 }
                                 else {
@@ -372,9 +372,8 @@ namespace DuplicateRemover
                 }
                 #endregion
 
-                // Writes happen only when the result is mirOK. A result of mirConflict or
-                // mirOKAndKeepItem leaves Item1 unchanged, even when some slots were filled in
-                // memory.
+                // Writes happen only when the result is mirOK. A result of mirConflict leaves
+                // Item1 unchanged, even when some slots were filled in memory.
                 if (result == EMergeItemsResult.mirOK && !bDetectOnly) {
                     #region Write changes
                     nAddrSrc = 0;
@@ -662,7 +661,7 @@ namespace DuplicateRemover
                             // modes stop here.
                             if (nMode == EMergeItemsMode.MergeSkipConflicts) 
                                 nResult = (nMergeCount > 0) ?
-                                    EMergeItemsResult.mirOKAndKeepItem : EMergeItemsResult.mirConflict;
+                                    EMergeItemsResult.mirOK : EMergeItemsResult.mirConflict;
                             else {
                                 nResult = EMergeItemsResult.mirConflict;
                                 break;
@@ -704,7 +703,7 @@ namespace DuplicateRemover
             string sRes = "";
             // Below trace level only the addresses are logged. At trace level the display name and
             // address type are logged as well.
-            bool bNoDetails = ((int)Globals.Options.LogLevel < (int)ELogLevel.mlTrace);
+            bool bNoDetails = ((int)Globals.Options.LogLevel < (int)JaldaRel.IO.Log.ELevel.Full);
             int i = ar.GetLowerBound(0);
             int j = 1;
             for ( ; i <= ar.GetUpperBound(0); i++) {

@@ -1,5 +1,5 @@
 using System;
-using JaldaRel.IO.Log;
+using static JaldaRel.IO.Log;
 
 namespace DuplicateRemover
 {
@@ -625,10 +625,10 @@ namespace DuplicateRemover
 				
 				
 				sAction = "";
-				// A merge run reports mirMergeOK only if some field changed; DetectOnly reports
+				// A merge run reports mirOK only if some field changed (else mirNone); DetectOnly reports
 				// mirOK when it reaches here with no conflict and must never have set bDirty.
 				if(!bDetectOnly)
-					eRet = bDirty ? EMergeItemsResult.mirMergeOK : EMergeItemsResult.mirNoMerge;
+					eRet = bDirty ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
 				else
 				{
 					eRet = EMergeItemsResult.mirOK;

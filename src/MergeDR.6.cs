@@ -24,7 +24,7 @@ namespace DuplicateRemover
 
 			EMergeItemsResult Result = EMergeItemsResult.mirError;
 			// bDirty records whether any property of item 1 was assigned; it decides between
-			// mirMerged and mirOK.
+			// mirOK and mirNone.
 			bool bDetect, bDirty = false;
 			// sField holds the field currently being processed, for the error log.
 			string sField = "";
@@ -212,11 +212,11 @@ namespace DuplicateRemover
 				// Finish
 				///////////////////////////////////////////////////////////////////
 				sField = "";
-				// Outside DetectOnly mode, mirMerged means at least one field of item 1 changed,
-				// and mirOK means the items already agreed.
+				// Outside DetectOnly mode, mirOK means at least one field of item 1 changed,
+				// and mirNone means the items already agreed.
 				if (!bDetect)
 				{
-                    Result = bDirty ? EMergeItemsResult.mirMerged : EMergeItemsResult.mirOK;
+                    Result = bDirty ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
 				}
 				else
 				{
@@ -433,7 +433,7 @@ namespace DuplicateRemover
 				sField = "";
 				if (!bDetect)
 				{
-                    Result = bDirty ? EMergeItemsResult.mirMerged : EMergeItemsResult.mirOK;
+                    Result = bDirty ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
 				}
 				else
 				{
@@ -858,7 +858,7 @@ namespace DuplicateRemover
 				sField = "";
 				if (!bDetect)
 				{
-                    Result = bDirty ? EMergeItemsResult.mirMerged : EMergeItemsResult.mirOK;
+                    Result = bDirty ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
 				}
 				else
 				{
@@ -982,7 +982,7 @@ namespace DuplicateRemover
 				sField = "";
 				if (!bDetect)
 				{
-                    Result = bDirty ? EMergeItemsResult.mirMerged : EMergeItemsResult.mirOK;
+                    Result = bDirty ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
 				}
 				else
 				{

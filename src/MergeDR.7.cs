@@ -22,7 +22,7 @@ namespace DuplicateRemover {
         {
             bool bIsContact = false;
             // Photo-consistent matrix handling is only requested for contacts on Outlook version
-            // 11 or later. Older versions always use cmcmxcrf_None.
+            // 11 or later. Older versions always use cmcfNone.
             if (Globals.OutlookVersion >= 11)
             {
                 string oType = SafeString(Item1.MessageClass);
@@ -37,7 +37,7 @@ namespace DuplicateRemover {
             // its attachment comparison, not for a property comparison.
             oProperties.Add("Subject", false, "Subject").MAPIPropTag = 0x0037001F;
 
-                    if (!Globals.CompareLib.Matrix_Create(Wizard.fp.RdoSession, oProperties, bIsContact ? ECmpMatrixCreateFlags.cmcmxcrf_KeepPhotoAttConsistant : ECmpMatrixCreateFlags.cmcmxcrf_None))
+                    if (!Globals.CompareLib.Matrix_Create(Wizard.fp.RdoSession, oProperties, bIsContact ? ECmpMatrixCreateFlags.cmcfContactItem : ECmpMatrixCreateFlags.cmcfNone))
                     {
                         Globals.Log.Error("MergeDR.MergePropAttachments", 0, "Matrix_Create2 failed");
                         goto Finished;
@@ -428,7 +428,7 @@ namespace DuplicateRemover {
                     // These strings are only for the log. Search keys are appended only at debug
                     // log level.
                     sLinks1 += (c == 1 ? "" : ";") + rdoLink.Name;
-                    if (Globals.Options.LogLevel >= ELogLevel.llDebugingInfo)
+                    if (Globals.Options.LogLevel >= JaldaRel.IO.Log.ELevel.Full)
                     {
                         sLinks1 += "(" + rdoLink.SearchKey + ")";
                     }
@@ -439,7 +439,7 @@ namespace DuplicateRemover {
                 for (c = 1; c <= rdoLinks2.Count; c++) {
                     RDOLink rdoLink = rdoLinks2.Item(c);
                     sLinks2 += (c == 1 ? "" : ";") + rdoLink.Name;
-                    if (Globals.Options.LogLevel >= ELogLevel.llDebugingInfo)
+                    if (Globals.Options.LogLevel >= JaldaRel.IO.Log.ELevel.Full)
                     {
                         sLinks2 += "(" + rdoLink.SearchKey + ")";
                     }
@@ -481,7 +481,7 @@ namespace DuplicateRemover {
 
                                                 if (bAdded) {
                                                     sLinksAdded += (sLinksAdded.Length > 0 ? ";" : "") + sName;
-                                                    if (Globals.Options.LogLevel >= ELogLevel.llDebugingInfo)
+                                                    if (Globals.Options.LogLevel >= JaldaRel.IO.Log.ELevel.Full)
                                                     {
                                                         sLinksAdded += "(" + sSearchKey + ")";
                                                     }

@@ -5,18 +5,6 @@ using Microsoft.Win32;
 
 namespace DuplicateRemover
 {
-    /// <summary>
-    /// Modes for StrCompEx; scePhone7Compare matches phones by their last 7 digits.
-    /// </summary>
-    enum EStrCompEx
-    {
-        sceBinaryCompare,
-        sceTextCompare,
-        sceTrimTextCompare,
-        sceHttpUrlCompare,
-        scePhone7Compare
-    } // EStrCompEx
-
     static partial class MergeDR
     {
         /// <summary>
@@ -161,7 +149,7 @@ namespace DuplicateRemover
             {
                 // it is OK - we will play with log-data in this function
                 nMaxLen = 256;
-                if (Globals.Options.LogLevel >= Globals.ELogLevel.dalDiagnostic)
+                if (Globals.Options.LogLevel >= JaldaRel.IO.Log.ELevel.Full)
                 {
                     nMaxLen = 1024;
                 }
@@ -178,7 +166,7 @@ namespace DuplicateRemover
                 nBodyLen1 = sBody1.Length;
                 if (nBodyLen1 == 0 && nBodyLen2 > 0)
                 {// Body1 is emtpy and Body2 is not empty
-                    if (Globals.Options.LogLevel < Globals.ELogLevel.dalGeneral)
+                    if (Globals.Options.LogLevel < JaldaRel.IO.Log.ELevel.Average)
                     {
                         MergeLogAction("Body", EMergeLogAction.mlaSet);
                     }
@@ -250,7 +238,7 @@ namespace DuplicateRemover
                     }
                     if (nMergedBodyPartsCount > 0)
                     {
-                        if (Globals.Options.LogLevel < Globals.ELogLevel.dalGeneral)
+                        if (Globals.Options.LogLevel < JaldaRel.IO.Log.ELevel.Average)
                         {
                             MergeLogAction("Body", EMergeLogAction.mlaMerge);
                         }
@@ -737,10 +725,10 @@ namespace DuplicateRemover
                                     EMergeLogActionFlags.mlfForceMultiline);
                                 if (nMode == EMergeItemsMode.MergeSkipConflicts)
                                 {
-                                    // This keeps mirOKWithConflicts only if an earlier key already
-                                    // placed a number; a later successful placement sets the
-                                    // result back to mirOK.
-                                    nResult = (PropsUpdateCount > 0) ? EMergeItemsResult.mirOKWithConflicts : EMergeItemsResult.mirNone;
+                                    // This keeps mirOK only if an earlier key already placed a
+                                    // number (the dropped one is left out); else mirNone until a
+                                    // later successful placement sets the result to mirOK.
+                                    nResult = (PropsUpdateCount > 0) ? EMergeItemsResult.mirOK : EMergeItemsResult.mirNone;
                                 }
                                 else
                                 {

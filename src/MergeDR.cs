@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using JaldaRel.IO;
-using JaldaRel.IO.ExceptionHandler;
 using Redemption;
 
 namespace DuplicateRemover

@@ -17,7 +17,15 @@ namespace DuplicateRemover
 
 		public static IPictureDisp ImageToPictureDisp(Image image)
 		{
+			try
+			{
 			return (IPictureDisp) GetIPictureDispFromPicture(image);
+			}
+			catch (System.NotImplementedException)
+			{
+				// Mono's AxHost has no OLE pictures; the stand-in picture holds the image itself.
+				return (null == image) ? null : new StdPicture(image);
+			}
 		}
 
 		public static IPictureDisp IconToPictureDisp(Icon icon)

@@ -1,12 +1,8 @@
-using Dralato.Collections;
 using Microsoft.Win32;
-using Phrase;
-using Phrase.Extensions;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Dralato;
 using System.Xml.Linq;
 
 namespace DuplicateRemover

@@ -19,17 +19,17 @@ namespace DuplicateRemover
         private const string MAIL = "Mail";
         private const string MAIL_ = "Mail.";
 
-        public const string APPOINTMENT_SUBJECT_DR = ITEM.TYPE_APPOINTMENT + ".SubjectDR";
-        public const string APPOINTMENT_START_DR = ITEM.TYPE_APPOINTMENT + ".StartDR";
-        public const string APPOINTMENT_APPROX_START_DR = ITEM.TYPE_APPOINTMENT + ".ApproxStartDR";
+        public const string APPOINTMENT_SUBJECT_DR = APPOINTMENT + ".SubjectDR";
+        public const string APPOINTMENT_START_DR = APPOINTMENT + ".StartDR";
+        public const string APPOINTMENT_APPROX_START_DR = APPOINTMENT + ".ApproxStartDR";
 
-        public const string CONTACT_ANY_EMAILADDRESS = ITEM.TYPE_CONTACT + ".AnyEmailAddress";
-        public const string CONTACT_ANY_PHONE = ITEM.TYPE_CONTACT + ".AnyPhone";
-        public const string CONTACT_ANY_ADDRESS = ITEM.TYPE_CONTACT + ".AnyAddress";
-        public const string CONTACT_TYPE = ITEM.TYPE_CONTACT + ".Type";
+        public const string CONTACT_ANY_EMAILADDRESS = CONTACT + ".AnyEmailAddress";
+        public const string CONTACT_ANY_PHONE = CONTACT + ".AnyPhone";
+        public const string CONTACT_ANY_ADDRESS = CONTACT + ".AnyAddress";
+        public const string CONTACT_TYPE = CONTACT + ".Type";
 
-        public const string MAIL_SENDERS = ITEM.TYPE_MAIL + ".Senders";
-        public const string MAIL_RECIPIENTS = ITEM.TYPE_MAIL + ".Recipients";
+        public const string MAIL_SENDERS = MAIL + ".Senders";
+        public const string MAIL_RECIPIENTS = MAIL + ".Recipients";
 
         static Dictionary<string, CCompareProperty> mapKey2Prop = null;
 

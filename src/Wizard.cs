@@ -702,18 +702,8 @@ namespace DuplicateRemover
             rdoSession,
             oDefaultFolder,
             IntPtr.Zero,
-            PickFolder4Team.EPickFolderFlags.pffEmptyFolderBox
-            | PickFolder4Team.EPickFolderFlags.pffDefaultButton
-            | PickFolder4Team.EPickFolderFlags.pffShowToDo
-            | PickFolder4Team.EPickFolderFlags.pffShowCategory
-            | PickFolder4Team.EPickFolderFlags.pffShowTodaysTasks
-            | PickFolder4Team.EPickFolderFlags.pffShowJunk
-            | PickFolder4Team.EPickFolderFlags.pffShowJournal
-            | PickFolder4Team.EPickFolderFlags.pffShowSPAM
-            | PickFolder4Team.EPickFolderFlags.pffShowArchive
-            | PickFolder4Team.EPickFolderFlags.pffShowOutbox
-            | PickFolder4Team.EPickFolderFlags.pffShowInbox
-            | (bItemsfolder ? PickFolder4Team.EPickFolderFlags.pffContactsOnly : PickFolder4Team.EPickFolderFlags.pffAllowMails),
+            PickFolder4Team.EPickFolderFlags.pffDefaultDR_
+            | (bItemsfolder ? PickFolder4Team.EPickFolderFlags.pffAllowContacts : PickFolder4Team.EPickFolderFlags.pffAllowAll),
             wait);
 
           if (oDefaultFolder != null)
@@ -786,7 +776,7 @@ namespace DuplicateRemover
         Wizard.fp.tmpFoundGroups = null;
         Wizard.fp.oFoundJunks = null;
 
-        Wizard.fp.sc.eMode = nMode == EWizardMode.SimilarContactsSel ? EWizardSimilarSearchMode.Similar : EWizardSimilarSearchMode.StrictWhenSuggested;
+        Wizard.fp.sc.eMode = nMode == EWizardMode.SimilarContactsSel ? EWizardSimilarSearchMode.Suggested : EWizardSimilarSearchMode.StrictWhenSuggested;
         Wizard.fp.sc.iModeStage = -1;
         Wizard.fp.sc.bAnySimilarsFound = false;
         // Ownership of the selected contact moves to fp. The local is cleared so finally-style
@@ -3824,7 +3814,7 @@ namespace DuplicateRemover
             }
             else
             {
-              if (eType != ESimilarType.None && !Wizard.fp.sc.bAnySimilarsFound)
+              if (eType != ESimilarType.NotSimilar && !Wizard.fp.sc.bAnySimilarsFound)
                 Wizard.fp.sc.bAnySimilarsFound = true;
 
               // During the strict stage only Strict matches are listed. Similar matches are shown
@@ -4237,7 +4227,7 @@ namespace DuplicateRemover
                     }
                     else
                     {
-                      if (eType != ESimilarType.None && !Wizard.fp.sc.bAnySimilarsFound)
+                      if (eType != ESimilarType.NotSimilar && !Wizard.fp.sc.bAnySimilarsFound)
                         Wizard.fp.sc.bAnySimilarsFound = true;
 
                       if (eType == ESimilarType.Strict || (eType == ESimilarType.Similar && !Wizard.fp.sc.IsStrictModeStage))
@@ -4586,7 +4576,7 @@ namespace DuplicateRemover
         else
         {
           Globals.Log.Info("Wizard.SC.ApplyGroup", "Skipping same group(count = " + Wizard.fp.sc.oFoundSimilars.Count.ToString() + ")");
-          if (Globals.Options.LogLevel >= ELogLevel.eLogLevelDebug2)
+          if (Globals.Options.LogLevel >= JaldaRel.IO.Log.ELevel.Full)
           {
             Wizard.fp.sc.oFoundSimilars.Sort( PreviewContactList.ESortOrder.Display);
             for (int i = 0; i < Wizard.fp.sc.oFoundSimilars.Count; i++)

@@ -187,9 +187,9 @@ namespace DuplicateRemover.FormProgressClasses {
                 ret = new ImageList();
                 ret.ImageSize = sizeStateImage;
                 ret.ColorDepth = ColorDepth.Depth32Bit;
-                // Expects EStateImage to run contiguously from _First to _Max. Any value without a
+                // Expects EStateImage to run contiguously from _First to _Last. Any value without a
                 // case in the switch throws, which makes the method return null.
-                for (EStateImage i = EStateImage._First; i <= EStateImage._Max; i++) {
+                for (EStateImage i = EStateImage._First; i <= EStateImage._Last; i++) {
                     var bmp = new Bitmap(sizeStateImage.Width, sizeStateImage.Height);
 
                     var eState = (System.Windows.Forms.VisualStyles.CheckBoxState?)null;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using JaldaRel.Core;
 
 namespace DuplicateRemover.FormProgressClasses
 {

@@ -7,13 +7,7 @@ using System.Windows.Forms.VisualStyles;
 using Microsoft.Win32;
 using Redemption;
 
-using Extensions;
-using ManagedWinapi;
-using JaldaRel.WinapiTools;
 
-using JaldaRel.Licensing.Win;
-using JaldaRel.Licensing.Win.Controls;
-using JaldaRel.Licensing.Win.Forms;
 
 namespace DuplicateRemover.FormProgressClasses
 {
@@ -538,10 +532,10 @@ namespace DuplicateRemover.FormProgressClasses
 				switch (item.Result)
 				{
 					case EFoundItemResult.ErrorOpen:
-					case EFoundItemResult.ErrorProperties:
-					case EFoundItemResult.ErrorDelete:
-					case EFoundItemResult.ErrorUpdateMetadata:
-					case EFoundItemResult.Misased:
+					case EFoundItemResult.ErrorMerge:
+					case EFoundItemResult.Error:
+					case EFoundItemResult.ErrorBackup:
+					case EFoundItemResult.ErrorFatal:
 						imgResult = EImage.Warning;
 						break;
 					case EFoundItemResult.Dismissed:
@@ -2688,7 +2682,7 @@ namespace DuplicateRemover.FormProgressClasses
 			// Items that failed to open cannot be opened again. Processed items can be opened
 			// unless the action hard-deleted or moved them.
 			return (item != null && item.Result != EFoundItemResult.ErrorOpen
-				&& (item.Result != EFoundItemResult.Processed || (Profile.Action != EProfileAction.DeleteHard && Profile.Action != EProfileAction.Move)));
+				&& (item.Result != EFoundItemResult.Processed || (Profile.Action != EProfileAction.DeleteHard && Profile.Action != EProfileAction.MoveToFolder)));
 		}
 		#endregion	//(Un)Keep/Exclude_XXXXX
 

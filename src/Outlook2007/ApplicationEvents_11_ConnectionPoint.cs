@@ -2,6 +2,7 @@ namespace Outlook2007
 {
 
 using System;
+using Microsoft.Office.Interop.Outlook;
 
 
 public class ApplicationEvents_11_ConnectionPoint 
@@ -42,6 +43,7 @@ public class ApplicationEvents_11_ConnectionPoint
         if (m_dwCookie != 0)
           m_cp.Unadvise(m_dwCookie);
       
+        if (System.Runtime.InteropServices.Marshal.IsComObject(m_cp))
         System.Runtime.InteropServices.Marshal.ReleaseComObject(m_cp);
       }
       catch (Exception ex)
@@ -190,5 +192,8 @@ public class ApplicationEvents_11_ConnectionPoint
 
 
 }
+
+public delegate void ApplicationEvents_11_ContextMenuCloseHandler(OlContextMenu ContextMenu);
+public delegate void ApplicationEvents_11_ItemContextMenuDisplayHandler(Microsoft.Office.Core.CommandBar CommandBar, Microsoft.Office.Interop.Outlook.Selection Selection);
 
 }

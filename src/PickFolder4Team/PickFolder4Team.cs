@@ -52,7 +52,7 @@ namespace PickFolder4Team
 
         [DllImport(DLL_NAME, EntryPoint = "PickFolder_Create")]
         private static extern int PickFolder_Create(
-            IntPtr hLib, out IntPtr phPickFolder, Redemption.RDOSession oRDOSession,
+            IntPtr hLib, out IntPtr phPickFolder, [MarshalAs(UnmanagedType.IUnknown)] Redemption.RDOSession oRDOSession,
             [MarshalAs(UnmanagedType.I4)] EPickFolderFlags nFlags,
             [MarshalAs(UnmanagedType.LPWStr)] string szEntryID,
             [MarshalAs(UnmanagedType.LPWStr)] string szStoreID );
@@ -83,13 +83,13 @@ namespace PickFolder4Team
 
         [DllImport(DLL_NAME, EntryPoint = "PickFolderNew_DoModal")]
         private static extern int PickFolderNew_DoModal(
-            IntPtr hLib, IntPtr hwndParent, Redemption.RDOSession oRDOSession,
+            IntPtr hLib, IntPtr hwndParent, [MarshalAs(UnmanagedType.IUnknown)] Redemption.RDOSession oRDOSession,
             IntPtr swParentEntryID, int cchParentEntryID, IntPtr szParentStoreID, int cchParentStoreID, 
             IntPtr swName, int cchName, 
             out int nItemType );
 
         [DllImport(DLL_NAME, EntryPoint = "ReleaseRDOSession")]
-        private static extern int ReleaseRDOSession( Redemption.RDOSession oRDOSession );
+        private static extern int ReleaseRDOSession( [MarshalAs(UnmanagedType.IUnknown)] Redemption.RDOSession oRDOSession );
 
         #region Implementation -------------------------------------------------------
 

@@ -100,6 +100,26 @@ namespace DuplicateRemover.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap BTN_MERGE_CONTACTS {
+            get {
+                object obj = ResourceManager.GetObject("BTN_MERGE_CONTACTS", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap BTN_MERGE_CONTACTS_MASK {
+            get {
+                object obj = ResourceManager.GetObject("BTN_MERGE_CONTACTS_MASK", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap BTN_SIMILAR_WIZARD {
             get {
                 object obj = ResourceManager.GetObject("BTN_SIMILAR_WIZARD", resourceCulture);

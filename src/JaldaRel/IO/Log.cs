@@ -68,6 +68,7 @@ namespace JaldaRel.IO
             Full = 3,
             //--
             Default = Min,
+            _Unknown = -1,  // not read yet (COptions.LogLevel)
         }
 
         public enum EType
