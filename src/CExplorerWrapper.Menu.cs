@@ -465,6 +465,112 @@ namespace DuplicateRemover
 		}
 
 		/// <summary>
+		/// Builds the program's own controls once per window: the Quick button on the "Standard"
+		/// toolbar; a menu in the "Menu Bar" before Help (Id 30010) with the wizards, the contact
+		/// entries (shown in a contacts folder, enabled by the selection as in OnFolderSwitch and
+		/// OnSelectionChange), report, purchase, activation (while not activated), help and about,
+		/// and the debug entries when the DebugButton option is on; and the about entry of
+		/// AddAboutMenuButton. A part that fails is logged and the rest is still built.
+		/// </summary>
+		private void CreateMenu()
+		{
+			CommandBar barStandard = null;
+			CommandBar barMenu = null;
+			CommandBarControl mnuHelp = null;
+			CommandBarControls oControls = null;
+
+			if ((null == m_OutlookBars) || (null != m_mnu))
+				return;
+			try
+			{
+				barStandard = m_OutlookBars["Standard"];
+				m_btnQuick = AddQuickButton(barStandard.Controls, true, 0);
+				m_btnQuick.Click += m_delegateClick;
+			}
+			catch (System.Exception ex)
+			{
+				Globals.Log.Error("CExplorerWrapper.CreateMenu", ex, "Standard");
+			}
+			try
+			{
+				barMenu = m_OutlookBars["Menu Bar"];
+				mnuHelp = barMenu.FindControl(
+					Type: System.Reflection.Missing.Value,
+					Id: 30010,
+					Tag: System.Reflection.Missing.Value,
+					Visible: System.Reflection.Missing.Value,
+					Recursive: false
+				);
+				m_mnu = barMenu.Controls.Add(
+						Type: MsoControlType.msoControlPopup,
+						Id: System.Reflection.Missing.Value,
+						Parameter: System.Reflection.Missing.Value,
+						Before: (null == mnuHelp) ? System.Reflection.Missing.Value : (object)mnuHelp.Index,
+						Temporary: true
+					) as CommandBarPopup;
+				m_mnu.Caption = Globals.Lang["LID_MNU_DR"].Replace("{PN}", Globals.Lang["LID_PRODUCT_NAME"]);
+				m_mnu.Visible = true;
+				oControls = m_mnu.Controls;
+
+				m_btnQuick2 = AddQuickButton(oControls, true, 0);
+				m_btnQuick2.Caption = Globals.Lang["LID_BTN_WIZARD"];
+				m_btnQuick2.Click += m_delegateClick;
+				m_btnJunkWizard = AddButton(oControls, Globals.Lang["LID_BTN_JUNK_WIZARD"], "JunkWizard", Properties.Resources.BTN_JUNK_WIZARD, Properties.Resources.BTN_JUNK_WIZARD_MASK, 1701);
+				m_btnJunkWizard.Click += m_delegateClick;
+				m_btnConflictsWizard = AddButton(oControls, Globals.Lang["LID_BTN_CONFLICTS_WIZARD"], "ConflictsWizard", Properties.Resources.BTN_MERGECONFLICTS_WIZARD, Properties.Resources.BTN_MERGECONFLICTS_WIZARD_MASK, 1701);
+				m_btnConflictsWizard.Click += m_delegateClick;
+				m_btnSimilarWizard = AddButton(oControls, Globals.Lang["LID_BTN_SIMILAR_WIZARD"], "SimilarWizard", Properties.Resources.BTN_SIMILAR_WIZARD, Properties.Resources.BTN_SIMILAR_WIZARD_MASK, 1701);
+				m_btnSimilarWizard.Click += m_delegateClick;
+				m_btnSimilarWizardSel = AddButton(oControls, Globals.Lang["LID_BTN_SIMILAR_WIZARD_SEL"], "SimilarWizardSel", Properties.Resources.BTN_SIMILAR_WIZARD_SEL, Properties.Resources.BTN_SIMILAR_WIZARD_SEL_MASK, 1701);
+				m_btnSimilarWizardSel.Visible = IsContactsFolder(m_explorer);
+				m_btnSimilarWizardSel.Enabled = HasSingleSelectedContact(m_explorer);
+				m_btnSimilarWizardSel.Click += m_delegateClick;
+				m_btnMergeContacts = AddButton(oControls, Globals.Lang["RID_E_BTN_MERGE_CONTACTS"], "MergeContacts", Properties.Resources.BTN_MERGE_CONTACTS, Properties.Resources.BTN_MERGE_CONTACTS_MASK, 1701);
+				m_btnMergeContacts.Visible = IsContactsFolder(m_explorer);
+				m_btnMergeContacts.Enabled = HasTwoSelectedContacts(m_explorer);
+				m_btnMergeContacts.BeginGroup = true;
+				m_btnMergeContacts.Click += m_delegateClick;
+
+				m_btnBugReport = AddButton(oControls, Globals.Lang["LID_BTN_BUG_REPORT"], "BugReport");
+				m_btnBugReport.BeginGroup = true;
+				m_btnBugReport.Click += m_delegateClick;
+				m_btnBuy = AddButton(oControls, Globals.Lang["LID_BTN_BUY"], "BuyOnline");
+				m_btnBuy.Click += m_delegateClick;
+				m_btnActivate = AddButton(oControls, Globals.Lang["LID_BTN_ACTIVATE"], "Activate");
+				m_btnActivate.Visible = (0 != Globals.Lib.GetRest());
+				m_btnActivate.Click += m_delegateClick;
+				m_btnHelp = AddButton(oControls, Globals.Lang["LID_BTN_HELP"], "Help");
+				m_btnHelp.BeginGroup = true;
+				m_btnHelp.Click += m_delegateClick;
+				m_btnAbout = AddButton(oControls, Globals.Lang["LID_BTN_ABOUT_L4T"].Replace("{PN}", Globals.Lang["LID_PRODUCT_NAME"]), "About");
+				m_btnAbout.Click += m_delegateClick;
+				if (Globals.Options.DebugButton)
+				{
+					m_btnDEBUG = AddButton(oControls, "DEBUG: Session...", "Debug");
+					m_btnDEBUG.BeginGroup = true;
+					m_btnDEBUG.Click += m_delegateClick;
+					m_btnDEBUG_Merge = AddButton(oControls, "DEBUG: Manual Merge...", "DebugMerge");
+					m_btnDEBUG_Merge.Click += m_delegateClick;
+				}
+			}
+			catch (System.Exception ex)
+			{
+				Globals.Log.Error("CExplorerWrapper.CreateMenu", ex, "Menu Bar");
+			}
+			finally
+			{
+				Globals.ReleaseCOM(oControls);
+				Globals.ReleaseCOM(mnuHelp);
+				Globals.ReleaseCOM(barMenu);
+				Globals.ReleaseCOM(barStandard);
+			}
+
+			m_btnAboutL4T = AddAboutMenuButton(m_explorer, "About");
+			if (null != m_btnAboutL4T)
+				m_btnAboutL4T.Click += m_delegateClick;
+		}
+
+		/// <summary>
 		/// OnUpdate handler; it runs often, so every step first checks whether its controls already
 		/// exist and only adds what is missing.
 		/// </summary>
@@ -712,6 +818,8 @@ namespace DuplicateRemover
 				Globals.ReleaseCOM(m_btnDEBUG_Merge);
 				m_btnDEBUG_Merge = null;
 			}
+			Globals.ReleaseCOM(m_mnu);
+			m_mnu = null;
 
 			Globals.ReleaseCOM(m_btnQuick3);
 			m_btnQuick3 = null;

@@ -52,5 +52,15 @@ namespace DuplicateRemover
             FormDeleteJunkWarning oForm = new FormDeleteJunkWarning();
             return oForm.ShowDialog(owner);
         }
+
+        /// <summary>
+        /// The manual merge debug window of the explorer menu (DebugMerge); modeless, so that items
+        /// can be selected in the explorer while it is open.
+        /// </summary>
+        public static void ShowDebugMerge()
+        {
+            FormDebugManualMerge oForm = new FormDebugManualMerge();
+            oForm.Show();
+        }
     }
 }

@@ -17,8 +17,6 @@ namespace DuplicateRemover
         private const string dbgMODULENAME = "CtlWizard2PageFreeVersionProcess";
 
         private CtlWizardBase.TWizardButtonProps m_propsNext;
-        private bool m_bBackVisible;
-        private bool m_bBackEnabled;
 
         public CtlWizard2PageFreeVersionProcess(CtlWizardBase wizard, string key)
             : base(wizard, key)
@@ -41,9 +39,8 @@ namespace DuplicateRemover
             {
                 m_propsNext = m_wizard.GetWizardButtonProps(EWizardButton.wbNext);
 
+                // The history was reset on the way here; Back returns to the done page.
                 ButtonBase btnBack = m_wizard.GetWizardButton(EWizardButton.wbBack);
-                m_bBackVisible = btnBack.Visible;
-                m_bBackEnabled = btnBack.Enabled;
                 btnBack.Visible = true;
                 btnBack.Enabled = true;
 
@@ -66,9 +63,6 @@ namespace DuplicateRemover
                     m_wizard.SetWizardButtonProps(EWizardButton.wbNext, m_propsNext);
                     m_propsNext = null;
                 }
-                ButtonBase btnBack = m_wizard.GetWizardButton(EWizardButton.wbBack);
-                btnBack.Visible = m_bBackVisible;
-                btnBack.Enabled = m_bBackEnabled;
                 m_wizard.UpdateLayout();
             }
             catch (Exception ex)

@@ -120,7 +120,7 @@ namespace DuplicateRemover
             this.grid.Name = "grid";
             this.grid.RowHeadersVisible = false;
             this.grid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
-            this.grid.Size = new System.Drawing.Size(724, 222);
+            this.grid.Size = new System.Drawing.Size(724, 200);
             this.grid.TabIndex = 2;
             this.grid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.grid_CellValueChanged);
             this.grid.ColumnWidthChanged += new System.Windows.Forms.DataGridViewColumnEventHandler(this.grid_ColumnWidthChanged);
@@ -191,9 +191,9 @@ namespace DuplicateRemover
             this.panNote.Controls.Add(this.lblNote);
             this.panNote.Controls.Add(this.lnkHideNote);
             this.panNote.Font = new System.Drawing.Font("Segoe UI", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-            this.panNote.Location = new System.Drawing.Point(26, 316);
+            this.panNote.Location = new System.Drawing.Point(26, 294);
             this.panNote.Name = "panNote";
-            this.panNote.Size = new System.Drawing.Size(732, 40);
+            this.panNote.Size = new System.Drawing.Size(732, 56);
             this.panNote.TabIndex = 3;
             // 
             // lblNote
@@ -201,26 +201,25 @@ namespace DuplicateRemover
             this.lblNote.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.lblNote.Location = new System.Drawing.Point(0, 0);
             this.lblNote.Name = "lblNote";
-            this.lblNote.Size = new System.Drawing.Size(560, 40);
+            this.lblNote.Size = new System.Drawing.Size(732, 36);
             this.lblNote.TabIndex = 0;
             this.lblNote.Text = "A contact you edit is kept: your changes are saved when you click Next, and a backup copy of the contact goes to Deleted Items.";
             // 
             // lnkHideNote
             // 
-            this.lnkHideNote.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.lnkHideNote.Location = new System.Drawing.Point(566, 0);
+            this.lnkHideNote.AutoSize = true;
+            this.lnkHideNote.Location = new System.Drawing.Point(0, 36);
             this.lnkHideNote.Name = "lnkHideNote";
-            this.lnkHideNote.Size = new System.Drawing.Size(166, 40);
+            this.lnkHideNote.Size = new System.Drawing.Size(166, 17);
             this.lnkHideNote.TabIndex = 1;
             this.lnkHideNote.TabStop = true;
             this.lnkHideNote.Text = "Don't show this note again";
-            this.lnkHideNote.TextAlign = System.Drawing.ContentAlignment.TopRight;
             this.lnkHideNote.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkHideNote_LinkClicked);
             // 
             // lblSummary
             // 
             this.lblSummary.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblSummary.Location = new System.Drawing.Point(26, 360);
+            this.lblSummary.Location = new System.Drawing.Point(26, 356);
             this.lblSummary.Name = "lblSummary";
             this.lblSummary.Size = new System.Drawing.Size(732, 26);
             this.lblSummary.TabIndex = 4;

@@ -21,9 +21,6 @@ namespace DuplicateRemover
         private List<JunkContact> m_lstJunks = new List<JunkContact>();
         // Set while the grid is filled from code, so the change events do not write back.
         private bool m_bFilling;
-        private CtlWizardBase.TWizardButtonProps m_propsNext;
-        // The wizard size before this page applied the size kept in the options (resizable wizard only).
-        private Size? m_pszWizardBefore;
 
         public CtlWizard2PageJunks(CtlWizardBase wizard, string key)
             : base(wizard, key)
@@ -84,8 +81,6 @@ namespace DuplicateRemover
                 Globals.Log.Assert(Wizard.fp.nMode == EWizardMode.JunkContacts, dbgMODULENAME + ".OnPageEnter", "nMode");
                 Globals.Log.Assert(Wizard.fp.Progress_nMode == EProgressMode.epmProcessing, dbgMODULENAME + ".OnPageEnter", "Progress_nMode");
 
-                m_propsNext = m_wizard.GetWizardButtonProps(EWizardButton.wbNext);
-
                 m_wizard.Text = lang["FormCaption"].Replace("{PN}", Globals.Lang["LID_PRODUCT_NAME"]);
 
                 // The progress page before this one hides Next; the history was reset on the way
@@ -98,8 +93,6 @@ namespace DuplicateRemover
                 btnBack.Enabled = false;
 
                 picBanner.Visible = Globals.Lib.GetRest() != 0;
-
-                WizardSize_Restore();
 
                 FillGrid();
                 UpdateSummary();
@@ -117,12 +110,6 @@ namespace DuplicateRemover
             try
             {
                 grid.EndEdit();
-                WizardSize_Save(bWizardClosing);
-                if (!bWizardClosing && m_propsNext != null)
-                {
-                    m_wizard.SetWizardButtonProps(EWizardButton.wbNext, m_propsNext);
-                    m_propsNext = null;
-                }
             }
             catch (Exception ex)
             {
@@ -159,13 +146,11 @@ namespace DuplicateRemover
                     return;
                 }
 
-                if (Wizard.fp.oFoundJunks.IsAnyMarked4Delete(true) && CForms.ShowDeleteJunkWarning(false) != DialogResult.Yes)
+                // In the free version Wizard.JC.Kill deletes and saves nothing: the user is told so
+                // (the dialog shows only then) and goes on without the deletion warning.
+                bool bLicensed = CForms.ShowBuyFullVersion(EBuyOnlineUtmContent.UIDialog, false, false);
+                if (bLicensed && Wizard.fp.oFoundJunks.IsAnyMarked4Delete(true) && CForms.ShowDeleteJunkWarning(false) != DialogResult.Yes)
                     return;
-
-                // In the free version Wizard.JC.Kill deletes and saves nothing; the user is told
-                // so before going on.
-                if (Globals.Lib.GetRest() != 0)
-                    CForms.ShowBuyFullVersion(EBuyOnlineUtmContent.UIDialog, false, false);
 
                 // The progress page runs Wizard.JC.Kill, because Progress_nMode is epmProcessing.
                 m_wizard.ShowNextPage("progress", true);
@@ -310,7 +295,8 @@ namespace DuplicateRemover
 
         private void grid_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
-            if (m_bFilling)
+            // Only the user's changes are kept, not the scaling of the hidden page.
+            if (m_bFilling || !Visible)
                 return;
             try
             {
@@ -337,36 +323,6 @@ namespace DuplicateRemover
         private void picBanner_Click(object sender, EventArgs e)
         {
             Globals.BuyOnline(EBuyOnlineUtmContent.UIBanner);
-        }
-
-        /// <summary>
-        /// A wizard the user can resize gets the size kept in the options while this page is shown.
-        /// </summary>
-        private void WizardSize_Restore()
-        {
-            if (m_wizard.FormBorderStyle != FormBorderStyle.Sizable && m_wizard.FormBorderStyle != FormBorderStyle.SizableToolWindow)
-                return;
-            if (m_wizard.WindowState != FormWindowState.Normal)
-                return;
-            m_pszWizardBefore = m_wizard.Size;
-            int nWidth = Globals.Options.FormEditJunksWidth;
-            int nHeight = Globals.Options.FormEditJunksHeight;
-            if (nWidth >= m_wizard.Width && nHeight >= m_wizard.Height)
-                m_wizard.Size = new Size(nWidth, nHeight);
-        }
-
-        private void WizardSize_Save(bool bWizardClosing)
-        {
-            if (!m_pszWizardBefore.HasValue)
-                return;
-            if (m_wizard.WindowState == FormWindowState.Normal)
-            {
-                Globals.Options.FormEditJunksWidth = m_wizard.Width;
-                Globals.Options.FormEditJunksHeight = m_wizard.Height;
-            }
-            if (!bWizardClosing)
-                m_wizard.Size = m_pszWizardBefore.Value;
-            m_pszWizardBefore = null;
         }
     }
 }

@@ -64,13 +64,14 @@ namespace DuplicateRemover
             // btnBackVista
             // 
             this.btnBackVista.BackColor = System.Drawing.SystemColors.Window;
+            this.btnBackVista.Enabled = false;
             this.btnBackVista.FlatAppearance.BorderSize = 0;
             this.btnBackVista.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnBackVista.Font = new System.Drawing.Font("Segoe UI", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-            this.btnBackVista.Location = new System.Drawing.Point(4, 4);
+            this.btnBackVista.Font = new System.Drawing.Font("Segoe UI", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
+            this.btnBackVista.Location = new System.Drawing.Point(2, 2);
             this.btnBackVista.Margin = new System.Windows.Forms.Padding(0);
             this.btnBackVista.Name = "btnBackVista";
-            this.btnBackVista.Size = new System.Drawing.Size(32, 32);
+            this.btnBackVista.Size = new System.Drawing.Size(28, 28);
             this.btnBackVista.TabIndex = 0;
             this.btnBackVista.TabStop = false;
             this.btnBackVista.Text = "\u2190";
@@ -98,6 +99,7 @@ namespace DuplicateRemover
             // 
             // btnBackClassic
             // 
+            this.btnBackClassic.Enabled = false;
             this.btnBackClassic.Location = new System.Drawing.Point(406, 11);
             this.btnBackClassic.Name = "btnBackClassic";
             this.btnBackClassic.Size = new System.Drawing.Size(120, 34);

@@ -41,14 +41,14 @@ namespace DuplicateRemover
             // 
             this.lblText.Location = new System.Drawing.Point(62, 16);
             this.lblText.Name = "lblText";
-            this.lblText.Size = new System.Drawing.Size(396, 78);
+            this.lblText.Size = new System.Drawing.Size(396, 92);
             this.lblText.TabIndex = 1;
             this.lblText.Text = "The junk contacts marked for deletion will be moved to the Deleted Items folder. Contacts you cleared or edited are kept.\r\n\r\nDo you want to go on?";
             // 
             // chkDontShow
             // 
             this.chkDontShow.AutoSize = true;
-            this.chkDontShow.Location = new System.Drawing.Point(64, 104);
+            this.chkDontShow.Location = new System.Drawing.Point(64, 114);
             this.chkDontShow.Name = "chkDontShow";
             this.chkDontShow.Size = new System.Drawing.Size(220, 21);
             this.chkDontShow.TabIndex = 2;
@@ -58,7 +58,7 @@ namespace DuplicateRemover
             // btnYes
             // 
             this.btnYes.DialogResult = System.Windows.Forms.DialogResult.Yes;
-            this.btnYes.Location = new System.Drawing.Point(262, 140);
+            this.btnYes.Location = new System.Drawing.Point(262, 150);
             this.btnYes.Name = "btnYes";
             this.btnYes.Size = new System.Drawing.Size(96, 30);
             this.btnYes.TabIndex = 3;
@@ -68,7 +68,7 @@ namespace DuplicateRemover
             // btnNo
             // 
             this.btnNo.DialogResult = System.Windows.Forms.DialogResult.No;
-            this.btnNo.Location = new System.Drawing.Point(364, 140);
+            this.btnNo.Location = new System.Drawing.Point(364, 150);
             this.btnNo.Name = "btnNo";
             this.btnNo.Size = new System.Drawing.Size(96, 30);
             this.btnNo.TabIndex = 4;
@@ -80,7 +80,7 @@ namespace DuplicateRemover
             this.AcceptButton = this.btnYes;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.btnNo;
-            this.ClientSize = new System.Drawing.Size(474, 184);
+            this.ClientSize = new System.Drawing.Size(474, 194);
             this.Controls.Add(this.picIcon);
             this.Controls.Add(this.lblText);
             this.Controls.Add(this.chkDontShow);

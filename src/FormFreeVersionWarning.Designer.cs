@@ -89,7 +89,6 @@ namespace DuplicateRemover
             // 
             // FormFreeVersionWarning
             // 
-            this.AcceptButton = this.btnBuy;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.btnClose;
             this.ClientSize = new System.Drawing.Size(494, 180);

@@ -45,7 +45,7 @@ namespace DuplicateRemover {
 		private readonly bool m_bShowWizardSelector;
 		private IntPtr m_hwndSplash;
 		private IntPtr m_hwndAddin = IntPtr.Zero;
-		private bool m_bWizardStarted = false;
+		private bool m_bLoaded = false;
 		private string m_sAnswerEntryID;
 		private string m_sAnswerStoreID;
 
@@ -67,7 +67,16 @@ namespace DuplicateRemover {
 			BeginInvoke(new MethodInvoker(OnStart));
 		}
 
+		/// <summary>
+		/// Hidden for good. The first show (Application.Run) still lets the form load, off-screen
+		/// and hidden again at once: Mono's Windows Forms fires no timer (the wizard pages run on
+		/// timers) while the main form is not loaded.
+		/// </summary>
 		protected override void SetVisibleCore(bool value) {
+			if (value && !m_bLoaded) {
+				m_bLoaded = true;
+				base.SetVisibleCore(true);
+			}
 			base.SetVisibleCore(false);
 		}
 
@@ -97,12 +106,10 @@ namespace DuplicateRemover {
 					eChoice = frmSelector.ShowDialog();
 				switch (eChoice) {
 				case FormWizardSelector.DialogResultEx.DRWizard:
-					m_bWizardStarted = true;
 					Application.Idle += new EventHandler(Application_Idle);
 					Wizard.RunWizard(EWizardMode.Normal);
 					break;
 				case FormWizardSelector.DialogResultEx.DKWizard:
-					m_bWizardStarted = true;
 					Application.Idle += new EventHandler(Application_Idle);
 					ShowDKWizard();
 					break;
@@ -137,7 +144,7 @@ namespace DuplicateRemover {
 		/// run) and none is waiting in Globals.frmDummy to be opened.
 		/// </summary>
 		private void Application_Idle(object sender, EventArgs e) {
-			if (!m_bWizardStarted || Wizard.IsWizardRunning(false) || Wizard.fp.bSilentMode)
+			if (Wizard.IsWizardRunning(false) || Wizard.fp.bSilentMode)
 				return;
 			if (Globals.frmDummy != null && Globals.frmDummy.FormToShow != FormDummy.EShowForm.None)
 				return;

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace DuplicateRemover
@@ -28,6 +29,9 @@ namespace DuplicateRemover
 
             this.Scale(WinApi.PrimaryDPIScaleFactor);
             ctlDuplicates.InitScaleFactor(WinApi.PrimaryDPIScaleFactor);
+            // The list's double-buffered drawing moves the buffer through a private field of the
+            // .NET Framework's BufferedGraphics; where that field is missing (Mono) it draws directly.
+            ctlDuplicates.CustomDrawDoubleBuffered = typeof(BufferedGraphics).GetField("targetLoc", BindingFlags.Instance | BindingFlags.NonPublic) != null;
 
             Size szSaved = Globals.Options.FormMergeContactsSize;
             if (szSaved.Width > 0 && szSaved.Height > 0)
@@ -88,7 +92,9 @@ namespace DuplicateRemover
                 // FormCustomProgress shows the merge of the Normal mode while Progress_nMode is
                 // epmProcessing; the done page still shows the search result afterwards.
                 Wizard.fp.Progress_nMode = EProgressMode.epmProcessing;
-                using (FormCustomProgress frmProgress = new FormCustomProgress(this))
+                // Shown at once (no show delay): the delayed form stays disabled until it is shown,
+                // and Mono does not close a disabled form when a short merge ends before that.
+                using (FormCustomProgress frmProgress = new FormCustomProgress(this, 0))
                 {
                     string sGroupKey = group.Key;
                     frmProgress.Run += delegate(object s, EventArgs e) { Wizard.DR.ProcessGroup((IWizardProgress)s, sGroupKey); };

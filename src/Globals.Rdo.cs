@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using JaldaRel.IO;
 using Redemption;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using PF4T = PickFolder4Team;

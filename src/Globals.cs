@@ -12,6 +12,7 @@ using System.Xml;
 using JaldaRel;
 using JaldaRel.IO;
 using JaldaRel.Licensing.Wrapper;
+using JaldaRel.Windows.Forms;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace DuplicateRemover
@@ -117,10 +118,30 @@ namespace DuplicateRemover
 
         /// <summary>
         /// Creates the program objects. False on a fatal error (no language file, compare library
-        /// not usable): the program does not start. A splash window handle that is no window of
-        /// this program is dropped.
+        /// not usable): the program does not start, and as no main window will close the splash
+        /// window (of the add-in that started the program), it is closed here and hwndSplash
+        /// cleared.
         /// </summary>
         public static bool Init(ref IntPtr hwndSplash)
+        {
+            if (InitObjects())
+                return true;
+            if (hwndSplash != IntPtr.Zero)
+            {
+                try
+                {
+                    FormCopyData.SendCloseMessage(hwndSplash);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(dbgMODULENAME + ".Init", ex, "splash");
+                }
+                hwndSplash = IntPtr.Zero;
+            }
+            return false;
+        }
+
+        private static bool InitObjects()
         {
             try
             {
@@ -153,12 +174,10 @@ namespace DuplicateRemover
                 Sessions = new CSessions();
 
                 ctlSTA = new Control();
-                ctlSTA.CreateControl();
+                // The handle is made now, on this thread, so that BeginInvoke works.
+                IntPtr hwndSTA = ctlSTA.Handle;
 
                 frmDummy = new FormDummy();
-
-                if (hwndSplash != IntPtr.Zero && !WinApi.IsWindow(hwndSplash))
-                    hwndSplash = IntPtr.Zero;
                 return true;
             }
             catch (Exception ex)

@@ -77,7 +77,7 @@ namespace DuplicateRemover
           }
           else
           {
-            oFolder = FormMain.Instance.GetAddinActiveExpolorerFolder(3000);
+            oFolder = Globals.GetActiveExplorerFolder();
             if (oFolder != null)
             {
               sFolderEntryID = oFolder.EntryID;

@@ -14,7 +14,7 @@
 #include <stdlib.h>
 #include <string.h>
 
-typedef void *(*get_root_domain_t)(void);
+typedef void *(*get_domain_t)(void);
 typedef void *(*thread_attach_t)(void *);
 typedef void *(*assembly_open_t)(void *, const char *);
 typedef void *(*assembly_get_image_t)(void *);
@@ -48,26 +48,31 @@ static void init_bridge(void)
 {
 	Dl_info info;
 	char path[4096];
-	get_root_domain_t get_root_domain = (get_root_domain_t)sym("mono_get_root_domain");
+	get_domain_t domain_get = (get_domain_t)sym("mono_domain_get");
+	get_domain_t get_root_domain = (get_domain_t)sym("mono_get_root_domain");
 	thread_attach_t thread_attach = (thread_attach_t)sym("mono_thread_attach");
 	assembly_open_t assembly_open = (assembly_open_t)sym("mono_domain_assembly_open");
 	assembly_get_image_t get_image = (assembly_get_image_t)sym("mono_assembly_get_image");
 	class_from_name_t class_from_name = (class_from_name_t)sym("mono_class_from_name");
 	method_from_name_t method_from_name = (method_from_name_t)sym("mono_class_get_method_from_name");
 	runtime_invoke_t runtime_invoke = (runtime_invoke_t)sym("mono_runtime_invoke");
-	if (!get_root_domain || !thread_attach || !assembly_open || !get_image || !class_from_name ||
+	if (!domain_get || !get_root_domain || !thread_attach || !assembly_open || !get_image || !class_from_name ||
 		!method_from_name || !runtime_invoke)
 		return;
 
 	/* CompareLibStub.dll lies next to this library. */
 	if (dladdr((void *)&set_export, &info) == 0 || info.dli_fname == NULL)
 		return;
-	snprintf(path, sizeof(path), "%s", info.dli_fname);
-	char *slash = strrchr(path, '/');
-	snprintf(slash ? slash + 1 : path, sizeof(path) - (slash ? (size_t)(slash + 1 - path) : 0), "CompareLibStub.dll");
+	const char *slash = strrchr(info.dli_fname, '/');
+	int dir = slash ? (int)(slash - info.dli_fname + 1) : 0;
+	snprintf(path, sizeof(path), "%.*sCompareLibStub.dll", dir, info.dli_fname);
 
-	void *domain = get_root_domain();
-	thread_attach(domain);
+	/* the caller's application domain (the program's, or a test runner's); else the root one */
+	void *domain = domain_get();
+	if (domain == NULL) {
+		domain = get_root_domain();
+		thread_attach(domain);
+	}
 	void *assembly = assembly_open(domain, path);
 	void *klass = assembly ? class_from_name(get_image(assembly), "CompareLibStub", "Bridge") : NULL;
 	void *method = klass ? method_from_name(klass, "Register", 1) : NULL;

@@ -1,7 +1,7 @@
 // Stands in for the native CompareLib.dll: the attachment matrix (CmpMatrix_*) of the items being
 // merged. Its columns are the distinct attachments of the added items (equal attachments: same
 // file name, size and contents); AttachValue(item, attachment) is 1 where the item has that
-// attachment. With the photo flag (ECmpMatrixCreateFlags 1: keep the contact photo consistent) the
+// attachment. For contacts (ECmpMatrixCreateFlags.cmcfContactItem = 1: keep the photo consistent) the
 // contact photos make a matrix of their own (PhotoAttach*) and stay out of the other one.
 
 using System;

@@ -1,0 +1,103 @@
+// Outlook's part for the add-in DuplicateRemover.Connect, with the Outlook stand-in: an installed
+// Outlook 2003 (command bar menus), one explorer on the Contacts folder of the MAPI stand-in's
+// default profile with its first two contacts selected, the connection, Office's OnUpdate of the
+// bars, and a click on the add-in's button whose Parameter is the first argument (default Quick).
+// Prints the add-in's menus before the click; ends when no window is left open. The Outlook
+// version is set in Mono's registry for the run (MONO_REGISTRY_PATH may point it elsewhere).
+
+using System;
+using System.Windows.Forms;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Win32;
+using Redemption;
+
+static class Program
+{
+	[STAThread]
+	static void Main(string[] args)
+	{
+		string sParameter = (args.Length > 0) ? args[0] : "Quick";
+		// installed while the example runs
+		Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CurVer").SetValue("", "Outlook.Application.11");
+		try
+		{
+			Run(sParameter);
+		}
+		finally
+		{
+			Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
+		}
+	}
+
+	static void Run(string sParameter)
+	{
+		RDOSession session = new RDOSession();
+		session.Logon();
+		RDOFolder contacts = session.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
+		MAPIFolderClass folder = new MAPIFolderClass(contacts.EntryID, contacts.StoreID, OlItemType.olContactItem, contacts.Name);
+
+		CommandBarsClass bars = new CommandBarsClass();
+		CommandBarClass barMenu = bars.Add("Menu Bar");
+		AddPopup(barMenu, 30003, "Edit");
+		AddPopup(barMenu, 30141, "Actions");
+		AddPopup(barMenu, 30010, "Help");
+		CommandBarClass barStandard = bars.Add("Standard");
+		bars.Add("Context Menu");
+
+		ExplorerClass explorer = new ExplorerClass(bars, folder);
+		DuplicateRemover.Connect.Instance.OnConnection(new ApplicationClass(), explorer);
+		bars.RaiseOnUpdate();
+		object[] selection = new object[Math.Min(2, contacts.Items.Count)];
+		for (int i = 0; i < selection.Length; i++)
+			selection[i] = new ContactItemClass(contacts.Items[i + 1].EntryID, folder);
+		explorer.SetSelection(selection);
+
+		Print(barMenu, "");
+		Print(barStandard, "");
+		CommandBarButtonClass btn = Find(barMenu, sParameter) ?? Find(barStandard, sParameter);
+		Console.WriteLine("Click: " + (btn == null ? "no button " + sParameter : btn.Caption));
+		if (btn != null)
+			btn.RaiseClick();
+
+		// Outlook's message loop, until the user has closed every window of the add-in
+		Timer timer = new Timer { Interval = 1000 };
+		timer.Tick += delegate
+		{
+			foreach (Form frm in Application.OpenForms)
+				if (frm.Visible)
+					return;
+			Application.ExitThread();
+		};
+		timer.Start();
+		Application.Run();
+		DuplicateRemover.Connect.Instance.OnDisconnection();
+	}
+
+	static void AddPopup(CommandBarClass bar, int nId, string sCaption)
+	{
+		bar.Controls.Add(MsoControlType.msoControlPopup, nId).Caption = sCaption;
+	}
+
+	static void Print(CommandBar bar, string sIndent)
+	{
+		foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
+		{
+			Console.WriteLine(sIndent + ctrl.Caption + (ctrl.Parameter == "" ? "" : " [" + ctrl.Parameter + "]")
+				+ (ctrl.Visible ? "" : " (hidden)") + (ctrl.Enabled ? "" : " (disabled)"));
+			if (ctrl is CommandBarPopup popup)
+				Print(popup.CommandBar, sIndent + "    ");
+		}
+	}
+
+	static CommandBarButtonClass Find(CommandBar bar, string sParameter)
+	{
+		foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
+		{
+			CommandBarButtonClass btn = (ctrl as CommandBarPopup != null) ? Find(((CommandBarPopup)ctrl).CommandBar, sParameter) : ctrl as CommandBarButtonClass;
+			if (btn != null && btn.Parameter == sParameter)
+				return btn;
+		}
+		return null;
+	}
+}
