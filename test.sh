@@ -4,5 +4,6 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q
 export MONO_IOMAP=all
+export MONO_REGISTRY_PATH="$(mktemp -d)"
 xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/bin/Debug/Tests.dll -parallel none "$@"
+  tests/bin/Debug/Tests.dll -parallel none -noshadow "$@"

@@ -251,14 +251,14 @@ namespace DuplicateRemover
 
         /// <summary>
         /// One width for all cards: the widest contact as laid out at the height the cards have
-        /// now, at least the minimal preview and the header texts, at most 320 pixels (scaled).
+        /// now, at least the minimal preview and the header texts, at most 280 pixels (scaled).
         /// </summary>
         private int CalcCardWidth()
         {
             Padding pad = CardPadding;
             Size szMin = PreviewContactRender.GetMinSize();
             int nHeightPreview = Math.Max(szMin.Height, CardHeight - HeaderHeight - pad.Vertical);
-            Size szMax = new Size(Math.Max(szMin.Width, 320.ScaleX()), nHeightPreview);
+            Size szMax = new Size(Math.Max(szMin.Width, 280.ScaleX()), nHeightPreview);
             int nWidth = szMin.Width;
             using (Graphics g = CreateGraphics())
             {

@@ -68,7 +68,7 @@ namespace DuplicateRemover
             this.splitMain.Panel2.Controls.Add(this.tblFields);
             this.splitMain.Panel2.Controls.Add(this.lblMerged);
             this.splitMain.Size = new System.Drawing.Size(960, 488);
-            this.splitMain.SplitterDistance = 620;
+            this.splitMain.SplitterDistance = 580;
             this.splitMain.TabIndex = 1;
             // 
             // ctlSimilars
@@ -76,7 +76,7 @@ namespace DuplicateRemover
             this.ctlSimilars.Dock = System.Windows.Forms.DockStyle.Fill;
             this.ctlSimilars.Location = new System.Drawing.Point(0, 0);
             this.ctlSimilars.Name = "ctlSimilars";
-            this.ctlSimilars.Size = new System.Drawing.Size(620, 488);
+            this.ctlSimilars.Size = new System.Drawing.Size(580, 488);
             this.ctlSimilars.TabIndex = 0;
             // 
             // lblMerged
@@ -86,7 +86,7 @@ namespace DuplicateRemover
             this.lblMerged.Location = new System.Drawing.Point(0, 0);
             this.lblMerged.Name = "lblMerged";
             this.lblMerged.Padding = new System.Windows.Forms.Padding(4, 8, 4, 0);
-            this.lblMerged.Size = new System.Drawing.Size(336, 32);
+            this.lblMerged.Size = new System.Drawing.Size(376, 32);
             this.lblMerged.TabIndex = 0;
             this.lblMerged.Text = "Merged contact";
             // 
@@ -101,7 +101,7 @@ namespace DuplicateRemover
             this.tblFields.Name = "tblFields";
             this.tblFields.Padding = new System.Windows.Forms.Padding(4, 0, 8, 0);
             this.tblFields.RowCount = 0;
-            this.tblFields.Size = new System.Drawing.Size(336, 456);
+            this.tblFields.Size = new System.Drawing.Size(376, 456);
             this.tblFields.TabIndex = 1;
             // 
             // panBottom

@@ -63,8 +63,12 @@ namespace DuplicateRemover
             ctlSimilars.MergeText = lang["chkMerge"];
             ctlSimilars.OriginalText = lang["rbOriginal"];
             ctlSimilars.ShowSimilarReasonLog = Globals.Options.DebugButton;
-            // Only the folder-wide search has further groups.
-            btnSkip.Visible = Wizard.fp.nMode == EWizardMode.SimilarContacts;
+            // Only the folder-wide search has further groups; without Skip, Merge takes its place.
+            if (Wizard.fp.nMode != EWizardMode.SimilarContacts)
+            {
+                btnSkip.Visible = false;
+                btnMerge.Left = btnSkip.Left;
+            }
 
             this.Scale(WinApi.PrimaryDPIScaleFactor);
 
@@ -92,6 +96,22 @@ namespace DuplicateRemover
             {
                 Globals.Log.Error(dbgMODULENAME + ".OnLoad", ex);
             }
+        }
+
+        /// <summary>
+        /// The info text keeps its width and gets the lines it needs.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            int nWidth = lblInfo.ClientSize.Width - lblInfo.Padding.Horizontal;
+            if (nWidth > 0)
+            {
+                Size szText = TextRenderer.MeasureText(lblInfo.Text, lblInfo.Font, new Size(nWidth, int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+                int nHeight = szText.Height + lblInfo.Padding.Vertical + 8;
+                if (lblInfo.Height != nHeight)
+                    lblInfo.Height = nHeight;
+            }
+            base.OnLayout(levent);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Redemption;
+
+namespace DuplicateRemover.Tests
+{
+    /// <summary>
+    /// Starts the program's globals once for the test run, over a MAPI stand-in profile folder of
+    /// its own, and writes test profiles into it.
+    /// </summary>
+    static class TestEnv
+    {
+        public static readonly string ProfilesDir;
+        static readonly object s_lock = new object();
+        static bool s_bInit;
+
+        static TestEnv()
+        {
+            ProfilesDir = Path.Combine(Path.GetTempPath(), "drtests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(ProfilesDir);
+            Environment.SetEnvironmentVariable("MAPISTUB_PROFILES", ProfilesDir);
+        }
+
+        /// <summary>Globals.EnsureLog and Globals.Init, as Program.Main runs them.</summary>
+        public static void Init()
+        {
+            lock (s_lock)
+            {
+                if (s_bInit) return;
+                Globals.EnsureLog();
+                IntPtr hwndSplash = IntPtr.Zero;
+                if (!Globals.Init(ref hwndSplash))
+                    throw new InvalidOperationException("Globals.Init failed, see " + Globals.LogFolder);
+                s_bInit = true;
+            }
+        }
+
+        /// <summary>Writes a profile file from the body of its store's IPM root folder and logs on.</summary>
+        public static RDOSession Profile(string sFolders)
+        {
+            Init();
+            string sName = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            File.WriteAllText(Path.Combine(ProfilesDir, sName + ".xml"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><profile name=\"" + sName + "\"><store name=\"Personal Folders\">" +
+                "<folder name=\"Top of Personal Folders\">" + sFolders +
+                "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
+            return Globals.Sessions.GetSession(sName, true);
+        }
+
+        public static RDOFolder Folder(RDOSession session, string sName)
+        {
+            return session.Stores.DefaultStore.IPMRootFolder.Folders.Item(sName);
+        }
+    }
+}
