@@ -105,6 +105,8 @@ namespace DuplicateRemover {
 			bool bCancel = Wizard.fp.Progress_bCancelling;
 			m_bShowMsgbox = false;
 			m_bCanClose = true;
+			// Still disabled while the show delay runs; Mono does not close a disabled form.
+			this.Enabled = true;
 			base.Close();
 			Wizard.fp.Progress_bCancelling = bCancel;
 		}

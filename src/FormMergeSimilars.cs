@@ -103,7 +103,8 @@ namespace DuplicateRemover
         /// </summary>
         protected override void OnLayout(LayoutEventArgs levent)
         {
-            int nWidth = lblInfo.ClientSize.Width - lblInfo.Padding.Horizontal;
+            // Layout can run before InitializeComponent has made the label.
+            int nWidth = (lblInfo == null) ? 0 : lblInfo.ClientSize.Width - lblInfo.Padding.Horizontal;
             if (nWidth > 0)
             {
                 Size szText = TextRenderer.MeasureText(lblInfo.Text, lblInfo.Font, new Size(nWidth, int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);

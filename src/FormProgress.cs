@@ -73,6 +73,7 @@ namespace DuplicateRemover
             // Nothing here can show an Outlook item (Redemption's RDOMail.Display is not
             // available), so the open command stays hidden.
             m_cmds[ECmd.OpenItem].Visible = false;
+            tsSep3.Visible = mnuSep3.Visible = false;
             tsCmds.ImageScalingSize = m_images.Big.ImageSize;
 
             m_fntDuplicate = lvDups.Font;
@@ -104,6 +105,14 @@ namespace DuplicateRemover
                 // window exists.
                 lvDups.Init(lang, m_images, m_progress, m_cmds, m_fntOriginal, m_fntDuplicate, components);
                 lvDups.LoadColumnsWidths();
+
+                // The stored size can be larger than the window it was centred on.
+                Rectangle rcWork = Screen.GetWorkingArea(this);
+                if (WindowState == FormWindowState.Normal && !rcWork.Contains(Bounds))
+                {
+                    Location = new Point(Math.Max(rcWork.Left, Math.Min(Left, rcWork.Right - Width)),
+                        Math.Max(rcWork.Top, Math.Min(Top, rcWork.Bottom - Height)));
+                }
             }
             catch (Exception ex)
             {
@@ -228,8 +237,6 @@ namespace DuplicateRemover
                     return;
                 }
                 Wizard.Tools.PostProcessStats();
-                // What was left unchecked is not processed in this pass.
-                lvDups.SkipUnprocessed();
                 FinishPass();
             }
             catch (Exception ex)
@@ -255,6 +262,9 @@ namespace DuplicateRemover
             m_iPass++;
             if (m_iPass < m_cPasses && !m_bCloseRequested)
             {
+                // What was left unchecked in this folder can't be checked in the next review. It
+                // is marked after the report, which counts such items as not processed.
+                lvDups.SkipUnprocessed();
                 // Back to the first search of the profile (nothing to do with a single search).
                 Wizard.DR.IncSearch(m_progress);
                 tmrRun.Enabled = true;
@@ -268,7 +278,6 @@ namespace DuplicateRemover
         private void OnCancelled()
         {
             m_bCancelled = true;
-            lvDups.SkipUnprocessed();
             lvReport.RefreshReport();
             splitMain.Panel2Collapsed = false;
             m_progress.mode = EProgressMode.epmDone;
@@ -321,8 +330,9 @@ namespace DuplicateRemover
                         sText = lang["StatusCancelling"];
                         break;
                     }
+                    // The bar shows all folders, the text the current one.
                     pbProgress.Value = m_progress.AllSearchPercentInt;
-                    sText = string.Format(lang["StatusSearching"], StatusFolderName, m_progress.AllSearchPercentInt);
+                    sText = string.Format(lang["StatusSearching"], StatusFolderName, m_progress.SearchPercentInt);
                     break;
                 case EProgressMode.epmProcessing:
                     if (m_progress.IsCancelling)
@@ -335,8 +345,18 @@ namespace DuplicateRemover
                     break;
                 case EProgressMode.epmBeforeProcessing:
                     {
+                        // Excluded groups and items are left out of the counts.
+                        int cGroups = 0, cDuplicates = 0;
                         CFoundGroups groups = Wizard.fp.oFoundGroups;
-                        sText = string.Format(lang["StatusReview"], groups == null ? 0 : groups.Count, groups == null ? 0 : groups.DuplicateCount);
+                        for (int i = 0; groups != null && i < groups.Count; i++)
+                        {
+                            if (groups[i].IsSelectable4Processing)
+                            {
+                                cGroups++;
+                                cDuplicates += groups[i].Duplicates.Selectable4ProcessingCount(0);
+                            }
+                        }
+                        sText = string.Format(lang["StatusReview"], cGroups, cDuplicates);
                     }
                     break;
                 case EProgressMode.epmDone:
@@ -454,7 +474,6 @@ namespace DuplicateRemover
         {
             if (m_bRunning || m_progress.mode != EProgressMode.epmBeforeProcessing)
                 return;
-            lvDups.SkipUnprocessed();
             FinishPass();
             UpdateControls();
         }

@@ -7,13 +7,15 @@ namespace Redemption
 {
     public enum rdoItemType
     {
-        olMailItem = 0, olMail = 0,
-        olAppointmentItem = 1, olAppointment = 1, rdoAppointmentItem = 1,
-        olContactItem = 2, olContact = 2,
+        // The order of the aliases below is chosen so that Mono's Enum.ToString() gives the
+        // ol*Item name of each value (COptions builds registry keys from it); keep it.
+        olMail = 0, olMailItem = 0,
+        olAppointment = 1, rdoAppointmentItem = 1, olAppointmentItem = 1,
+        olContact = 2, olContactItem = 2,
         olTaskItem = 3, olTask = 3,
-        olJournalItem = 4, olJournal = 4,
+        olJournal = 4, olJournalItem = 4,
         olNoteItem = 5, olNote = 5,
-        olPostItem = 6, olPost = 6,
+        olPost = 6, olPostItem = 6,
         olDistributionListItem = 7, olDistributionList = 7,
         olReport = 46,          // Outlook's OlObjectClass.olReport
         olNonExistant = -1,
