@@ -1498,10 +1498,10 @@ namespace DuplicateRemover
 				bool bCreateToolTip = false;
 
 				EListItemControl eControl = EListItemControl.None;
-				// While a control is pressed, the hot item follows the item under the cursor
-				// rather than staying fixed. If the cursor leaves all items, the hot item is
-				// cleared and the press is dropped.
-				if( m_HotItem.index >= 0 && m_HotItem.index < Items.Count && m_HotItem.IsControlPressed && eMouseEvent != EMouseEvent.Down ) {
+				// The hot item follows the item under the cursor, except while a control is pressed:
+				// then it stays fixed until the mouse goes up. If the cursor leaves all items, the
+				// hot item is cleared.
+				if( !( m_HotItem.index >= 0 && m_HotItem.index < Items.Count && m_HotItem.IsControlPressed && eMouseEvent != EMouseEvent.Down ) ) {
 					// fix: if until mouse up user drag the mouse cursor outside the control, we may got a lousy hot item update
 					Rectangle rcBounds;
 					int iItemUnder = IndexFromPointEx( ptMouse, out rcBounds );

@@ -440,8 +440,8 @@ namespace DuplicateRemover
     {
         DetectOnly = 0,         // change nothing, only report whether the items conflict
         Merge = 1,              // merge; the first conflict turns the rest into DetectOnly
-        MergeConflicts = 2,     // merge, the duplicate's conflicting values are joined in
-        MergeSkipConflicts = 3, // merge what fits, skip the conflicting values
+        MergeSkipConflicts = 3, // merge what fits, keep the original's value where they conflict
+        MergeConflicts = MergeSkipConflicts, // the Merge Conflicts mode (Wizard.Tools.MergeEx): the merge routines serve it as MergeSkipConflicts
     }
 
     /// <summary>

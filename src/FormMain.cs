@@ -38,6 +38,8 @@ namespace DuplicateRemover {
 		// Sent to the add-in
 		private const string CMD_GET_ACTIVE_EXPLORER_FOLDER = "GetActiveExplorerFolder";
 		private const string CMD_GET_ACTIVE_EXPLORER_SELECTED_CONTACT = "GetActiveExplorerSingleSelectedContactID";
+		// SetActiveExplorerFolder,entryID,storeID
+		private const string CMD_SET_ACTIVE_EXPLORER_FOLDER = "SetActiveExplorerFolder";
 		private const string CMD_ON_WIZARD_ASYNC_RESULT = "OnWizardAsyncResult";
 
 		private static FormMain s_instance = null;
@@ -125,7 +127,8 @@ namespace DuplicateRemover {
 
 		/// <summary>
 		/// The advanced (DK) wizard on a new profile, in the add-in's session (else the default
-		/// one), starting with the add-in's explorer folder when it is known.
+		/// one), on its Folders page (the method was chosen in the selector), starting with the add-in's
+		/// explorer folder when it is known.
 		/// </summary>
 		private void ShowDKWizard() {
 			RDOSession oSession = Globals.Sessions.AddinSession ?? Globals.Sessions.DefaultSession;
@@ -135,7 +138,7 @@ namespace DuplicateRemover {
 				idFolder = new EntryStoreID(oFolder.EntryID, oFolder.StoreID);
 				Globals.ReleaseCOM(oFolder);
 			}
-			Globals.frmDummy.ShowFormWizard3(oSession.ProfileName, idFolder, idFolder, null);
+			Globals.frmDummy.ShowFormWizard3(oSession.ProfileName, idFolder, idFolder, null, FormWizard3.EPageKey.Folders);
 		}
 
 		/// <summary>
@@ -327,6 +330,14 @@ namespace DuplicateRemover {
 				sEntryID = null;
 				sStoreID = null;
 			}
+		}
+
+		/// <summary>
+		/// Asks the add-in to show the folder in its active explorer; false when no add-in window
+		/// is known or it did not take the command.
+		/// </summary>
+		public bool SetAddinActiveExplorerFolder(RDOFolder oFolder) {
+			return m_hwndAddin != IntPtr.Zero && SendCopyData(m_hwndAddin, CMD_SET_ACTIVE_EXPLORER_FOLDER, oFolder.EntryID, oFolder.StoreID) != IntPtr.Zero;
 		}
 
 		/// <summary>

@@ -446,6 +446,8 @@ namespace DuplicateRemover
                 foreach (KeyValuePair<string, string> kv in mapEdited)
                     SetValue(oContact, kv.Key, kv.Value);
                 oContact.Save();
+                // The search's cached values of the original are old now.
+                Wizard.SC.RemoveFromCache(sEntryID);
             }
             catch (Exception ex)
             {

@@ -275,19 +275,30 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// Asks for the folder to be shown in the Outlook explorer. Without an explorer (the
-        /// program runs alone) nothing is shown.
+        /// Shows the folder in the Outlook explorer: the host's ActiveExplorer opens it, or the
+        /// add-in is asked to through FormMain. Without either (the program runs alone) nothing
+        /// is shown.
         /// </summary>
         public static void SetActiveExplorerFolder(RDOFolder oFolder)
         {
             if (oFolder == null)
                 return;
-            if (ActiveExplorer == null)
+            try
             {
-                Log.Info(dbgMODULENAME + ".SetActiveExplorerFolder", "No Outlook explorer to show " + GetFolderPath(oFolder));
+                if (ActiveExplorer != null)
+                {
+                    ActiveExplorer.CurrentFolder = new Outlook.MAPIFolderClass(oFolder.EntryID, oFolder.StoreID, (Outlook.OlItemType)oFolder.DefaultItemType, oFolder.Name);
+                    return;
+                }
+                if (FormMain.Instance != null && FormMain.Instance.SetAddinActiveExplorerFolder(oFolder))
+                    return;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(dbgMODULENAME + ".SetActiveExplorerFolder", ex);
                 return;
             }
-            Log.Warning(dbgMODULENAME + ".SetActiveExplorerFolder", "The explorer cannot be switched to " + GetFolderPath(oFolder));
+            Log.Info(dbgMODULENAME + ".SetActiveExplorerFolder", "No Outlook explorer to show " + GetFolderPath(oFolder));
         }
 
         #endregion Explorer folder

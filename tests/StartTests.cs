@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace DuplicateRemover.Tests
@@ -14,6 +18,99 @@ namespace DuplicateRemover.Tests
             Assert.NotEqual(0, Globals.Lib.GetRest());
             var s = TestEnv.Profile("<folder name=\"Contacts\" class=\"IPF.Contact\"/>");
             Assert.Equal(Redemption.rdoItemType.olContactItem, Globals.GetDefaultItemType(TestEnv.Folder(s, "Contacts")));
+        }
+
+        /// <summary>Job 1 as the add-in starts it: "silent", here with a Splash switch that lacks its value.</summary>
+        [Fact]
+        public void SilentStartLogsTheBadSwitchAndWaitsForTheAddin()
+        {
+            string sHome = Path.Combine(TestEnv.ProfilesDir, "home-" + Guid.NewGuid().ToString("N"));
+            string sLog = Path.Combine(sHome, ".config", "braveBex", "DuplicateRemover", "DuplicateRemover.log");
+            var psi = new ProcessStartInfo("mono", "\"" + typeof(Globals).Assembly.Location + "\" silent Splash") { UseShellExecute = false };
+            psi.EnvironmentVariables["HOME"] = sHome;
+            psi.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+            using (Process p = Process.Start(psi))
+            {
+                try
+                {
+                    for (int i = 0; i < 150 && !ReadLog(sLog).Contains("Globals.Init"); i++)
+                        Thread.Sleep(200);
+                    Thread.Sleep(1000);
+                    Assert.Contains("Program.ParseCmdLine: No splash value", ReadLog(sLog));
+                    Assert.False(p.HasExited, "the silent program waits for the add-in's commands");
+                }
+                finally
+                {
+                    if (!p.HasExited)
+                        p.Kill();
+                }
+            }
+        }
+
+        static string ReadLog(string sLog)
+        {
+            if (!File.Exists(sLog))
+                return "";
+            using (var fs = new FileStream(sLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var sr = new StreamReader(fs))
+                return sr.ReadToEnd();
+        }
+
+        /// <summary>
+        /// Jobs 1, 2 and 24: Program.Main with its switches opens the selector; "Automatically" opens
+        /// wizard 1 (with the Debug button of DebugButton); closing it ends the program.
+        /// </summary>
+        [Fact]
+        public void StartShowsSelectorAndOpensTheChosenWizard()
+        {
+            string sProfile = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/>").ProfileName;
+            bool bSwitches = false, bWizard = false, bDebugButton = false;
+            Exception err = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                    timer.Tick += delegate
+                    {
+                        foreach (Form frm in Application.OpenForms)
+                        {
+                            if (frm is FormWizardSelector sel && sel.Visible)
+                            {
+                                bSwitches = Globals.Options.DebugButton && Globals.Lang["LID_TITLE"] == "!Duplicate Remover!"
+                                    && Globals.Sessions.AddinSessionName == sProfile;
+                                sel.DialogResult = FormWizardSelector.DialogResultEx.DRWizard;
+                                return;
+                            }
+                            if (frm is FormWizard wiz && wiz.Visible)
+                            {
+                                bWizard = true;
+                                bDebugButton = wiz.GetWizardButton(EWizardButton.wbDebug).Visible;
+                                wiz.Close();
+                                return;
+                            }
+                        }
+                    };
+                    timer.Start();
+                    typeof(Globals).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "DebugButton", "DebugTexts", "AddinSessionName", sProfile } });
+                    timer.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    err = ex;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            bool bEnded = thread.Join(60000);
+            // Program.Main ended with Globals.Done: the other tests get their globals again
+            IntPtr hwnd = IntPtr.Zero;
+            Globals.Init(ref hwnd);
+            Assert.True(bEnded, "the program ends when its wizard is closed");
+            Assert.Null(err);
+            Assert.True(bSwitches, "switches DebugButton, DebugTexts, AddinSessionName");
+            Assert.True(bWizard, "wizard 1 opened from the selector");
+            Assert.True(bDebugButton);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Redemption;
 
 namespace DuplicateRemover.Tests
@@ -45,6 +47,44 @@ namespace DuplicateRemover.Tests
                 "<folder name=\"Top of Personal Folders\">" + sFolders +
                 "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
             return Globals.Sessions.GetSession(sName, true);
+        }
+
+        /// <summary>
+        /// Runs body on an STA thread that owns the globals as the program's main thread does
+        /// (Globals.Init there, so that Globals.ctlSTA and frmDummy post to it), then its message
+        /// loop on the form body returns (or none) until that loop ends; afterwards the globals
+        /// are made again on the calling thread.
+        /// </summary>
+        public static void RunAsMainThread(Func<Form> body, int nTimeoutMs = 60000)
+        {
+            Init();
+            Exception err = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    IntPtr hwndSplash = IntPtr.Zero;
+                    Globals.Init(ref hwndSplash);
+                    Form frmMain = body();
+                    if (frmMain != null)
+                        Application.Run(frmMain);
+                    else
+                        Application.Run();
+                }
+                catch (Exception ex)
+                {
+                    err = ex;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            bool bEnded = thread.Join(nTimeoutMs);
+            IntPtr hwnd = IntPtr.Zero;
+            Globals.Init(ref hwnd);
+            if (!bEnded)
+                throw new TimeoutException("the main thread's message loop did not end");
+            if (err != null)
+                throw new InvalidOperationException("main thread", err);
         }
 
         public static RDOFolder Folder(RDOSession session, string sName)

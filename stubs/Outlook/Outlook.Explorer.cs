@@ -4,7 +4,8 @@
 // delegates, with the members the program calls. The interfaces carry the names the code uses;
 // the *Class classes are plain working objects:
 //   ExplorerClass     - an explorer window: its command bars, current folder and selection.
-//                       Host side: SetCurrentFolder, SetSelection, RaiseActivate, RaiseClose.
+//                       Host side: SetCurrentFolder (also the CurrentFolder setter), SetSelection,
+//                       RaiseActivate, RaiseClose.
 //   MAPIFolderClass   - a folder named by EntryID/StoreID (the program maps it to its MAPI store
 //                       by these IDs), with its DefaultItemType and Name.
 //   ItemClass         - an item of any class (Class, EntryID, Parent folder), read late-bound.
@@ -46,7 +47,8 @@ namespace Microsoft.Office.Interop.Outlook
 	public interface _Explorer
 	{
 		CommandBars CommandBars { get; }
-		MAPIFolder CurrentFolder { get; }
+		/// <summary>Setting it opens the folder in the explorer (as SetCurrentFolder).</summary>
+		MAPIFolder CurrentFolder { get; set; }
 		Selection Selection { get; }
 	}
 
@@ -95,7 +97,8 @@ namespace Microsoft.Office.Interop.Outlook
 		}
 
 		public CommandBars CommandBars { get; }
-		public MAPIFolder CurrentFolder { get; private set; }
+		private MAPIFolder m_folder;
+		public MAPIFolder CurrentFolder { get { return m_folder; } set { SetCurrentFolder(value); } }
 		public Selection Selection { get; private set; }
 
 		public event ExplorerEvents_ActivateEventHandler Activate;
@@ -109,7 +112,7 @@ namespace Microsoft.Office.Interop.Outlook
 		/// </summary>
 		public void SetCurrentFolder(MAPIFolder folder)
 		{
-			CurrentFolder = folder;
+			m_folder = folder;
 			Selection = new SelectionClass();
 			FolderSwitch?.Invoke();
 			SelectionChange?.Invoke();

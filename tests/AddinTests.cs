@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using JaldaRel.Windows.Forms;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Win32;
+using Redemption;
+using Xunit;
+
+namespace DuplicateRemover.Tests
+{
+    /// <summary>
+    /// The program's sides towards Outlook: FormMain's copy-data commands of the add-in (jobs 16
+    /// and 18), the add-in class in Outlook's process (job 23) and the backup folder shown in the
+    /// explorer (job 18).
+    /// </summary>
+    public class AddinTests
+    {
+        const string Contacts = "<folder name=\"Contacts\" class=\"IPF.Contact\">" +
+            "<item><prop name=\"FirstName\">John</prop><prop name=\"LastName\">Smith</prop><prop name=\"Email1Address\">john@example.com</prop></item>" +
+            "<item><prop name=\"FirstName\">John</prop><prop name=\"LastName\">Smith</prop><prop name=\"Email1Address\">john@example.com</prop></item>" +
+            "</folder>";
+
+        /// <summary>
+        /// Job 16: the add-in (a second copy-data window) asks for a silent run with its tag. The
+        /// licence refuses a silent run (CanBeFullySilent), so wizard 1 opens as usual; when the
+        /// user closes it, the result goes back with the tag. Job 18: then the folder to show goes
+        /// to the add-in's window.
+        /// </summary>
+        [Fact]
+        public void AddinCommandRunsWizardAndGetsResultWithTag()
+        {
+            string sProfile = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/>").ProfileName;
+            string sResult = null, sShown = null, sInboxID = null;
+            bool bSilentAllowed = true, bWizardShown = false;
+            TestEnv.RunAsMainThread(() =>
+            {
+                EWizard eWizard;
+                bSilentAllowed = Wizard.CanBeFullySilent(EWizardMode.Normal, out eWizard);
+                var main = new FormMain(false, IntPtr.Zero);
+                var addin = new FormCopyData("Addin");
+                addin.OnCopyData += (o, e) =>
+                {
+                    if (e.Cmd == "OnWizardAsyncResult")
+                        sResult = e.SafeArgs(0) + "," + e.SafeArgs(1);
+                    else if (e.Cmd == "SetActiveExplorerFolder")
+                        sShown = e.SafeArgs(0);
+                    e.Result = new IntPtr(1);
+                };
+                var timer = new Timer { Interval = 300 };
+                timer.Tick += delegate
+                {
+                    foreach (Form frm in Application.OpenForms)
+                    {
+                        if (frm is FormWizard && frm.Visible)
+                        {
+                            bWizardShown = true;
+                            frm.Close();
+                        }
+                    }
+                    if (sResult == null)
+                        return;
+                    timer.Stop();
+                    RDOFolder inbox = Globals.Sessions.GetSession(sProfile, true).GetDefaultFolder(rdoDefaultFolders.olFolderInbox);
+                    sInboxID = inbox.EntryID;
+                    Globals.SetActiveExplorerFolder(inbox);
+                    addin.SendCopyData(main.Handle, "Close");
+                    addin.Close();
+                };
+                timer.Start();
+                addin.SendCopyData(main.Handle, "RunWizardEx", sProfile, "Normal", "", "", "", "olFolderInbox", "", "", "", "", "1", "tag7");
+                return main;
+            });
+            Assert.False(bSilentAllowed);
+            Assert.True(bWizardShown);
+            Assert.Equal((int)EWizardResult.OK + ",tag7", sResult);
+            Assert.Equal(sInboxID, sShown);
+        }
+
+        /// <summary>Job 18 in Outlook's process: the backup folder is opened in the active explorer.</summary>
+        [Fact]
+        public void BackupFolderIsShownInTheExplorer()
+        {
+            RDOSession s = TestEnv.Profile(Contacts);
+            RDOFolder contacts = TestEnv.Folder(s, "Contacts");
+            var explorer = new ExplorerClass(new CommandBarsClass(), null);
+            int nSwitches = 0;
+            explorer.FolderSwitch += () => nSwitches++;
+            Globals.ActiveExplorer = explorer;
+            try
+            {
+                RDOFolder backup = Wizard.Tools.GetBackupFolder(contacts);
+                Globals.SetActiveExplorerFolder(backup);
+                Assert.Equal(backup.EntryID, explorer.CurrentFolder.EntryID);
+                Assert.Equal(OlItemType.olContactItem, explorer.CurrentFolder.DefaultItemType);
+                Assert.Equal(1, nSwitches);
+            }
+            finally
+            {
+                Globals.ActiveExplorer = null;
+            }
+        }
+
+        /// <summary>
+        /// Job 23: Outlook 2003 loads the add-in with one explorer on the Contacts folder; the
+        /// selection enables the contact buttons, and a click on Quick opens the contacts wizard
+        /// on the explorer's folder.
+        /// </summary>
+        [Fact]
+        public void ExplorerMenuButtonsFollowSelectionAndQuickRunsTheWizard()
+        {
+            TestEnv.Init();
+            File.WriteAllText(Path.Combine(TestEnv.ProfilesDir, "Outlook.xml"),
+                "<profile name=\"Outlook\"><store name=\"Personal Folders\"><folder name=\"Top of Personal Folders\">" + Contacts +
+                "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
+            Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CurVer").SetValue("", "Outlook.Application.11");
+            bool bOneEnables = false, bTwoEnable = false, bWizardOnFolder = false;
+            try
+            {
+                TestEnv.RunAsMainThread(() =>
+                {
+                    RDOSession session = new RDOSession();
+                    session.Logon();
+                    RDOFolder contacts = session.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
+                    var folder = new MAPIFolderClass(contacts.EntryID, contacts.StoreID, OlItemType.olContactItem, contacts.Name);
+                    var bars = new CommandBarsClass();
+                    CommandBarClass barMenu = bars.Add("Menu Bar");
+                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30003).Caption = "Edit";
+                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30141).Caption = "Actions";
+                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30010).Caption = "Help";
+                    bars.Add("Standard");
+                    bars.Add("Context Menu");
+                    var explorer = new ExplorerClass(bars, folder);
+                    Connect.Instance.OnConnection(new ApplicationClass(), explorer);
+                    bars.RaiseOnUpdate();
+
+                    explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder));
+                    bOneEnables = Button(barMenu, "SimilarWizardSel").Enabled && !Button(barMenu, "MergeContacts").Enabled;
+                    explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder), new ContactItemClass(contacts.Items[2].EntryID, folder));
+                    bTwoEnable = !Button(barMenu, "SimilarWizardSel").Enabled && Button(barMenu, "MergeContacts").Enabled;
+                    Button(barMenu, "Quick").RaiseClick();
+
+                    var timer = new Timer { Interval = 300 };
+                    timer.Tick += delegate
+                    {
+                        foreach (Form frm in Application.OpenForms)
+                        {
+                            if (frm is FormWizard2 && frm.Visible)
+                            {
+                                timer.Stop();
+                                bWizardOnFolder = Wizard.fp.oFolder != null && Wizard.fp.oFolder.EntryID == contacts.EntryID;
+                                frm.Close();
+                                Connect.Instance.OnDisconnection();
+                                Application.ExitThread();
+                                return;
+                            }
+                        }
+                    };
+                    timer.Start();
+                    return null;
+                });
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
+            }
+            Assert.True(bOneEnables, "one contact: similar to selected");
+            Assert.True(bTwoEnable, "two contacts: merge");
+            Assert.True(bWizardOnFolder, "Quick opens the contacts wizard on the explorer's folder");
+        }
+
+        /// <summary>The add-in's button with this Parameter in the menu bar's popups.</summary>
+        static CommandBarButtonClass Button(CommandBar bar, string sParameter)
+        {
+            foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
+            {
+                CommandBarButtonClass btn = ctrl is CommandBarPopup popup ? Button(popup.CommandBar, sParameter) : ctrl as CommandBarButtonClass;
+                if (btn != null && btn.Parameter == sParameter)
+                    return btn;
+            }
+            return null;
+        }
+    }
+}
