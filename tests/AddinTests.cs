@@ -57,6 +57,7 @@ namespace DuplicateRemover.Tests
                         {
                             bWizardShown = true;
                             frm.Close();
+                            return;
                         }
                     }
                     if (sResult == null)
@@ -116,6 +117,7 @@ namespace DuplicateRemover.Tests
                 "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
             Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CurVer").SetValue("", "Outlook.Application.11");
             bool bOneEnables = false, bTwoEnable = false, bWizardOnFolder = false;
+            string sWizard = null;
             try
             {
                 TestEnv.RunAsMainThread(() =>
@@ -146,9 +148,11 @@ namespace DuplicateRemover.Tests
                     {
                         foreach (Form frm in Application.OpenForms)
                         {
-                            if (frm is FormWizard2 && frm.Visible)
+                            Console.WriteLine("DBG " + frm.GetType().Name + " " + frm.Visible);
+                            if (frm is CtlWizardBase && frm.Visible)
                             {
                                 timer.Stop();
+                                sWizard = frm.GetType().Name;
                                 bWizardOnFolder = Wizard.fp.oFolder != null && Wizard.fp.oFolder.EntryID == contacts.EntryID;
                                 frm.Close();
                                 Connect.Instance.OnDisconnection();
@@ -167,6 +171,7 @@ namespace DuplicateRemover.Tests
             }
             Assert.True(bOneEnables, "one contact: similar to selected");
             Assert.True(bTwoEnable, "two contacts: merge");
+            Assert.Equal("FormWizard2", sWizard);
             Assert.True(bWizardOnFolder, "Quick opens the contacts wizard on the explorer's folder");
         }
 

@@ -199,6 +199,13 @@ namespace DuplicateRemover.Tests
             return Enumerable.Range(0, Wizard.fp.oFoundGroups.Count).Select(i => Wizard.fp.oFoundGroups[i]).ToList();
         }
 
+        /// <summary>The folder of the original of the group whose original has this subject.</summary>
+        public static string OriginalFolder(RDOSession s, string sSubject)
+        {
+            CFoundItem o = Groups().Select(g => g.Original).Single(i => s.GetMessageFromID(i.EntryID, i.StoreID).Subject == sSubject);
+            return s.GetFolderFromID(o.FolderEntryID, o.StoreID).Name;
+        }
+
         public static void Pump(Func<bool> done, int nSeconds = 30)
         {
             DateTime dtEnd = DateTime.Now.AddSeconds(nSeconds);

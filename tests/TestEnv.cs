@@ -33,6 +33,8 @@ namespace DuplicateRemover.Tests
                 IntPtr hwndSplash = IntPtr.Zero;
                 if (!Globals.Init(ref hwndSplash))
                     throw new InvalidOperationException("Globals.Init failed, see " + Globals.LogFolder);
+                // the usage statistics would go to the internet
+                Globals.Options.PostEvents2GoogleAnalytics = false;
                 s_bInit = true;
             }
         }

@@ -9,11 +9,18 @@ namespace DuplicateRemover.Tests
     /// Wizard 1 over one folder (jobs 3 and 7): the search through Wizard.DR, then the group loop
     /// that Wizard.DR.Process_ runs behind its licence check.
     /// </summary>
-    public class WizardDRTests
+    public class WizardDRTests : System.IDisposable
     {
-        /// <summary>Reports nothing; the wizard's progress page stands here.</summary>
-        internal class NoProgress : IWizardProgress
+        public void Dispose()
         {
+            Wizard.fp.nMode = EWizardMode.Normal;
+            Wizard.fp.bSilentMode = false;
+        }
+
+        /// <summary>Stands for the wizard's progress page; counts how the found groups were kept up to date.</summary>
+        internal class NoProgress : IWizardProgressEx
+        {
+            public int cUpdated, cReloaded;
             public Form GetWizard() { return null; }
             public void Pause() { }
             public void Resume() { }
@@ -22,6 +29,8 @@ namespace DuplicateRemover.Tests
             public void OnItemProcessed(string itemKey, string groupKey) { }
             public bool NeedsRedraw() { return false; }
             public void DoEvents(int nMaxInterval) { }
+            public void OnFoundGroupsUpdated(System.Collections.Generic.List<TSearchBuildChange> lstChanges) { cUpdated++; }
+            public void OnFoundGroupsReloaded() { cReloaded++; }
         }
 
         const string Calendar =
@@ -35,10 +44,12 @@ namespace DuplicateRemover.Tests
             "<item><prop name=\"Subject\">Dentist</prop><prop name=\"Start\">2024-05-04T08:00:00</prop><prop name=\"Duration\">60</prop></item>" +
             "</folder>";
 
-        /// <summary>Wizard 1 as RunWizardEx_ and the welcome page set it up, then DR.Init and DR.Search.</summary>
-        internal static RDOFolder Search(string sFolders, string sFolder, EWizardMode nMode)
+        /// <summary>
+        /// Wizard 1 as RunWizardEx_ and the welcome page set it up (the folder's template, changed
+        /// by tweak), then DR.Init and DR.Search.
+        /// </summary>
+        internal static RDOFolder Search(RDOSession s, string sFolder, EWizardMode nMode, NoProgress progress = null, System.Action<CProfile> tweak = null)
         {
-            RDOSession s = TestEnv.Profile(sFolders);
             RDOFolder f = TestEnv.Folder(s, sFolder);
             Wizard.fp.RdoSession = s;
             Wizard.fp.eWizard = EWizard.FormWizard;
@@ -46,8 +57,11 @@ namespace DuplicateRemover.Tests
             Wizard.fp.oFolder = f;
             Wizard.fp.Progress_iSearch = 1;
             Wizard.fp.Progress_iFolder = -1;
-            Assert.True(Wizard.DR.Init(Globals.ProfileTemplates.CreateFolderProfile(f)));
-            Assert.True(Wizard.DR.Search(new NoProgress()));
+            CProfile profile = Globals.ProfileTemplates.CreateFolderProfile(f);
+            if (tweak != null)
+                tweak(profile);
+            Assert.True(Wizard.DR.Init(profile));
+            Assert.True(Wizard.DR.Search(progress ?? new NoProgress()));
             return f;
         }
 
@@ -86,9 +100,9 @@ namespace DuplicateRemover.Tests
             return n;
         }
 
-        static string[] Items(RDOSession s, string sFolder)
+        /// <summary>The folder's appointments as "subject location", contacts as "suffix email1 email2 mobile".</summary>
+        static string[] Items(RDOFolder f)
         {
-            RDOFolder f = sFolder.Contains("\\") ? Wizard.Tools.GetBackupFolder(TestEnv.Folder(s, sFolder.Split('\\')[1])) : TestEnv.Folder(s, sFolder);
             return Enumerable.Range(1, f.Items.Count).Select(i => f.Items[i]).Select(m => m is RDOContactItem
                 ? ((RDOContactItem)m).Suffix + " " + ((RDOContactItem)m).Email1Address + " " + ((RDOContactItem)m).Email2Address + " " + ((RDOContactItem)m).MobileTelephoneNumber
                 : m.Subject + " " + ((RDOAppointmentItem)m).Location).OrderBy(x => x).ToArray();
@@ -97,7 +111,7 @@ namespace DuplicateRemover.Tests
         [Fact]
         public void Job3_CalendarDuplicatesDeletedMergedConflictsCounted()
         {
-            RDOFolder f = Search(Calendar, "Calendar", EWizardMode.Normal);
+            RDOFolder f = Search(TestEnv.Profile(Calendar), "Calendar", EWizardMode.Normal);
             Assert.Equal(3, Wizard.fp.oFoundGroups.Count);
             Assert.Equal(3, Wizard.fp.Stats.Duplicates);
 
@@ -106,9 +120,9 @@ namespace DuplicateRemover.Tests
             Assert.Equal(7, f.Items.Count);
 
             Assert.Equal(new[] { 1, 1, 1 }, ProcessBehindCheck());
-            Assert.Equal(new[] { "Dentist ", "Lunch Cafe", "Meeting Room 1", "Review Room 2", "Review Room 2" }, Items(Wizard.fp.RdoSession, "Calendar"));
+            Assert.Equal(new[] { "Dentist ", "Lunch Cafe", "Meeting Room 1", "Review Room 2", "Review Room 2" }, Items(f));
             // the identical Meeting, the merged Lunch and the backup of Lunch's original
-            Assert.Equal(new[] { "Lunch ", "Lunch Cafe", "Meeting Room 1" }, Items(Wizard.fp.RdoSession, "Deleted Items"));
+            Assert.Equal(new[] { "Lunch ", "Lunch Cafe", "Meeting Room 1" }, Items(TestEnv.Folder(Wizard.fp.RdoSession, "Deleted Items")));
         }
 
         [Fact]
@@ -119,15 +133,74 @@ namespace DuplicateRemover.Tests
                 "<item><prop name=\"FirstName\">John</prop><prop name=\"LastName\">Smith</prop><prop name=\"Suffix\">Sr.</prop><prop name=\"Email1Address\">john@b.com</prop><prop name=\"MobileTelephoneNumber\">222</prop></item>" +
                 "<item><prop name=\"FirstName\">Mary</prop><prop name=\"LastName\">Major</prop></item></folder>";
             // the Normal mode counts the conflict (Suffix) and keeps both
-            Search(Contacts, "Contacts", EWizardMode.Normal);
+            Search(TestEnv.Profile(Contacts), "Contacts", EWizardMode.Normal);
             Assert.Equal(new[] { 0, 0, 1 }, ProcessBehindCheck());
             Assert.Equal(3, TestEnv.Folder(Wizard.fp.RdoSession, "Contacts").Items.Count);
 
-            Search(Contacts, "Contacts", EWizardMode.MergeConflicts);
+            // Merge Conflicts: the original takes what fits and keeps its Suffix
+            RDOFolder f = Search(TestEnv.Profile(Contacts), "Contacts", EWizardMode.MergeConflicts);
             Assert.Equal(new[] { 0, 1, 0 }, ProcessBehindCheck());
-            Assert.Equal(new[] { "Jr. john@a.com john@b.com 222" }, Items(Wizard.fp.RdoSession, "Contacts").Where(x => x.Contains("Jr.")));
-            // the duplicate and the backup of the original
-            Assert.Equal(new[] { "Jr. john@a.com  ", "Sr. john@b.com  222" }, Items(Wizard.fp.RdoSession, "Duplicate Issues\\Contacts"));
+            Assert.Equal(new[] { "   ", "Jr. john@a.com john@b.com 222" }, Items(f));
+            // the duplicate and the backup of the original in Duplicate Issues\Backup\Contacts
+            RDOFolder b = Wizard.Tools.GetBackupFolder(f);
+            Assert.Equal("\\\\Personal Folders\\Duplicate Issues\\Backup\\Contacts", Globals.GetFolderPath(b));
+            Assert.Equal(new[] { "Jr. john@a.com  ", "Sr. john@b.com  222" }, Items(b));
+        }
+
+        [Fact]
+        public void Job3_UnsupportedFolderRefused()
+        {
+            // a silent run (behind CanBeFullySilent's licence check) given the store's root folder
+            RDOSession s = TestEnv.Profile("");
+            Wizard.fp.RdoSession = s;
+            Wizard.fp.nMode = EWizardMode.Normal;
+            Wizard.fp.bSilentMode = true;
+            Wizard.fp.oFolder = s.Stores.DefaultStore.IPMRootFolder;
+            Wizard.fp.eWizardResult = EWizardResult.Running;
+            using (FormWizard w = new FormWizard(null, "welcome"))
+            {
+                w.Show();
+                w.CurrentPage.OnWizardButtonClick(EWizardButton.wbNext);
+                Application.DoEvents();
+                Assert.Equal(EWizardResult.errUnsupportedFolder, Wizard.fp.eWizardResult);
+            }
+        }
+
+        [Fact]
+        public void Job17_TemplatePerFolderAndXmlRoundTrip()
+        {
+            RDOSession s = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"><folder name=\"Sub\" class=\"IPF.Note\"/></folder>" +
+                "<folder name=\"Sent Items\" class=\"IPF.Note\"><folder name=\"Old\" class=\"IPF.Note\"/></folder><folder name=\"Outbox\" class=\"IPF.Note\"/>" +
+                "<folder name=\"Calendar\" class=\"IPF.Appointment\"/><folder name=\"Contacts\" class=\"IPF.Contact\"/><folder name=\"Notes\" class=\"IPF.StickyNote\"/>");
+            System.Func<RDOFolder, CProfile> create = Globals.ProfileTemplates.CreateFolderProfile;
+            RDOFolder inbox = TestEnv.Folder(s, "Inbox"), sent = TestEnv.Folder(s, "Sent Items");
+            Assert.Equal(inbox.EntryID, create(inbox).Folders.First.EntryID);
+            Assert.Equal(EPropsetDR.Mails_In, create(inbox).Searches[0].Propset);
+            Assert.Equal(EPropsetDR.Mails_In, create(inbox.Folders.Item("Sub")).Searches[0].Propset);
+            Assert.Equal(EPropsetDR.Mails_Out, create(sent).Searches[0].Propset);
+            Assert.Equal(EPropsetDR.Mails_Out, create(sent.Folders.Item("Old")).Searches[0].Propset);
+            Assert.Equal(EPropsetDR.Mails_Out, create(TestEnv.Folder(s, "Outbox")).Searches[0].Propset);
+            CProfile cal = create(TestEnv.Folder(s, "Calendar"));
+            Assert.Equal(new[] { EPropsetDR.Appointments_NonAlldaylike, EPropsetDR.Appointments_Alldaylike }, cal.Searches.Select(x => x.Propset.Value).ToArray());
+            Assert.Equal(EProfileOriginalDefinition.Appointments, cal.OriginalDefinition);
+            CProfile cont = create(TestEnv.Folder(s, "Contacts"));
+            Assert.True(cont.SearchDL);
+            Assert.Equal(PropsDR.GetExceptions(rdoItemType.olContactItem), cont.Exceptions);
+            Assert.Equal(rdoItemType.olNoteItem, create(TestEnv.Folder(s, "Notes")).ItemType);
+            Assert.Null(create(s.Stores.DefaultStore.IPMRootFolder));
+
+            // a profile and the templates written to XML and read back write the same XML
+            const EProfileXmlFlags f = EProfileXmlFlags.WriteHeader | EProfileXmlFlags.WriteCreateEntryID | EProfileXmlFlags.WriteFolder | EProfileXmlFlags.WriteSelected;
+            cal.DayRange = 7;
+            cal.ActionSettings.Categories.Add("Red");
+            var doc = new System.Xml.XmlDocument();
+            System.Xml.XmlElement x = cal.ToXmlElement(doc, f);
+            CProfile back = new CProfile();
+            Assert.True(back.FromXmlElement(x, rdoItemType.olMailItem, EProfileXmlFlags.None));
+            Assert.Equal(x.OuterXml, back.ToXmlElement(doc, f).OuterXml);
+            var templates = new CProfileTemplates();
+            Assert.True(templates.FromXmlDocument(Globals.ProfileTemplates.ToXmlDocument()));
+            Assert.Equal(Globals.ProfileTemplates.ToXmlDocument().OuterXml, templates.ToXmlDocument().OuterXml);
         }
     }
 }

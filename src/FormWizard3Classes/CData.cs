@@ -71,12 +71,15 @@ namespace DuplicateRemover.FormWizard3Classes {
         }
       }
       CompareAlgorithm = profile.CompareAlgorithm;
-      SelectedProps = profile.Searches[0].Selected;
+      // A property set (the templates of the automatic wizard) is taken as the custom list it
+      // stands for, which the properties page can show.
+      bool bPropset = profile.Searches[0].Selected == EPropsSelected.Propset;
+      SelectedProps = bPropset ? EPropsSelected.Custom : profile.Searches[0].Selected;
       SelectedProps_ItemType = profile.ItemType;
       // Nested settings are copied into new objects, so edits in the wizard do not change the
       // source profile.
       SelectedProps_CustomList = new CCompareProperties();
-      SelectedProps_CustomList.CopyFrom(profile.Searches[0].CustomProps);
+      SelectedProps_CustomList.CopyFrom(bPropset ? profile.Searches[0].GetSelectedProps(profile.ItemType) : profile.Searches[0].CustomProps);
       OD = profile.OriginalDefinition;
       OD_ItemType = profile.ItemType;
       OD_FieldValue = new CProfileFieldValue();

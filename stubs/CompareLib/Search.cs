@@ -123,7 +123,8 @@ namespace CompareLibStub
             {
                 string[] sa = Values(a), sb = Values(b);
                 if (IsAny && !bIdentical)
-                    return sa.Intersect(sb).Any() ? EState.Equal : EState.OneSided;   // nothing in common is no proof of a difference
+                    // nothing in common is no proof of a difference, but for the senders of a mail
+                    return sa.Intersect(sb).Any() ? EState.Equal : IdN == Mapi.CLPROPEX_MAIL_SENDERS ? EState.Different : EState.OneSided;
                 return new HashSet<string>(sa).SetEquals(sb) ? EState.Equal : EState.Different;
             }
             if (a is string sa1 && b is string sb1)

@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Windows.Forms;
+using Redemption;
+using Xunit;
+
+namespace DuplicateRemover.Tests
+{
+    /// <summary>
+    /// The advanced (DK) wizard, FormWizard3 (job 12): its pages build the profile that the review
+    /// window searches with.
+    /// </summary>
+    public class ManualWizardTests
+    {
+        [Fact]
+        public void WizardSetsUpFoldersPriorityOriginalAndActionThenOpensTheReview()
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            RDOFolder tasks = TestEnv.Folder(s, "Tasks"), tasks2 = TestEnv.Folder(s, "Tasks 2");
+            // As "Manually" in the selector opens it, with the explorer's folder chosen.
+            Globals.frmDummy.ShowFormWizard3(s.ProfileName, Dk.ID(tasks), Dk.ID(tasks), null, FormWizard3.EPageKey.Folders);
+            FormWizard3 wiz = null;
+            Dk.Pump(() => (wiz = Application.OpenForms.OfType<FormWizard3>().FirstOrDefault()) != null
+                && Dk.Find<CtlOutlookFolders>(wiz).SelectedFoldersCount == 1);
+
+            Assert.True(Dk.Find<CtlOutlookFolders>(wiz).SelectFolder(tasks2.EntryID, tasks2.StoreID));
+            Dk.Find<ComboBox>(wiz, "cboSeparatly").SelectedIndex = 1; // items in any of the folders
+            Assert.Null(Dk.Next(wiz));
+            ListView lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
+            Assert.Equal(new[] { "Tasks", "Tasks 2" }, lvFolders.Items.Cast<ListViewItem>().Select(i => i.Text));
+            lvFolders.SelectedItems.Clear();
+            lvFolders.Items[1].Selected = true;
+            Dk.Pump(() => Dk.Find<Button>(wiz.CurrentPage, "btnTop").Enabled);
+            Dk.Click(wiz.CurrentPage, "btnTop");
+            Assert.Null(Dk.Next(wiz));
+            Assert.IsType<CtlWizard3PageProps>(wiz.CurrentPage);
+            Assert.Null(Dk.Next(wiz));
+            Dk.Find<RadioButton>(wiz.CurrentPage, "optOldest").Checked = true;
+            Assert.Null(Dk.Next(wiz));
+            Dk.Find<RadioButton>(wiz.CurrentPage, "optMarkDups").Checked = true;
+            FormProgress frm = Dk.Review(() => { Assert.Null(Dk.Next(wiz)); return EWizardResult.Running; });
+
+            CProfile p = Wizard.fp.oProfile;
+            Assert.Equal(new[] { tasks2.EntryID, tasks.EntryID }, Enumerable.Range(0, p.Folders.Count).Select(i => p.Folders[i].EntryID));
+            Assert.False(p.SearchSeparately);
+            Assert.Equal(EProfileOriginalDefinition.Oldest, p.OriginalDefinition);
+            Assert.Equal(EProfileAction.MarkWithFlag, p.Action);
+            Assert.Null(p.Action4Original);
+            Assert.False(wiz.Visible);
+            // The older milk in Tasks is the original though Tasks 2 comes first.
+            Assert.Equal("Tasks", Dk.OriginalFolder(s, "Buy milk"));
+            frm.Close();
+        }
+    }
+}
