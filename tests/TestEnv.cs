@@ -79,6 +79,7 @@ namespace DuplicateRemover.Tests
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             bool bEnded = thread.Join(nTimeoutMs);
             IntPtr hwnd = IntPtr.Zero;
