@@ -60,8 +60,8 @@ namespace DuplicateRemover
                 }
 
                 // The previous folder's COM object is released before it is replaced, so that
-                // reference is not left open.
-                if (fp.oFolder != null)
+                // reference is not left open; a folder just picked is kept.
+                if (fp.oFolder != null && Data.SelectedFoldersCount > 0)
                 {
                     Globals.ReleaseCOM(fp.oFolder);
                     fp.oFolder = null;
@@ -72,8 +72,8 @@ namespace DuplicateRemover
                     // Only the first selected folder is opened; its type decides which wizard
                     // follows.
                     fp.oFolder = fp.RdoSession.GetFolderFromID(Data.SelectedFolders[0].EntryID, Data.SelectedFolders[0].StoreID);
-                    bContactFolder = Globals.IsContactFolder(fp.oFolder);
                 }
+                bContactFolder = fp.oFolder != null && Globals.IsContactFolder(fp.oFolder);
 
                 // The wizard is closed before the shared settings are rewritten and the next
                 // wizard is shown.

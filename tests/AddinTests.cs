@@ -148,7 +148,6 @@ namespace DuplicateRemover.Tests
                     {
                         foreach (Form frm in Application.OpenForms)
                         {
-                            Console.WriteLine("DBG " + frm.GetType().Name + " " + frm.Visible);
                             if (frm is CtlWizardBase && frm.Visible)
                             {
                                 timer.Stop();

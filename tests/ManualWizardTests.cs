@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Redemption;
@@ -9,8 +10,13 @@ namespace DuplicateRemover.Tests
     /// The advanced (DK) wizard, FormWizard3 (job 12): its pages build the profile that the review
     /// window searches with.
     /// </summary>
-    public class ManualWizardTests
+    public class ManualWizardTests : IDisposable
     {
+        public void Dispose()
+        {
+            Dk.CloseLeftOvers();
+        }
+
         [Fact]
         public void WizardSetsUpFoldersPriorityOriginalAndActionThenOpensTheReview()
         {
@@ -49,6 +55,67 @@ namespace DuplicateRemover.Tests
             // The older milk in Tasks is the original though Tasks 2 comes first.
             Assert.Equal("Tasks", Dk.OriginalFolder(s, "Buy milk"));
             frm.Close();
+        }
+
+        [Fact]
+        public void OriginalByFieldValueNeedsAFieldAndAValueOfItsType()
+        {
+            FormWizard3 wiz = Dk.Show(Dk.Profile(Dk.TwoTaskFolders(), "Tasks", "Tasks 2"), FormWizard3.EPageKey.Props);
+            Assert.Null(Dk.Next(wiz));
+            Dk.Find<RadioButton>(wiz.CurrentPage, "optFieldValue").Checked = true;
+            Assert.NotNull(Dk.Next(wiz));
+            ComboBox cboField = Dk.Find<ComboBox>(wiz.CurrentPage, "cboField"), cboValue = Dk.Find<ComboBox>(wiz.CurrentPage, "cboValue");
+            cboField.SelectedIndex = cboField.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "Due Date");
+            cboValue.Text = "soon";
+            Assert.NotNull(Dk.Next(wiz));
+            Assert.IsType<CtlWizard3PageOriginal>(wiz.CurrentPage);
+            cboField.SelectedIndex = cboField.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "Owner");
+            cboValue.Text = "Ann";
+            Assert.Null(Dk.Next(wiz));
+            Assert.IsType<CtlWizard3PageActions>(wiz.CurrentPage);
+            CProfile p = wiz.Data.ToProfile();
+            wiz.Close();
+            Assert.Equal(EProfileOriginalDefinition.FieldValue, p.OriginalDefinition);
+            Assert.Equal(Props.TASK_OWNER, p.FieldValue.Key);
+            Assert.Equal("Ann", p.FieldValue.Value);
+        }
+
+        [Theory]
+        [InlineData("optDeleteSoft", EProfileAction.DeleteSoft, null)]
+        [InlineData("optDeleteHard", EProfileAction.DeleteHard, null)]
+        [InlineData("optMoveAll", EProfileAction.MoveToFolder, EProfileAction.MoveToFolder)]
+        [InlineData("optMoveDups", EProfileAction.MoveToFolder, null)]
+        [InlineData("optMarkAll", EProfileAction.MarkWithFlag, EProfileAction.MarkWithFlag)]
+        [InlineData("optMarkDups", EProfileAction.MarkWithFlag, null)]
+        [InlineData("optCategoryAll", EProfileAction.MarkWithCategory, EProfileAction.MarkWithCategory)]
+        [InlineData("optCategoryDups", EProfileAction.MarkWithCategory, null)]
+        public void ActionsPageSetsTheActionAndWhetherOriginalsTakeIt(string sOption, object eAction, object eForOriginal)
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            CProfile p0 = Dk.Profile(s, "Tasks", "Tasks 2");
+            p0.ActionSettings.Folder.CopyFrom(new CProfileFolder(TestEnv.Folder(s, "Archive")));
+            p0.ActionSettings.Categories.Add("Red");
+            FormWizard3 wiz = Dk.Show(p0, FormWizard3.EPageKey.Actions);
+            Dk.Find<RadioButton>(wiz.CurrentPage, sOption).Checked = true;
+            ((Button)wiz.GetWizardButton(EWizardButton.wbBackClassic)).PerformClick();
+            CProfile p = wiz.Data.ToProfile();
+            wiz.Close();
+            Assert.Equal((EProfileAction)eAction, p.Action);
+            Assert.Equal((EProfileAction?)eForOriginal, p.Action4Original);
+            Assert.Equal(TestEnv.Folder(s, "Archive").EntryID, p.ActionSettings.Folder.EntryID);
+        }
+
+        [Theory]
+        [InlineData("optMoveDups")]
+        [InlineData("optCategoryDups")]
+        public void MovingNeedsAFolderAndCategorizingNeedsACategory(string sOption)
+        {
+            FormWizard3 wiz = Dk.Show(Dk.Profile(Dk.TwoTaskFolders(), "Tasks", "Tasks 2"), FormWizard3.EPageKey.Actions);
+            Dk.Find<RadioButton>(wiz.CurrentPage, sOption).Checked = true;
+            Assert.NotNull(Dk.Next(wiz));
+            Assert.IsType<CtlWizard3PageActions>(wiz.CurrentPage);
+            Assert.Null(Application.OpenForms.OfType<FormProgress>().FirstOrDefault());
+            wiz.Close();
         }
     }
 }

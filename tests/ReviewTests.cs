@@ -16,8 +16,13 @@ namespace DuplicateRemover.Tests
     /// The review window of the advanced (DK) search (jobs 13, 14, 15): the groups found over the
     /// profile's folders, exclusions for good, saved profiles run and shown through Wizard.
     /// </summary>
-    public class ReviewTests
+    public class ReviewTests : IDisposable
     {
+        public void Dispose()
+        {
+            Dk.CloseLeftOvers();
+        }
+
         [Fact]
         public void ReviewListsGroupsRefusesFreeProcessingAndReportsEachFolder()
         {
@@ -98,9 +103,7 @@ namespace DuplicateRemover.Tests
                 frm.Close();
                 Dk.Pump(() => results.Count == 1);
 
-                Assert.Equal(EWizardResult.Running, Wizard.ShowProfile(p, "show", FormWizard3.EPageKey.Props));
-                FormWizard3 wiz = Application.OpenForms.OfType<FormWizard3>().Single();
-                Dk.Pump(() => wiz.CurrentPage is CtlWizard3PageProps);
+                FormWizard3 wiz = Dk.Show(p, FormWizard3.EPageKey.Props, "show");
                 // The template's property set is offered checked, so Next goes on.
                 Assert.Null(Dk.Next(wiz));
                 Assert.IsType<CtlWizard3PageOriginal>(wiz.CurrentPage);
@@ -112,6 +115,66 @@ namespace DuplicateRemover.Tests
                 Wizard.OnWizardAsyncResult -= h;
             }
             Assert.Equal(new[] { "OK:run", "OK:show" }, results);
+        }
+    }
+
+    /// <summary>
+    /// The rules the review rests on: folder priority and the original rule decide the original;
+    /// the profile's action is applied behind the licence check.
+    /// </summary>
+    public class ReviewRuleTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Dk.CloseLeftOvers();
+        }
+
+        [Theory]
+        [InlineData("Tasks", "Tasks 2")]
+        [InlineData("Tasks 2", "Tasks")]
+        public void FolderPriorityDecidesTheOriginalOfEqualItems(string sFirst, string sSecond)
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            FormProgress frm = Dk.Review(() => Wizard.RunProfile(Dk.Profile(s, sFirst, sSecond)));
+            Assert.Equal(sFirst, Dk.OriginalFolder(s, "Call Bob"));
+            frm.Close();
+        }
+
+        /// <summary>The milk in Tasks 2 is the fuller, newer one and has Owner Ann; Tasks comes first.</summary>
+        [Theory]
+        [InlineData(EProfileOriginalDefinition.MostFilled)]
+        [InlineData(EProfileOriginalDefinition.LastModified)]
+        [InlineData(EProfileOriginalDefinition.FieldValue)]
+        public void OriginalRuleWinsOverFolderPriority(object eOD)
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            CProfile p = Dk.Profile(s, "Tasks", "Tasks 2");
+            p.OriginalDefinition = (EProfileOriginalDefinition)eOD;
+            p.FieldValue.Key = Props.TASK_OWNER;
+            p.FieldValue.SetValue("Ann", EProfileFieldValueType.ptString);
+            FormProgress frm = Dk.Review(() => Wizard.RunProfile(p));
+            Assert.Equal("Tasks 2", Dk.OriginalFolder(s, "Buy milk"));
+            frm.Close();
+        }
+
+        /// <summary>Originals: milk in Tasks 2, Bob in Tasks; flagged items are marked *.</summary>
+        [Theory]
+        [InlineData(EProfileAction.DeleteSoft, false, "Tasks: Call Bob, Write report | Tasks 2: Buy milk, Pay rent | Archive:  | Deleted Items: Buy milk, Call Bob")]
+        [InlineData(EProfileAction.DeleteHard, false, "Tasks: Call Bob, Write report | Tasks 2: Buy milk, Pay rent | Archive:  | Deleted Items: ")]
+        [InlineData(EProfileAction.MoveToFolder, true, "Tasks: Write report | Tasks 2: Pay rent | Archive: Buy milk, Buy milk, Call Bob, Call Bob | Deleted Items: ")]
+        [InlineData(EProfileAction.MarkWithFlag, true, "Tasks: *Buy milk, *Call Bob, Write report | Tasks 2: *Buy milk, *Call Bob, Pay rent | Archive:  | Deleted Items: ")]
+        public void ProcessingBehindTheLicenceCheckAppliesTheAction(object eAction, bool bOriginalsToo, string sExpected)
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            CProfile p = Dk.Profile(s, "Tasks", "Tasks 2");
+            p.Action = (EProfileAction)eAction;
+            p.ActionSettings.MoveOriginal = p.ActionSettings.FlagOriginal = bOriginalsToo;
+            p.ActionSettings.Folder.CopyFrom(new CProfileFolder(TestEnv.Folder(s, "Archive")));
+            FormProgress frm = Dk.Review(() => Wizard.RunProfile(p));
+            Dk.ProcessBehindCheck(s);
+            frm.Close();
+            Assert.Equal(sExpected, string.Join(" | ", new[] { "Tasks", "Tasks 2", "Archive", "Deleted Items" }.Select(f => f + ": " +
+                string.Join(", ", Dk.Items(s, f).Select(i => (i.FlagStatus == 2 ? "*" : "") + i.Subject).OrderBy(x => x.TrimStart('*'))))));
         }
     }
 
@@ -153,10 +216,10 @@ namespace DuplicateRemover.Tests
             return new EntryStoreID(f.EntryID, f.StoreID);
         }
 
-        public static List<RDOTaskItem> Items(RDOSession s, string sFolder)
+        public static List<RDOMail> Items(RDOSession s, string sFolder)
         {
             RDOItems items = TestEnv.Folder(s, sFolder).Items;
-            return Enumerable.Range(1, items.Count).Select(i => (RDOTaskItem)items[i]).ToList();
+            return Enumerable.Range(1, items.Count).Select(i => items[i]).ToList();
         }
 
         /// <summary>Opens the review window and waits for the search to end; the hint dialog is answered "review".</summary>
@@ -168,6 +231,15 @@ namespace DuplicateRemover.Tests
                 Pump(() => Wizard.fp.Progress_nMode == EProgressMode.epmBeforeProcessing || Wizard.fp.Progress_nMode == EProgressMode.epmDone);
             }
             return Application.OpenForms.OfType<FormProgress>().Single();
+        }
+
+        /// <summary>Shows a saved profile in the wizard, on the page ePage.</summary>
+        public static FormWizard3 Show(CProfile p, FormWizard3.EPageKey ePage, object tag = null)
+        {
+            Assert.Equal(EWizardResult.Running, Wizard.ShowProfile(p, tag, ePage));
+            FormWizard3 wiz = Application.OpenForms.OfType<FormWizard3>().Single();
+            Pump(() => wiz.CurrentPage != null && wiz.CurrentPage.Key == ePage.ToString());
+            return wiz;
         }
 
         /// <summary>
@@ -244,10 +316,19 @@ namespace DuplicateRemover.Tests
             return c.Controls.Cast<Control>().Select(x => Find<T>(x, sName)).FirstOrDefault(x => x != null);
         }
 
+        /// <summary>Clicks as the mouse does (PerformClick skips buttons that take no focus).</summary>
         public static bool Click(Control c, string sName)
         {
-            Find<Button>(c, sName).PerformClick();
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Button>(c, sName), new object[] { EventArgs.Empty });
             return true;
+        }
+
+        /// <summary>Closes the DK windows a failed test left open, so that the next run can start.</summary>
+        public static void CloseLeftOvers()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is FormProgress || f is FormWizard3).ToList())
+                f.Close();
+            Pump(() => !Wizard.IsWizardRunning(false));
         }
 
         /// <summary>Clicks Next; a message box that pops up is closed and its text returned.</summary>

@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Redemption;
 using Xunit;
 
 namespace DuplicateRemover.Tests
@@ -111,6 +114,60 @@ namespace DuplicateRemover.Tests
             Assert.True(bSwitches, "switches DebugButton, DebugTexts, AddinSessionName");
             Assert.True(bWizard, "wizard 1 opened from the selector");
             Assert.True(bDebugButton);
+        }
+
+        /// <summary>
+        /// Job 2 from the selector page of the manual wizard: "Automatically" without a chosen
+        /// folder asks for one, and the picked contacts folder opens in wizard 2 in the same place.
+        /// </summary>
+        [Fact]
+        public void ManualWizardSelectorHandsThePickedFolderToTheAutomaticWizard()
+        {
+            RDOSession s = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/><folder name=\"Contacts\" class=\"IPF.Contact\"/>");
+            string sProfile = s.ProfileName, sContactsID = TestEnv.Folder(s, "Contacts").EntryID;
+            Point ptWizard3 = Point.Empty, ptWizard2 = Point.Empty;
+            string sFolderID = null;
+            TestEnv.RunAsMainThread(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                timer.Tick += delegate
+                {
+                    foreach (Form frm in Application.OpenForms)
+                    {
+                        if (!frm.Visible)
+                            continue;
+                        if (frm is FormWizard3 && ptWizard3.IsEmpty)
+                        {
+                            ptWizard3 = frm.Location;
+                            Control btnDR = frm.Controls.Find("btnDR", true)[0];
+                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(btnDR, new object[] { EventArgs.Empty });
+                            return;
+                        }
+                        if (frm.Name == "PickFolderDialog")
+                        {
+                            var tv = (TreeView)frm.Controls.Find("tvFolders", true)[0];
+                            tv.SelectedNode = tv.Nodes.Find(sContactsID, true)[0];
+                            ((Button)frm.Controls.Find("btnOK", true)[0]).PerformClick();
+                            return;
+                        }
+                        if (frm is FormWizard2)
+                        {
+                            timer.Stop();
+                            ptWizard2 = frm.Location;
+                            sFolderID = Wizard.fp.oFolder == null ? null : Wizard.fp.oFolder.EntryID;
+                            frm.Close();
+                            Application.ExitThread();
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+                Globals.ctlSTA.BeginInvoke((Action)(() => Wizard.ShowNewProfile(sProfile, null, null, null, FormWizard3.EPageKey.Selector, null, new Rectangle(60, 40, 800, 560))));
+                return null;
+            });
+            Assert.Equal(sContactsID, sFolderID);
+            Assert.Equal(new Point(60, 40), ptWizard3);
+            Assert.Equal(ptWizard3, ptWizard2);
         }
     }
 }

@@ -52,10 +52,29 @@ namespace DuplicateRemover.Tests
         }
 
         /// <summary>
+        /// The main form of a message loop when the test has none (as FormMain: loaded, never
+        /// shown): Mono's Application.ExitThread ends a loop of a second thread through its main form.
+        /// </summary>
+        class HiddenMainForm : Form
+        {
+            bool m_bLoaded;
+
+            protected override void SetVisibleCore(bool value)
+            {
+                if (value && !m_bLoaded)
+                {
+                    m_bLoaded = true;
+                    base.SetVisibleCore(true);
+                }
+                base.SetVisibleCore(false);
+            }
+        }
+
+        /// <summary>
         /// Runs body on an STA thread that owns the globals as the program's main thread does
         /// (Globals.Init there, so that Globals.ctlSTA and frmDummy post to it), then its message
-        /// loop on the form body returns (or none) until that loop ends; afterwards the globals
-        /// are made again on the calling thread.
+        /// loop on the main form body returns (or a hidden one) until Application.ExitThread or
+        /// the main form's end; afterwards the globals are made again on the calling thread.
         /// </summary>
         public static void RunAsMainThread(Func<Form> body, int nTimeoutMs = 60000)
         {
@@ -67,11 +86,7 @@ namespace DuplicateRemover.Tests
                 {
                     IntPtr hwndSplash = IntPtr.Zero;
                     Globals.Init(ref hwndSplash);
-                    Form frmMain = body();
-                    if (frmMain != null)
-                        Application.Run(frmMain);
-                    else
-                        Application.Run();
+                    Application.Run(body() ?? new HiddenMainForm());
                 }
                 catch (Exception ex)
                 {
