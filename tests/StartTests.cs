@@ -140,7 +140,8 @@ namespace DuplicateRemover.Tests
                         {
                             ptWizard3 = frm.Location;
                             Control btnDR = frm.Controls.Find("btnDR", true)[0];
-                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(btnDR, new object[] { EventArgs.Empty });
+                            MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                            frm.BeginInvoke((Action)(() => onClick.Invoke(btnDR, new object[] { EventArgs.Empty })));
                             return;
                         }
                         if (frm.Name == "PickFolderDialog")
