@@ -25,14 +25,14 @@ namespace DuplicateRemover.Tests
         /// <summary>
         /// Job 16: the add-in (a second copy-data window) asks for a silent run with its tag. The
         /// licence refuses a silent run (CanBeFullySilent), so wizard 1 opens as usual; when the
-        /// user closes it, the result goes back with the tag. Job 18: then the folder to show goes
-        /// to the add-in's window.
+        /// user closes it, the result goes back with the tag (an unknown mode: errArgs at once).
+        /// Job 18: then the folder to show goes to the add-in's window.
         /// </summary>
         [Fact]
         public void AddinCommandRunsWizardAndGetsResultWithTag()
         {
             string sProfile = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/>").ProfileName;
-            string sResult = null, sShown = null, sInboxID = null;
+            string sResults = "", sShown = null, sInboxID = null;
             bool bSilentAllowed = true, bWizardShown = false;
             TestEnv.RunAsMainThread(() =>
             {
@@ -43,7 +43,7 @@ namespace DuplicateRemover.Tests
                 addin.OnCopyData += (o, e) =>
                 {
                     if (e.Cmd == "OnWizardAsyncResult")
-                        sResult = e.SafeArgs(0) + "," + e.SafeArgs(1);
+                        sResults += e.SafeArgs(0) + "," + e.SafeArgs(1) + ";";
                     else if (e.Cmd == "SetActiveExplorerFolder")
                         sShown = e.SafeArgs(0);
                     e.Result = new IntPtr(1);
@@ -60,7 +60,7 @@ namespace DuplicateRemover.Tests
                             return;
                         }
                     }
-                    if (sResult == null)
+                    if (!sResults.Contains("tag7"))
                         return;
                     timer.Stop();
                     RDOFolder inbox = Globals.Sessions.GetSession(sProfile, true).GetDefaultFolder(rdoDefaultFolders.olFolderInbox);
@@ -70,12 +70,13 @@ namespace DuplicateRemover.Tests
                     addin.Close();
                 };
                 timer.Start();
+                addin.SendCopyData(main.Handle, "RunWizardEx", sProfile, "Sometimes", "", "", "", "olFolderInbox", "", "", "", "", "1", "tag6");
                 addin.SendCopyData(main.Handle, "RunWizardEx", sProfile, "Normal", "", "", "", "olFolderInbox", "", "", "", "", "1", "tag7");
                 return main;
             });
             Assert.False(bSilentAllowed);
             Assert.True(bWizardShown);
-            Assert.Equal((int)EWizardResult.OK + ",tag7", sResult);
+            Assert.Equal((int)EWizardResult.errArgs + ",tag6;" + (int)EWizardResult.OK + ",tag7;", sResults);
             Assert.Equal(sInboxID, sShown);
         }
 
@@ -135,6 +136,8 @@ namespace DuplicateRemover.Tests
                     bars.Add("Context Menu");
                     var explorer = new ExplorerClass(bars, folder);
                     Connect.Instance.OnConnection(new ApplicationClass(), explorer);
+                    // read by the connection's Globals.Init; the globals made after the test don't see it
+                    Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
                     bars.RaiseOnUpdate();
 
                     explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder));
@@ -166,7 +169,7 @@ namespace DuplicateRemover.Tests
             }
             finally
             {
-                Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
+                Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application", false);
             }
             Assert.True(bOneEnables, "one contact: similar to selected");
             Assert.True(bTwoEnable, "two contacts: merge");

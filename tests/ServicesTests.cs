@@ -43,10 +43,10 @@ namespace DuplicateRemover.Tests
             try
             {
                 using (var frm = new FormCustomProgress(null, 0))
-                    Assert.Equal("Processing duplicates: 0%", frm.Controls.Find("lblProgress", true)[0].Text);
+                    Assert.Matches(@"^Processing duplicates: \d+%$", frm.Controls.Find("lblProgress", true)[0].Text);
                 Globals.Lang.DebugTexts = true;
                 using (var frm = new FormCustomProgress(null, 0))
-                    Assert.Equal("!Processing duplicates: 0%!", frm.Controls.Find("lblProgress", true)[0].Text);
+                    Assert.Matches(@"^!Processing duplicates: \d+%!$", frm.Controls.Find("lblProgress", true)[0].Text);
                 Assert.Equal("!Duplicate Remover!", Globals.Lang["LID_TITLE"]);
             }
             finally

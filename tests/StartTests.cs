@@ -60,19 +60,23 @@ namespace DuplicateRemover.Tests
         }
 
         /// <summary>
-        /// Jobs 1, 2 and 24: Program.Main with its switches opens the selector; "Automatically" opens
-        /// wizard 1 (with the Debug button of DebugButton); closing it ends the program.
+        /// Jobs 1, 2 and 24: Program.Main with its switches closes the splash window and opens the
+        /// selector; "Automatically" opens wizard 1 (with the Debug button of DebugButton); closing
+        /// it ends the program.
         /// </summary>
         [Fact]
         public void StartShowsSelectorAndOpensTheChosenWizard()
         {
             string sProfile = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/>").ProfileName;
-            bool bSwitches = false, bWizard = false, bDebugButton = false;
+            bool bSwitches = false, bWizard = false, bDebugButton = false, bSplashClosed = false;
             Exception err = null;
             var thread = new Thread(() =>
             {
                 try
                 {
+                    // the add-in's splash window, closed once the program is up
+                    var splash = new Form { Text = "Splash" };
+                    splash.Show();
                     var timer = new System.Windows.Forms.Timer { Interval = 300 };
                     timer.Tick += delegate
                     {
@@ -80,6 +84,7 @@ namespace DuplicateRemover.Tests
                         {
                             if (frm is FormWizardSelector sel && sel.Visible)
                             {
+                                bSplashClosed = splash.IsDisposed;
                                 bSwitches = Globals.Options.DebugButton && Globals.Lang["LID_TITLE"] == "!Duplicate Remover!"
                                     && Globals.Sessions.AddinSessionName == sProfile;
                                 sel.DialogResult = FormWizardSelector.DialogResultEx.DRWizard;
@@ -95,7 +100,7 @@ namespace DuplicateRemover.Tests
                         }
                     };
                     timer.Start();
-                    typeof(Globals).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "DebugButton", "DebugTexts", "AddinSessionName", sProfile } });
+                    typeof(Globals).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "DebugButton", "DebugTexts", "AddinSessionName", sProfile, "Splash", splash.Handle.ToString() } });
                     timer.Dispose();
                 }
                 catch (Exception ex)
@@ -112,6 +117,7 @@ namespace DuplicateRemover.Tests
             Assert.True(bEnded, "the program ends when its wizard is closed");
             Assert.Null(err);
             Assert.True(bSwitches, "switches DebugButton, DebugTexts, AddinSessionName");
+            Assert.True(bSplashClosed);
             Assert.True(bWizard, "wizard 1 opened from the selector");
             Assert.True(bDebugButton);
         }
@@ -129,6 +135,7 @@ namespace DuplicateRemover.Tests
             string sFolderID = null;
             TestEnv.RunAsMainThread(() =>
             {
+                bool bClicked = false;
                 var timer = new System.Windows.Forms.Timer { Interval = 300 };
                 timer.Tick += delegate
                 {
@@ -136,8 +143,9 @@ namespace DuplicateRemover.Tests
                     {
                         if (!frm.Visible)
                             continue;
-                        if (frm is FormWizard3 && ptWizard3.IsEmpty)
+                        if (frm is FormWizard3 && !bClicked)
                         {
+                            bClicked = true;
                             ptWizard3 = frm.Location;
                             Control btnDR = frm.Controls.Find("btnDR", true)[0];
                             MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
