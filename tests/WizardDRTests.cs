@@ -126,6 +126,27 @@ namespace DuplicateRemover.Tests
         }
 
         [Fact]
+        public void Job7_WelcomeWarnsBeforeMergeConflictsAndNoStays()
+        {
+            // behind RunWizard's licence check: the welcome page of a Merge Conflicts run
+            RDOSession s = TestEnv.Profile("<folder name=\"Contacts\" class=\"IPF.Contact\"/>");
+            Wizard.fp.RdoSession = s;
+            Wizard.fp.nMode = EWizardMode.MergeConflicts;
+            Wizard.fp.bSilentMode = false;
+            Wizard.fp.oFolder = TestEnv.Folder(s, "Contacts");
+            bool bWarned = false;
+            using (FormWizard w = new FormWizard(null, "welcome"))
+            using (Dk.Answer(f => f is FormMergeWarning && (bWarned = true)))
+            {
+                w.Show();
+                Dk.Next(w);
+                Assert.True(bWarned);
+                Assert.Equal("welcome", w.CurrentPage.Key);
+            }
+            Wizard.fp.nMode = EWizardMode.Normal;
+        }
+
+        [Fact]
         public void Job7_MergeConflictsMergesAndMovesDuplicatesToBackupFolder()
         {
             const string Contacts = "<folder name=\"Contacts\" class=\"IPF.Contact\">" +
