@@ -22,8 +22,6 @@ namespace DuplicateRemover
             Globals.Lang.LocalizeForm(this);
             this.Scale(WinApi.PrimaryDPIScaleFactor);
 
-            m_categories = new CCategories();
-            m_categories.CopyFrom(categories);
             try
             {
                 CCategories master = CCategories.GetMasterCategories(rdoSession);
@@ -34,7 +32,7 @@ namespace DuplicateRemover
                 // Chosen categories that the session doesn't know (yet) stay in the list, checked.
                 for (int i = 0; i < categories.Count; i++)
                 {
-                    if (master.Find(categories[i]) < 0 && FindItem(categories[i]) < 0)
+                    if (FindItem(categories[i]) < 0)
                     {
                         clbCategories.Items.Add(categories[i], true);
                     }
@@ -48,7 +46,7 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// The checked categories, in list order; the given ones until OK is clicked.
+        /// The checked categories, in list order, once OK is clicked.
         /// </summary>
         public CCategories Categories
         {
