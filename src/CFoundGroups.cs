@@ -268,12 +268,7 @@ namespace DuplicateRemover
         {
             CFoundItem item = new CFoundItem(sEntryID, sStoreID, i2f == null ? null : i2f.Get(sEntryID, sStoreID), nDuplicateIndex);
             if (bLoadProps)
-            {
-                CFoundItemProps props = null;
-                if (mapOldProps == null || !mapOldProps.TryGetValue(item.Key, out props))
-                    props = CFoundItemProps.CreateAndLoad(sEntryID, sStoreID, peItemType);
-                item.CachedProps = props;
-            }
+                LoadProps(item, peItemType, mapOldProps);
             return item;
         }
 
@@ -282,13 +277,16 @@ namespace DuplicateRemover
         {
             CFoundGroup group = new CFoundGroup(sEntryID, sStoreID, i2f == null ? null : i2f.Get(sEntryID, sStoreID));
             if (bLoadProps)
-            {
-                CFoundItemProps props = null;
-                if (mapOldProps == null || !mapOldProps.TryGetValue(group.Original.Key, out props))
-                    props = CFoundItemProps.CreateAndLoad(sEntryID, sStoreID, peItemType);
-                group.Original.CachedProps = props;
-            }
+                LoadProps(group.Original, peItemType, mapOldProps);
             return group;
+        }
+
+        private static void LoadProps(CFoundItem item, rdoItemType? peItemType, Dictionary<string, CFoundItemProps> mapOldProps)
+        {
+            CFoundItemProps props = null;
+            if (mapOldProps == null || !mapOldProps.TryGetValue(item.Key, out props))
+                props = CFoundItemProps.CreateAndLoad(item.EntryID, item.StoreID, peItemType);
+            item.CachedProps = props;
         }
 
         /// <summary>

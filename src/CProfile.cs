@@ -102,11 +102,7 @@ namespace DuplicateRemover
         {
             Name = other.Name;
             ItemType = other.ItemType;
-            // Added one by one (not CProfileFolders.CopyFrom), so the folders' session name is
-            // kept as well.
-            Folders.Clear();
-            for (int i = 0; i < other.Folders.Count; i++)
-                Folders.Add(new CProfileFolder(other.Folders[i]));
+            Folders.CopyFrom(other.Folders);
             SearchSeparately = other.SearchSeparately;
             SearchDL = other.SearchDL;
             Searches.Clear();
@@ -228,23 +224,8 @@ namespace DuplicateRemover
 
         private static XmlElement GetChild(XmlElement parent, string sName)
         {
-            foreach (XmlNode node in parent.ChildNodes)
-            {
-                if (node.NodeType == XmlNodeType.Element && node.Name == sName)
-                    return (XmlElement)node;
-            }
-            return null;
-        }
-
-        private static List<XmlElement> GetChildren(XmlElement parent, string sName)
-        {
-            List<XmlElement> lst = new List<XmlElement>();
-            foreach (XmlNode node in parent.ChildNodes)
-            {
-                if (node.NodeType == XmlNodeType.Element && node.Name == sName)
-                    lst.Add((XmlElement)node);
-            }
-            return lst;
+            List<XmlElement> lst = Globals.XmlElement_GetChildElements(parent, sName, false);
+            return (lst.Count == 0) ? null : lst[0];
         }
 
         private static T ParseEnum<T>(string s, string sWhat) where T : struct
@@ -465,7 +446,7 @@ namespace DuplicateRemover
                 e = GetChild(xmlProfile, XML_FOLDERS);
                 if ((f & EProfileXmlFlags.NoFolder) == 0 && e != null)
                 {
-                    foreach (XmlElement xmlFolder in GetChildren(e, XML_FOLDER))
+                    foreach (XmlElement xmlFolder in Globals.XmlElement_GetChildElements(e, XML_FOLDER, false))
                     {
                         CProfileFolder folder = ReadFolder(xmlFolder);
                         if (!profile.Folders.Add(folder))
@@ -500,7 +481,7 @@ namespace DuplicateRemover
                 e = GetChild(xmlProfile, XML_EXCEPTIONS);
                 if (e != null)
                 {
-                    foreach (XmlElement xmlException in GetChildren(e, XML_EXCEPTION))
+                    foreach (XmlElement xmlException in Globals.XmlElement_GetChildElements(e, XML_EXCEPTION, false))
                         profile.Exceptions.Add(ParseEnum<ECompareLibException>(xmlException.InnerText, XML_EXCEPTION));
                 }
 
@@ -518,7 +499,7 @@ namespace DuplicateRemover
                     XmlElement xmlFolder = GetChild(e, XML_FOLDER);
                     if ((f & EProfileXmlFlags.NoFolder) == 0 && xmlFolder != null)
                         settings.Folder.CopyFrom(ReadFolder(xmlFolder));
-                    foreach (XmlElement xmlCategory in GetChildren(e, XML_CATEGORY))
+                    foreach (XmlElement xmlCategory in Globals.XmlElement_GetChildElements(e, XML_CATEGORY, false))
                         settings.Categories.Add(xmlCategory.InnerText);
                 }
 
@@ -528,7 +509,7 @@ namespace DuplicateRemover
                 if (e != null) profile.ShowBeforeProcessing = ParseBool(e.InnerText, XML_SHOW_BEFORE_PROCESSING);
 
                 e = GetChild(xmlProfile, XML_SEARCHES);
-                List<XmlElement> lstSearches = (e == null) ? null : GetChildren(e, XML_SEARCH);
+                List<XmlElement> lstSearches = (e == null) ? null : Globals.XmlElement_GetChildElements(e, XML_SEARCH, false);
                 if (lstSearches != null && lstSearches.Count > 0)
                 {
                     profile.Searches.Clear();
@@ -558,7 +539,7 @@ namespace DuplicateRemover
             if (xmlSearch.HasAttribute(XML_PROPSET))
                 search.Propset = ParseEnum<EPropsetDR>(xmlSearch.GetAttribute(XML_PROPSET), "Search." + XML_PROPSET);
 
-            foreach (XmlElement xmlProp in GetChildren(xmlSearch, XML_PROPERTY))
+            foreach (XmlElement xmlProp in Globals.XmlElement_GetChildElements(xmlSearch, XML_PROPERTY, false))
             {
                 string sKey = xmlProp.GetAttribute(XML_KEY);
                 CCompareProperty prop = null;

@@ -28,11 +28,11 @@ namespace DuplicateRemover
         public void CopyFrom(CProfileFolders other)
         {
             Clear();
+            SessionName = other.SessionName;
             foreach (CProfileFolder fldr in other.m_lst)
             {
                 CProfileFolder copy = new CProfileFolder(fldr);
                 m_lst.Add(copy);
-                // SessionName is cleared by Clear() and never copied from the other list here.
                 m_map[copy.Key] = copy;
             }
         }
