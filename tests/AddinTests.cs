@@ -127,13 +127,7 @@ namespace DuplicateRemover.Tests
                     session.Logon();
                     RDOFolder contacts = session.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
                     var folder = new MAPIFolderClass(contacts.EntryID, contacts.StoreID, OlItemType.olContactItem, contacts.Name);
-                    var bars = new CommandBarsClass();
-                    CommandBarClass barMenu = bars.Add("Menu Bar");
-                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30003).Caption = "Edit";
-                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30141).Caption = "Actions";
-                    barMenu.Controls.Add(MsoControlType.msoControlPopup, 30010).Caption = "Help";
-                    bars.Add("Standard");
-                    bars.Add("Context Menu");
+                    var bars = CommandBarsClass.Outlook2003();
                     var explorer = new ExplorerClass(bars, folder);
                     Connect.Instance.OnConnection(new ApplicationClass(), explorer);
                     // read by the connection's Globals.Init; the globals made after the test don't see it
@@ -141,10 +135,10 @@ namespace DuplicateRemover.Tests
                     bars.RaiseOnUpdate();
 
                     explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder));
-                    bOneEnables = Button(barMenu, "SimilarWizardSel").Enabled && !Button(barMenu, "MergeContacts").Enabled;
+                    bOneEnables = bars.FindButton("Menu Bar", "SimilarWizardSel").Enabled && !bars.FindButton("Menu Bar", "MergeContacts").Enabled;
                     explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder), new ContactItemClass(contacts.Items[2].EntryID, folder));
-                    bTwoEnable = !Button(barMenu, "SimilarWizardSel").Enabled && Button(barMenu, "MergeContacts").Enabled;
-                    Button(barMenu, "Quick").RaiseClick();
+                    bTwoEnable = !bars.FindButton("Menu Bar", "SimilarWizardSel").Enabled && bars.FindButton("Menu Bar", "MergeContacts").Enabled;
+                    bars.FindButton("Menu Bar", "Quick").RaiseClick();
 
                     var timer = new Timer { Interval = 300 };
                     timer.Tick += delegate
@@ -175,18 +169,6 @@ namespace DuplicateRemover.Tests
             Assert.True(bTwoEnable, "two contacts: merge");
             Assert.Equal("FormWizard2", sWizard);
             Assert.True(bWizardOnFolder, "Quick opens the contacts wizard on the explorer's folder");
-        }
-
-        /// <summary>The add-in's button with this Parameter in the menu bar's popups.</summary>
-        static CommandBarButtonClass Button(CommandBar bar, string sParameter)
-        {
-            foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
-            {
-                CommandBarButtonClass btn = ctrl is CommandBarPopup popup ? Button(popup.CommandBar, sParameter) : ctrl as CommandBarButtonClass;
-                if (btn != null && btn.Parameter == sParameter)
-                    return btn;
-            }
-            return null;
         }
     }
 }

@@ -166,20 +166,10 @@ namespace DuplicateRemover.Tests
             return TestEnv.Profile(Folder);
         }
 
-        /// <summary>Wizard.fp as RunWizardEx_ sets it for wizard 2 (mode Normal), then DR.Init with the folder's template.</summary>
+        /// <summary>Wizard 2 over the Contacts folder (WizardDRTests.Start).</summary>
         public static RDOFolder Start(RDOSession s, EWizardMode nMode = EWizardMode.Normal)
         {
-            RDOFolder f = TestEnv.Folder(s, "Contacts");
-            Wizard.fp.RdoSession = s;
-            Wizard.fp.eWizard = EWizard.FormWizard2;
-            Wizard.fp.nMode = nMode;
-            Wizard.fp.oFolder = f;
-            Wizard.fp.Progress_iSearch = 1;
-            Wizard.fp.Progress_iFolder = -1;
-            Wizard.fp.Debug_bLeaveDuplicates = false;
-            Wizard.fp.Debug_bDontSkipDimissed = false;
-            Assert.True(Wizard.DR.Init(Globals.ProfileTemplates.CreateFolderProfile(f)));
-            return f;
+            return WizardDRTests.Start(s, "Contacts", EWizard.FormWizard2, nMode);
         }
 
         public static RDOMail[] Items(RDOFolder f)

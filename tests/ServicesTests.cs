@@ -15,18 +15,6 @@ namespace DuplicateRemover.Tests
     /// </summary>
     public class ServicesTests
     {
-        /// <summary>The log file from offset nFrom on (other programs write to it too).</summary>
-        static string ReadFrom(string sFile, long nFrom = 0)
-        {
-            if (!File.Exists(sFile))
-                return "";
-            using (var fs = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            {
-                fs.Position = Math.Min(nFrom, fs.Length);
-                return new StreamReader(fs).ReadToEnd();
-            }
-        }
-
         static long Length(string sFile)
         {
             return File.Exists(sFile) ? new FileInfo(sFile).Length : 0;
@@ -93,7 +81,7 @@ namespace DuplicateRemover.Tests
                     "<item><prop name=\"Subject\">Hello</prop><prop name=\"Body\">Same</prop></item>" +
                     "<item><prop name=\"Subject\">Hello</prop><prop name=\"Body\">Same</prop></item></folder>"), "Inbox", EWizardMode.Normal);
                 Wizard.Tools.PostSearchStats();
-                for (int i = 0; i < 50 && !ReadFrom(Globals.Log.FilenameLog, nFrom).Contains("Posting is skipped"); i++)
+                for (int i = 0; i < 50 && !TestEnv.ReadLog(Globals.Log.FilenameLog, nFrom).Contains("Posting is skipped"); i++)
                     Thread.Sleep(100);
             }
             finally
@@ -101,7 +89,7 @@ namespace DuplicateRemover.Tests
                 Globals.Log.Level = eLevel;
                 Wizard._RunWizard_Done();
             }
-            string sLog = ReadFrom(Globals.Log.FilenameLog, nFrom);
+            string sLog = TestEnv.ReadLog(Globals.Log.FilenameLog, nFrom);
             Assert.Contains("Posting request (http://www.google-analytics.com/collect)", sLog);
             Assert.Contains("&t=event&ec=Free%20Version&ea=Search&el=Mails%20Duplicates%20FOUND&ev=1", sLog);
             Assert.Contains("Posting is skipped", sLog);
@@ -128,9 +116,9 @@ namespace DuplicateRemover.Tests
                 Globals.Options.LogLevel = eLevel;
                 Globals.Log.Level_Reload();
             }
-            string sLog = ReadFrom(Globals.Log.FilenameLog);
+            string sLog = TestEnv.ReadLog(Globals.Log.FilenameLog);
             Assert.Contains("Err[7] in LogTest: error " + sMark, sLog);
-            Assert.Contains("Err[7] in LogTest: error " + sMark, ReadFrom(Globals.Log.FilenameErr));
+            Assert.Contains("Err[7] in LogTest: error " + sMark, TestEnv.ReadLog(Globals.Log.FilenameErr));
             Assert.DoesNotContain("info " + sMark, sLog);
             Assert.Contains("Inf in LogTest: more " + sMark, sLog);
         }
@@ -150,17 +138,8 @@ namespace DuplicateRemover.Tests
                 timer.Tick += delegate
                 {
                     foreach (Form frm in Application.OpenForms)
-                    {
-                        if (frm.Name != "PickFolderDialog" || !frm.Visible)
-                            continue;
-                        if (!bCancel)
-                        {
-                            var tv = (TreeView)frm.Controls.Find("tvFolders", true)[0];
-                            tv.SelectedNode = tv.Nodes.Find(sContactsID, true)[0];
-                        }
-                        ((Button)frm.Controls.Find(bCancel ? "btnCancel" : "btnOK", true)[0]).PerformClick();
-                        return;
-                    }
+                        if (TestEnv.AnswerPicker(frm, bCancel ? null : sContactsID))
+                            return;
                 };
                 timer.Start();
                 Globals.ctlSTA.BeginInvoke((Action)(() =>

@@ -36,10 +36,10 @@ namespace DuplicateRemover.Tests
             {
                 try
                 {
-                    for (int i = 0; i < 150 && !ReadLog(sLog).Contains("Globals.Init"); i++)
+                    for (int i = 0; i < 150 && !TestEnv.ReadLog(sLog).Contains("Globals.Init"); i++)
                         Thread.Sleep(200);
                     Thread.Sleep(1000);
-                    Assert.Contains("Program.ParseCmdLine: No splash value", ReadLog(sLog));
+                    Assert.Contains("Program.ParseCmdLine: No splash value", TestEnv.ReadLog(sLog));
                     Assert.False(p.HasExited, "the silent program waits for the add-in's commands");
                 }
                 finally
@@ -48,15 +48,6 @@ namespace DuplicateRemover.Tests
                         p.Kill();
                 }
             }
-        }
-
-        static string ReadLog(string sLog)
-        {
-            if (!File.Exists(sLog))
-                return "";
-            using (var fs = new FileStream(sLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var sr = new StreamReader(fs))
-                return sr.ReadToEnd();
         }
 
         /// <summary>
@@ -152,13 +143,8 @@ namespace DuplicateRemover.Tests
                             frm.BeginInvoke((Action)(() => onClick.Invoke(btnDR, new object[] { EventArgs.Empty })));
                             return;
                         }
-                        if (frm.Name == "PickFolderDialog")
-                        {
-                            var tv = (TreeView)frm.Controls.Find("tvFolders", true)[0];
-                            tv.SelectedNode = tv.Nodes.Find(sContactsID, true)[0];
-                            ((Button)frm.Controls.Find("btnOK", true)[0]).PerformClick();
+                        if (TestEnv.AnswerPicker(frm, sContactsID))
                             return;
-                        }
                         if (frm is FormWizard2)
                         {
                             timer.Stop();

@@ -109,5 +109,34 @@ namespace DuplicateRemover.Tests
         {
             return session.Stores.DefaultStore.IPMRootFolder.Folders.Item(sName);
         }
+
+        /// <summary>
+        /// Answers the stand-in folder picker as a user does: selects the folder and clicks OK, or
+        /// clicks Cancel when sEntryID is null. False when frm is no shown picker.
+        /// </summary>
+        public static bool AnswerPicker(Form frm, string sEntryID)
+        {
+            if (frm.Name != "PickFolderDialog" || !frm.Visible)
+                return false;
+            if (sEntryID != null)
+            {
+                var tv = (TreeView)frm.Controls.Find("tvFolders", true)[0];
+                tv.SelectedNode = tv.Nodes.Find(sEntryID, true)[0];
+            }
+            ((Button)frm.Controls.Find(sEntryID == null ? "btnCancel" : "btnOK", true)[0]).PerformClick();
+            return true;
+        }
+
+        /// <summary>A log file from offset nFrom on ("" while there is none); other programs write to it too.</summary>
+        public static string ReadLog(string sFile, long nFrom = 0)
+        {
+            if (!File.Exists(sFile))
+                return "";
+            using (var fs = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                fs.Position = Math.Min(nFrom, fs.Length);
+                return new StreamReader(fs).ReadToEnd();
+            }
+        }
     }
 }

@@ -45,22 +45,31 @@ namespace DuplicateRemover.Tests
             "</folder>";
 
         /// <summary>
-        /// Wizard 1 as RunWizardEx_ and the welcome page set it up (the folder's template, changed
-        /// by tweak), then DR.Init and DR.Search.
+        /// Wizard.fp as RunWizardEx_ and the welcome page set it up for the wizard over one folder,
+        /// then DR.Init with the folder's template (changed by tweak).
         /// </summary>
-        internal static RDOFolder Search(RDOSession s, string sFolder, EWizardMode nMode, NoProgress progress = null, System.Action<CProfile> tweak = null)
+        internal static RDOFolder Start(RDOSession s, string sFolder, EWizard eWizard, EWizardMode nMode, System.Action<CProfile> tweak = null)
         {
             RDOFolder f = TestEnv.Folder(s, sFolder);
             Wizard.fp.RdoSession = s;
-            Wizard.fp.eWizard = EWizard.FormWizard;
+            Wizard.fp.eWizard = eWizard;
             Wizard.fp.nMode = nMode;
             Wizard.fp.oFolder = f;
             Wizard.fp.Progress_iSearch = 1;
             Wizard.fp.Progress_iFolder = -1;
+            Wizard.fp.Debug_bLeaveDuplicates = false;
+            Wizard.fp.Debug_bDontSkipDimissed = false;
             CProfile profile = Globals.ProfileTemplates.CreateFolderProfile(f);
             if (tweak != null)
                 tweak(profile);
             Assert.True(Wizard.DR.Init(profile));
+            return f;
+        }
+
+        /// <summary>Wizard 1 (Start), then DR.Search.</summary>
+        internal static RDOFolder Search(RDOSession s, string sFolder, EWizardMode nMode, NoProgress progress = null, System.Action<CProfile> tweak = null)
+        {
+            RDOFolder f = Start(s, sFolder, EWizard.FormWizard, nMode, tweak);
             Assert.True(Wizard.DR.Search(progress ?? new NoProgress()));
             return f;
         }

@@ -37,14 +37,7 @@ static class Program
 		RDOFolder contacts = session.GetDefaultFolder(rdoDefaultFolders.olFolderContacts);
 		MAPIFolderClass folder = new MAPIFolderClass(contacts.EntryID, contacts.StoreID, OlItemType.olContactItem, contacts.Name);
 
-		CommandBarsClass bars = new CommandBarsClass();
-		CommandBarClass barMenu = bars.Add("Menu Bar");
-		AddPopup(barMenu, 30003, "Edit");
-		AddPopup(barMenu, 30141, "Actions");
-		AddPopup(barMenu, 30010, "Help");
-		CommandBarClass barStandard = bars.Add("Standard");
-		bars.Add("Context Menu");
-
+		CommandBarsClass bars = CommandBarsClass.Outlook2003();
 		ExplorerClass explorer = new ExplorerClass(bars, folder);
 		DuplicateRemover.Connect.Instance.OnConnection(new ApplicationClass(), explorer);
 		bars.RaiseOnUpdate();
@@ -53,9 +46,9 @@ static class Program
 			selection[i] = new ContactItemClass(contacts.Items[i + 1].EntryID, folder);
 		explorer.SetSelection(selection);
 
-		Print(barMenu, "");
-		Print(barStandard, "");
-		CommandBarButtonClass btn = Find(barMenu, sParameter) ?? Find(barStandard, sParameter);
+		Print(bars["Menu Bar"], "");
+		Print(bars["Standard"], "");
+		CommandBarButtonClass btn = bars.FindButton("Menu Bar", sParameter) ?? bars.FindButton("Standard", sParameter);
 		Console.WriteLine("Click: " + (btn == null ? "no button " + sParameter : btn.Caption));
 		if (btn != null)
 			btn.RaiseClick();
@@ -74,11 +67,6 @@ static class Program
 		DuplicateRemover.Connect.Instance.OnDisconnection();
 	}
 
-	static void AddPopup(CommandBarClass bar, int nId, string sCaption)
-	{
-		bar.Controls.Add(MsoControlType.msoControlPopup, nId).Caption = sCaption;
-	}
-
 	static void Print(CommandBar bar, string sIndent)
 	{
 		foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
@@ -88,16 +76,5 @@ static class Program
 			if (ctrl is CommandBarPopup popup)
 				Print(popup.CommandBar, sIndent + "    ");
 		}
-	}
-
-	static CommandBarButtonClass Find(CommandBar bar, string sParameter)
-	{
-		foreach (CommandBarControl ctrl in (CommandBarControlsClass)bar.Controls)
-		{
-			CommandBarButtonClass btn = (ctrl as CommandBarPopup != null) ? Find(((CommandBarPopup)ctrl).CommandBar, sParameter) : ctrl as CommandBarButtonClass;
-			if (btn != null && btn.Parameter == sParameter)
-				return btn;
-		}
-		return null;
 	}
 }

@@ -1,33 +1,14 @@
 // Stands in for the native CompareLib.dll: the exports. libCompareLib.so (CompareLib.c) calls
-// Bridge.Register once through the Mono embedding API; Register hands back a function pointer for
+// Exports.Register once through the Mono embedding API; Register hands back a function pointer for
 // each method of Exports below, under the export's name, and the C exports forward their arguments
 // to them as they are (pointers and ints; strings as ANSI char*). No exception leaves an export:
 // errors are logged to the library's error file and reported by the export's failure value.
 
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace CompareLibStub
 {
-    public static class Bridge
-    {
-        private delegate void SetExport([MarshalAs(UnmanagedType.LPStr)] string sName, IntPtr pfn);
-
-        /// <summary>The delegates behind the function pointers live as long as the process.</summary>
-        private static readonly List<Delegate> s_keep = new List<Delegate>();
-
-        public static void Register(IntPtr pfnSetExport)
-        {
-            SetExport set = (SetExport)Marshal.GetDelegateForFunctionPointer(pfnSetExport, typeof(SetExport));
-            foreach (Delegate d in Exports.All())
-            {
-                s_keep.Add(d);
-                set(d.Method.Name, Marshal.GetFunctionPointerForDelegate(d));
-            }
-        }
-    }
-
     internal static class Exports
     {
         /// <summary>CCompareLib.Init refuses any other value.</summary>
@@ -46,7 +27,6 @@ namespace CompareLibStub
         private delegate int FI_PPP(IntPtr a, IntPtr b, IntPtr c);
         private delegate IntPtr FP_PPI(IntPtr a, IntPtr b, int c);
         private delegate int FI_PIPI(IntPtr a, int b, IntPtr c, int d);
-        private delegate int FI_PPPI(IntPtr a, IntPtr b, IntPtr c, int d);
         private delegate int FI_PPPPI(IntPtr a, IntPtr b, IntPtr c, IntPtr d, int e);
         private delegate void FV_PPIII(IntPtr a, IntPtr b, int c, int d, int e);
         private delegate int FI_PPPII(IntPtr a, IntPtr b, IntPtr c, int d, int e);
@@ -57,9 +37,9 @@ namespace CompareLibStub
         private delegate IntPtr FP_PPPIIPI(IntPtr a, IntPtr b, IntPtr c, int d, int e, IntPtr f, int g);
         private delegate int FI_PIPPPPPP(IntPtr a, int b, IntPtr c, IntPtr d, IntPtr e, IntPtr f, IntPtr g, IntPtr h);
 
-        public static IEnumerable<Delegate> All()
+        public static void Register(IntPtr pSetExport)
         {
-            return new Delegate[] {
+            MonoBridge.Registrar.Register(pSetExport,
                 new FI(CompareLib_GetCompatibleCode),
                 new FV_PPIII(CompareLib_ConfigLogEx),
                 new FP(CompareLib_GetFilenameLog),
@@ -97,8 +77,7 @@ namespace CompareLibStub
                 new FI_PPI(SimilarSearch_RemoveFromCache),
                 new FV_P(SimilarSearch_Delete),
                 new FI_PPI(Appointment_AllDayEventLike),
-                new FI_PI(Normalize_BirthdayOrAnnvrsrySubject),
-            };
+                new FI_PI(Normalize_BirthdayOrAnnvrsrySubject));
         }
 
         private static void WriteInt(IntPtr p, int n) { if (p != IntPtr.Zero) Marshal.WriteInt32(p, n); }

@@ -4,13 +4,13 @@
  * CompareLib.dll to. Each export only forwards its arguments, as they are, to the managed code of
  * CompareLibStub.dll (the same stubs project), which does the work. On first use the managed side is
  * reached through the Mono embedding API of the running process (stubs/MonoBridge):
- * CompareLibStub.Bridge.Register is called once and hands back one function pointer per export name.
+ * CompareLibStub.Exports.Register is called once and hands back one function pointer per export name.
  * RtlMoveMemory stands in for the kernel32 call that CCompareLib uses to copy its property records.
  */
 #include <string.h>
 #include "monobridge.h"
 
-const struct monobridge monobridge_config = { "CompareLib", "CompareLibStub.dll", "CompareLibStub", "Bridge" };
+const struct monobridge monobridge_config = { "CompareLib", "CompareLibStub.dll", "CompareLibStub", "Exports" };
 
 /* The exports: return type, name, parameters; each forwards its arguments as they are. */
 typedef void *P;

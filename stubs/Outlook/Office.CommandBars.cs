@@ -3,9 +3,10 @@
 // CommandBarControls, CommandBarControl, CommandBarButton, CommandBarPopup, their event delegates
 // and the Mso* enums, with the members the program calls. The interfaces carry the names the code
 // uses; the *Class classes are plain working objects that keep the bars and controls in memory.
-// Host side (what Office itself would do): CommandBarsClass.Add builds a bar,
-// CommandBarsClass.RaiseOnUpdate raises OnUpdate, CommandBarButtonClass.RaiseClick presses a
-// button; CommandBarControlsClass lists its controls (1-based indexer, enumeration).
+// Host side (what Office itself would do): CommandBarsClass.Outlook2003 builds the bars of an Outlook
+// 2003 explorer, CommandBarsClass.Add builds a bar, CommandBarsClass.RaiseOnUpdate raises OnUpdate,
+// CommandBarsClass.FindButton finds a button by its Parameter, CommandBarButtonClass.RaiseClick
+// presses a button; CommandBarControlsClass lists its controls (enumeration).
 
 using System;
 using System.Collections;
@@ -124,6 +125,22 @@ namespace Microsoft.Office.Core
 		public event _CommandBarsEvents_OnUpdateEventHandler OnUpdate;
 
 		/// <summary>
+		/// Host side: the bars of an Outlook 2003 explorer that the add-in adds to: "Menu Bar" with the
+		/// built-in Edit, Actions and Help menus, "Standard" and "Context Menu".
+		/// </summary>
+		public static CommandBarsClass Outlook2003()
+		{
+			CommandBarsClass bars = new CommandBarsClass();
+			CommandBarControls menus = bars.Add("Menu Bar").Controls;
+			menus.Add(MsoControlType.msoControlPopup, 30003).Caption = "Edit";
+			menus.Add(MsoControlType.msoControlPopup, 30141).Caption = "Actions";
+			menus.Add(MsoControlType.msoControlPopup, 30010).Caption = "Help";
+			bars.Add("Standard");
+			bars.Add("Context Menu");
+			return bars;
+		}
+
+		/// <summary>
 		/// Host side: adds an empty bar of this name.
 		/// </summary>
 		public CommandBarClass Add(string Name)
@@ -143,6 +160,15 @@ namespace Microsoft.Office.Core
 		{
 			OnUpdate?.Invoke();
 		}
+
+		/// <summary>
+		/// Host side: the button with this Parameter on the bar of this name or in its popups; null when
+		/// there is none.
+		/// </summary>
+		public CommandBarButtonClass FindButton(string Bar, string Parameter)
+		{
+			return (CommandBarButtonClass)((CommandBarClass)this[Bar]).Find(ctrl => ctrl is CommandBarButtonClass && ctrl.Parameter == Parameter, false, true);
+		}
 	}
 
 	public class CommandBarClass : CommandBar
@@ -152,7 +178,7 @@ namespace Microsoft.Office.Core
 		public CommandBarClass(string Name)
 		{
 			this.Name = Name;
-			m_controls = new CommandBarControlsClass(this);
+			m_controls = new CommandBarControlsClass();
 		}
 
 		public string Name { get; }
@@ -165,25 +191,27 @@ namespace Microsoft.Office.Core
 		{
 			bool bVisibleOnly = IsGiven(Visible) && Convert.ToBoolean(Visible);
 			bool bRecursive = IsGiven(Recursive) && Convert.ToBoolean(Recursive);
-			return Find(IsGiven(Type) ? (int?)Convert.ToInt32(Type) : null,
-				IsGiven(Id) ? (int?)Convert.ToInt32(Id) : null,
-				IsGiven(Tag) ? Convert.ToString(Tag) : null,
+			int? pnType = IsGiven(Type) ? (int?)Convert.ToInt32(Type) : null;
+			int? pnId = IsGiven(Id) ? (int?)Convert.ToInt32(Id) : null;
+			string sTag = IsGiven(Tag) ? Convert.ToString(Tag) : null;
+			return Find(ctrl => (!pnType.HasValue || pnType.Value == (int)ctrl.Type)
+					&& (!pnId.HasValue || pnId.Value == ctrl.Id)
+					&& (null == sTag || sTag == ctrl.Tag),
 				bVisibleOnly, bRecursive);
 		}
 
-		private CommandBarControl Find(int? pnType, int? pnId, string sTag, bool bVisibleOnly, bool bRecursive)
+		/// <summary>The first control that match accepts, depth first (a popup's controls right after the popup).</summary>
+		internal CommandBarControl Find(Func<CommandBarControlClass, bool> match, bool bVisibleOnly, bool bRecursive)
 		{
 			foreach (CommandBarControlClass ctrl in m_controls)
 			{
 				if (bVisibleOnly && !ctrl.Visible)
 					continue;
-				if ((!pnType.HasValue || pnType.Value == (int)ctrl.Type)
-					&& (!pnId.HasValue || pnId.Value == ctrl.Id)
-					&& (null == sTag || sTag == ctrl.Tag))
+				if (match(ctrl))
 					return ctrl;
 				if (bRecursive && ctrl is CommandBarPopupClass popup)
 				{
-					CommandBarControl found = popup.Bar.Find(pnType, pnId, sTag, bVisibleOnly, bRecursive);
+					CommandBarControl found = popup.Bar.Find(match, bVisibleOnly, bRecursive);
 					if (null != found)
 						return found;
 				}
@@ -201,19 +229,7 @@ namespace Microsoft.Office.Core
 	{
 		private readonly List<CommandBarControlClass> m_list = new List<CommandBarControlClass>();
 
-		internal CommandBarControlsClass(CommandBarClass bar)
-		{
-			Bar = bar;
-		}
-
-		internal CommandBarClass Bar { get; }
-
 		public int Count => m_list.Count;
-
-		/// <summary>
-		/// Host side: the control at this 1-based position.
-		/// </summary>
-		public CommandBarControl this[int Index] => m_list[Index - 1];
 
 		public CommandBarControl Add(object Type = null, object Id = null, object Parameter = null, object Before = null, object Temporary = null)
 		{

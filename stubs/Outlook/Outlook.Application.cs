@@ -2,14 +2,12 @@
 // an add-in sees it): the ApplicationEvents_11 event interface, OlContextMenu, and ApplicationClass,
 // a plain application object that is a COM connection-point container the way Outlook's
 // Application is. A sink (Outlook2007.ApplicationEvents_11_ConnectionPoint) finds the connection
-// point for ApplicationEvents_11 and advises on it; the host side (RaiseItemContextMenuDisplay,
-// RaiseContextMenuClose) then calls every advised sink as Outlook would.
+// point for ApplicationEvents_11 and advises on it.
 
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
-using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -74,25 +72,6 @@ namespace Microsoft.Office.Interop.Outlook
 			throw new NotImplementedException();
 		}
 
-		/// <summary>
-		/// Host side: the user opens the context menu of the selected items; every advised sink
-		/// gets ItemContextMenuDisplay.
-		/// </summary>
-		public void RaiseItemContextMenuDisplay(CommandBar CommandBar, Selection Selection)
-		{
-			foreach (ApplicationEvents_11 sink in m_cpEvents.Sinks())
-				sink.ItemContextMenuDisplay(CommandBar, Selection);
-		}
-
-		/// <summary>
-		/// Host side: a context menu closes; every advised sink gets ContextMenuClose.
-		/// </summary>
-		public void RaiseContextMenuClose(OlContextMenu ContextMenu)
-		{
-			foreach (ApplicationEvents_11 sink in m_cpEvents.Sinks())
-				sink.ContextMenuClose((int)ContextMenu);
-		}
-
 		private class EventsConnectionPoint : IConnectionPoint
 		{
 			private readonly ApplicationClass m_app;
@@ -102,12 +81,6 @@ namespace Microsoft.Office.Interop.Outlook
 			public EventsConnectionPoint(ApplicationClass app)
 			{
 				m_app = app;
-			}
-
-			public List<ApplicationEvents_11> Sinks()
-			{
-				// a copy, so a sink may unadvise while it is called
-				return new List<ApplicationEvents_11>(m_sinks.Values);
 			}
 
 			public void GetConnectionInterface(out Guid pIID)

@@ -4,8 +4,7 @@
 // delegates, with the members the program calls. The interfaces carry the names the code uses;
 // the *Class classes are plain working objects:
 //   ExplorerClass     - an explorer window: its command bars, current folder and selection.
-//                       Host side: SetCurrentFolder (also the CurrentFolder setter), SetSelection,
-//                       RaiseActivate, RaiseClose.
+//                       Host side: SetCurrentFolder (also the CurrentFolder setter), SetSelection.
 //   MAPIFolderClass   - a folder named by EntryID/StoreID (the program maps it to its MAPI store
 //                       by these IDs), with its DefaultItemType and Name.
 //   ItemClass         - an item of any class (Class, EntryID, Parent folder), read late-bound.
@@ -101,8 +100,9 @@ namespace Microsoft.Office.Interop.Outlook
 		public MAPIFolder CurrentFolder { get { return m_folder; } set { SetCurrentFolder(value); } }
 		public Selection Selection { get; private set; }
 
-		public event ExplorerEvents_ActivateEventHandler Activate;
-		public event ExplorerEvents_CloseEventHandler Close;
+		// the host here never activates or closes the window
+		public event ExplorerEvents_ActivateEventHandler Activate { add { } remove { } }
+		public event ExplorerEvents_CloseEventHandler Close { add { } remove { } }
 		public event ExplorerEvents_FolderSwitchEventHandler FolderSwitch;
 		public event ExplorerEvents_SelectionChangeEventHandler SelectionChange;
 
@@ -126,18 +126,6 @@ namespace Microsoft.Office.Interop.Outlook
 		{
 			Selection = new SelectionClass(items);
 			SelectionChange?.Invoke();
-		}
-
-		/// <summary>Host side: the window becomes active.</summary>
-		public void RaiseActivate()
-		{
-			Activate?.Invoke();
-		}
-
-		/// <summary>Host side: the window closes.</summary>
-		public void RaiseClose()
-		{
-			Close?.Invoke();
 		}
 	}
 

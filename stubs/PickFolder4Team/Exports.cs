@@ -1,8 +1,8 @@
 // Stands in for the native PickFolder4Team64.dll: the exports that src/PickFolder4Team/PickFolder4Team.cs
 // calls, reached through the C library libPickFolder4Team64.so (PickFolder4Team.c). Handles given to
 // the caller are GCHandles of a Library or a Picker. Strings are UTF-16, written into the caller's
-// buffers (sizes in characters, terminator included). Results are HRESULTs (0 = S_OK), except the
-// DoModal calls, which return the dialog's result (1 = IDOK, 2 = IDCANCEL).
+// buffers (sizes in characters, terminator included). Results are HRESULTs (0 = S_OK), except
+// PickFolder_DoModal3, which returns the dialog's result (1 = IDOK, 2 = IDCANCEL).
 
 using System;
 using System.Collections.Generic;
@@ -23,19 +23,15 @@ namespace PickFolder4TeamStub
         private const int IDOK = 1;
         private const int IDCANCEL = 2;
 
-        private delegate void SetExportProc([MarshalAs(UnmanagedType.LPStr)] string sName, IntPtr fn);
         private delegate int InitProc(IntPtr phLib, IntPtr swProductCode, IntPtr swLangID, IntPtr swFileMask, int bLog);
         private delegate int Init2Proc(IntPtr phLib, IntPtr swProductCode, IntPtr swLangID, IntPtr swFileMask, int bLog, IntPtr swLogNameExt);
         private delegate int HandleProc(IntPtr h);
         private delegate int CreateProc(IntPtr hLib, IntPtr phPickFolder, IntPtr pSession, int nFlags, IntPtr swEntryID, IntPtr swStoreID);
         private delegate int SetSelFolderProc(IntPtr hPickFolder, IntPtr swEntryID, IntPtr swStoreID);
-        private delegate IntPtr DoModalProc(IntPtr hPickFolder, IntPtr hwndParent);
         private delegate IntPtr DoModal3Proc(IntPtr hPickFolder, IntPtr hwndParent, IntPtr pOnDlgInit);
         private delegate int GetSelCountProc(IntPtr hPickFolder, IntPtr pcFolders);
         private delegate int GetSelFolder2Proc(IntPtr hPickFolder, int index, IntPtr swEntryID, int cchEntryID,
             IntPtr swStoreID, int cchStoreID, IntPtr swFolderPath, int cchFolderPath);
-        private delegate int NewDoModalProc(IntPtr hLib, IntPtr hwndParent, IntPtr pSession, IntPtr swParentEntryID, int cchParentEntryID,
-            IntPtr swParentStoreID, int cchParentStoreID, IntPtr swName, int cchName, IntPtr pnItemType);
         /// <summary>The caller's callback: the picker handle and the dialog's window, once the dialog is shown.</summary>
         private delegate void OnDlgInitProc(IntPtr hPickFolder, IntPtr hDlgWnd);
 
@@ -53,31 +49,20 @@ namespace PickFolder4TeamStub
             public List<FolderInfo> Selection = new List<FolderInfo>();
         }
 
-        /// <summary>The delegates handed to the C library; kept so that they are never collected.</summary>
-        private static readonly List<Delegate> s_lstKeep = new List<Delegate>();
-
-        /// <summary>Called once by the C library (through mono_runtime_invoke) with its set_export function.</summary>
+        /// <summary>Called once by the C library with its set_export function.</summary>
         public static void Register(IntPtr pSetExport)
         {
-            SetExportProc set = Marshal.GetDelegateForFunctionPointer<SetExportProc>(pSetExport);
-            Add(set, "PickFolderLib_Init", new InitProc(PickFolderLib_Init));
-            Add(set, "PickFolderLib_Init2", new Init2Proc(PickFolderLib_Init2));
-            Add(set, "PickFolderLib_Done", new HandleProc(PickFolderLib_Done));
-            Add(set, "PickFolder_Create", new CreateProc(PickFolder_Create));
-            Add(set, "PickFolder_SetSelFolder", new SetSelFolderProc(PickFolder_SetSelFolder));
-            Add(set, "PickFolder_DoModal", new DoModalProc(PickFolder_DoModal));
-            Add(set, "PickFolder_DoModal3", new DoModal3Proc(PickFolder_DoModal3));
-            Add(set, "PickFolder_GetSelCount", new GetSelCountProc(PickFolder_GetSelCount));
-            Add(set, "PickFolder_GetSelFolder2", new GetSelFolder2Proc(PickFolder_GetSelFolder2));
-            Add(set, "PickFolder_Done", new HandleProc(PickFolder_Done));
-            Add(set, "PickFolderNew_DoModal", new NewDoModalProc(PickFolderNew_DoModal));
-            Add(set, "ReleaseRDOSession", new HandleProc(ReleaseRDOSession));
-        }
-
-        private static void Add(SetExportProc set, string sName, Delegate d)
-        {
-            s_lstKeep.Add(d);
-            set(sName, Marshal.GetFunctionPointerForDelegate(d));
+            MonoBridge.Registrar.Register(pSetExport,
+                new InitProc(PickFolderLib_Init),
+                new Init2Proc(PickFolderLib_Init2),
+                new HandleProc(PickFolderLib_Done),
+                new CreateProc(PickFolder_Create),
+                new SetSelFolderProc(PickFolder_SetSelFolder),
+                new DoModal3Proc(PickFolder_DoModal3),
+                new GetSelCountProc(PickFolder_GetSelCount),
+                new GetSelFolder2Proc(PickFolder_GetSelFolder2),
+                new HandleProc(PickFolder_Done),
+                new HandleProc(ReleaseRDOSession));
         }
 
         private static int PickFolderLib_Init(IntPtr phLib, IntPtr swProductCode, IntPtr swLangID, IntPtr swFileMask, int bLog)
@@ -140,11 +125,6 @@ namespace PickFolder4TeamStub
             {
                 return Fail(ex);
             }
-        }
-
-        private static IntPtr PickFolder_DoModal(IntPtr hPickFolder, IntPtr hwndParent)
-        {
-            return PickFolder_DoModal3(hPickFolder, hwndParent, IntPtr.Zero);
         }
 
         /// <summary>Shows the dialog; 1 (IDOK) with the chosen folders kept for GetSelCount/GetSelFolder2, 2 (IDCANCEL), or -1 on failure.</summary>
@@ -210,34 +190,6 @@ namespace PickFolder4TeamStub
         private static int PickFolder_Done(IntPtr hPickFolder)
         {
             return Free<Picker>(hPickFolder);
-        }
-
-        /// <summary>
-        /// The "new folder" dialog on its own: the parent folder (any folder of the session), the name and the
-        /// item type (rdoItemType) are written back; the caller creates the folder. 1 (IDOK), 2 (IDCANCEL) or an error.
-        /// </summary>
-        private static int PickFolderNew_DoModal(IntPtr hLib, IntPtr hwndParent, IntPtr pSession, IntPtr swParentEntryID, int cchParentEntryID,
-            IntPtr swParentStoreID, int cchParentStoreID, IntPtr swName, int cchName, IntPtr pnItemType)
-        {
-            try
-            {
-                RDOSession oSession = pSession == IntPtr.Zero ? null : Marshal.GetObjectForIUnknown(pSession) as RDOSession;
-                if (Get<Library>(hLib) == null || oSession == null) return E_INVALIDARG;
-                using (NewFolderDialog frm = new NewFolderDialog(oSession, PickFlags.pffAllowAll, null))
-                {
-                    if (ShowModal(frm, hwndParent) != DialogResult.OK) return IDCANCEL;
-                    int nRes = Put(frm.ParentFolder.EntryID, swParentEntryID, cchParentEntryID);
-                    if (nRes == S_OK) nRes = Put(frm.ParentFolder.StoreID, swParentStoreID, cchParentStoreID);
-                    if (nRes == S_OK) nRes = Put(frm.FolderName, swName, cchName);
-                    if (nRes != S_OK) return nRes;
-                    if (pnItemType != IntPtr.Zero) Marshal.WriteInt32(pnItemType, frm.ItemType);
-                    return IDOK;
-                }
-            }
-            catch (Exception ex)
-            {
-                return Fail(ex);
-            }
         }
 
         /// <summary>The library keeps no session of its own, so there is nothing to let go of.</summary>

@@ -2,7 +2,6 @@
 // with their folders, filtered by the picker's flags (the values of src/PickFolder4Team/Dialog.Enums.cs).
 
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -13,19 +12,16 @@ namespace PickFolder4TeamStub
     /// <summary>The flags of PickFolder_Create (EPickFolderFlags).</summary>
     internal static class PickFlags
     {
-        /// <summary>pffAllowMails (1) .. pffAllowDistLists (0x80): bit (1 &lt;&lt; rdoItemType).</summary>
+        /// <summary>
+        /// pffAllowMails (1) .. pffAllowDistLists (0x80): bit (1 &lt;&lt; rdoItemType); pffRestrictMails (0x100) ..
+        /// pffRestrictDistLists (0x8000): the Allow bit shifted left by 8.
+        /// </summary>
         public const int pffAllowAll = 0xff;
-        /// <summary>pffRestrictMails (0x100) .. pffRestrictDistLists (0x8000): the Allow bit shifted left by 8.</summary>
-        public const int pffRestrictAll = 0xff00;
-        public const int pffMultiSelect = 0x00010000;
-        public const int pffMultiSelectResetOtherFolders = 0x00020000;
-        public const int pffHideDeletedItems = 0x00040000;
         public const int pffShowNewButton = 0x00080000;
         public const int pffDontAllowDeletedItems = 0x00200000;
         public const int pffDontAllowRootFolders = 0x00400000;
         public const int pffShowSyncIssues = 0x00800000;
         public const int pffShowHiddenFolders = 0x01000000;
-        public const int pffHideIMAPFolders = 0x02000000;
     }
 
     /// <summary>What a tree node stands for (its Tag); the node's Name is the entry ID.</summary>
@@ -44,10 +40,9 @@ namespace PickFolder4TeamStub
     /// Builds the tree. A folder of item type T is shown when its Allow or its Restrict bit is set, and can be
     /// chosen only when its Allow bit is set: a restricted type is shown greyed. A folder that is not shown
     /// itself still appears, greyed, above a shown subfolder. Every store's top folder is a root of the tree.
-    /// The Deleted Items folder (with its subfolders) is left out under pffHideDeletedItems and cannot be
-    /// chosen under pffDontAllowDeletedItems; the top folders cannot be chosen under pffDontAllowRootFolders;
-    /// the Sync Issues folder and the hidden folders (PR_ATTR_HIDDEN) are left out unless pffShowSyncIssues /
-    /// pffShowHiddenFolders; IMAP stores are left out under pffHideIMAPFolders.
+    /// The Deleted Items folder (with its subfolders) cannot be chosen under pffDontAllowDeletedItems; the top
+    /// folders cannot be chosen under pffDontAllowRootFolders; the Sync Issues folder and the hidden folders
+    /// (PR_ATTR_HIDDEN) are left out unless pffShowSyncIssues / pffShowHiddenFolders.
     /// </summary>
     internal sealed class FolderTree
     {
@@ -68,7 +63,6 @@ namespace PickFolder4TeamStub
             for (int i = 1; i <= stores.Count; i++)
             {
                 RDOStore st = stores.Item(i);
-                if (Has(PickFlags.pffHideIMAPFolders) && st.StoreKind == TxStoreKind.skIMAP) continue;
                 m_sDeletedID = DefaultFolderID(st, rdoDefaultFolders.olFolderDeletedItems);
                 m_sSyncIssuesID = DefaultFolderID(st, rdoDefaultFolders.olFolderSyncIssues);
                 TreeNode n = Build(st.IPMRootFolder, true, false);
@@ -95,7 +89,6 @@ namespace PickFolder4TeamStub
         private TreeNode Build(RDOFolder f, bool bRoot, bool bUnderDeleted)
         {
             bool bDeleted = bUnderDeleted || Same(f.EntryID, m_sDeletedID);
-            if (bDeleted && Has(PickFlags.pffHideDeletedItems)) return null;
             if (!bRoot && Same(f.EntryID, m_sSyncIssuesID) && !Has(PickFlags.pffShowSyncIssues)) return null;
             if (!bRoot && true.Equals(f.Fields[PR_ATTR_HIDDEN]) && !Has(PickFlags.pffShowHiddenFolders)) return null;
 
@@ -140,16 +133,6 @@ namespace PickFolder4TeamStub
             catch (COMException)
             {
                 return null;
-            }
-        }
-
-        /// <summary>The nodes of the tree, depth first.</summary>
-        public static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
-        {
-            foreach (TreeNode n in nodes)
-            {
-                yield return n;
-                foreach (TreeNode sub in All(n.Nodes)) yield return sub;
             }
         }
     }

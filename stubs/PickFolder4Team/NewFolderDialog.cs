@@ -1,5 +1,5 @@
-// Stands in for the native PickFolder4Team64.dll: its "new folder" dialog (the picker's New Folder button and
-// PickFolderNew_DoModal). A form named "NewFolderDialog": the text box "txtName", the item-type list "cbType",
+// Stands in for the native PickFolder4Team64.dll: its "new folder" dialog (the picker's New Folder button).
+// A form named "NewFolderDialog": the text box "txtName", the item-type list "cbType",
 // the parent-folder tree "tvParent" and the buttons "btnOK", "btnCancel". It only asks; the caller creates the folder.
 
 using System;
@@ -26,7 +26,7 @@ namespace PickFolder4TeamStub
         /// <summary>An rdoItemType.</summary>
         public int ItemType { get; private set; }
 
-        /// <summary>The item types offered are those the flags allow (all when they allow none of them); parent may be null.</summary>
+        /// <summary>The item types offered are those the flags allow (all when they allow none of them).</summary>
         public NewFolderDialog(RDOSession oSession, int nFlags, FolderInfo parent)
         {
             Name = "NewFolderDialog";
@@ -65,9 +65,9 @@ namespace PickFolder4TeamStub
             foreach (int t in m_lstTypes) cbType.Items.Add(s_asTypeNames[t]);
 
             new FolderTree(PickFlags.pffAllowAll).Fill(tvParent, oSession);
-            TreeNode[] found = parent == null ? new TreeNode[0] : tvParent.Nodes.Find(parent.EntryID, true);
+            TreeNode[] found = tvParent.Nodes.Find(parent.EntryID, true);
             if (found.Length > 0) tvParent.SelectedNode = found[0];
-            int iType = parent == null ? -1 : m_lstTypes.IndexOf(parent.ItemType);
+            int iType = m_lstTypes.IndexOf(parent.ItemType);
             cbType.SelectedIndex = iType >= 0 ? iType : 0;
 
             btnOK.Click += btnOK_Click;

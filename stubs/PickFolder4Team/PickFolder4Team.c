@@ -22,12 +22,9 @@ FWD(int, PickFolderLib_Init2, (P *lib, W product, W lang, W mask, int log, W log
 FWD(int, PickFolderLib_Done, (P lib), (lib))
 FWD(int, PickFolder_Create, (P lib, P *dlg, P session, int flags, W entry, W store), (lib, dlg, session, flags, entry, store))
 FWD(int, PickFolder_SetSelFolder, (P dlg, W entry, W store), (dlg, entry, store))
-FWD(intptr_t, PickFolder_DoModal, (P dlg, P parent), (dlg, parent))
 FWD(intptr_t, PickFolder_DoModal3, (P dlg, P parent, P ondlginit), (dlg, parent, ondlginit))
 FWD(int, PickFolder_GetSelCount, (P dlg, int *count), (dlg, count))
 FWD(int, PickFolder_GetSelFolder2, (P dlg, int i, W entry, int cchentry, W store, int cchstore, W path, int cchpath),
 	(dlg, i, entry, cchentry, store, cchstore, path, cchpath))
 FWD(int, PickFolder_Done, (P dlg), (dlg))
-FWD(int, PickFolderNew_DoModal, (P lib, P parent, P session, W entry, int cchentry, W store, int cchstore, W name, int cchname, int *type),
-	(lib, parent, session, entry, cchentry, store, cchstore, name, cchname, type))
 FWD(int, ReleaseRDOSession, (P session), (session))

@@ -1,7 +1,6 @@
 // Stands in for the native PickFolder4Team64.dll: its folder-picker dialog (PickFolder_DoModal3).
 // A form named "PickFolderDialog": the tree "tvFolders" (node Name = entry ID, Tag = FolderInfo),
-// the buttons "btnOK", "btnCancel" and, under pffShowNewButton, "btnNew". Single selection picks the
-// selected node; under pffMultiSelect the tree has check boxes and the checked nodes are the selection.
+// the buttons "btnOK", "btnCancel" and, under pffShowNewButton, "btnNew". OK picks the selected node.
 
 using System;
 using System.Collections.Generic;
@@ -21,9 +20,8 @@ namespace PickFolder4TeamStub
         private readonly RDOSession m_oSession;
         private readonly int m_nFlags;
         private readonly FolderTree m_tree;
-        private readonly bool m_bMulti;
 
-        /// <summary>The chosen folders, set when OK closes the dialog.</summary>
+        /// <summary>The chosen folder, set when OK closes the dialog.</summary>
         public List<FolderInfo> Selection { get; private set; }
 
         /// <summary>preselected: entry and store IDs, in the order given; the last one becomes the selected node.</summary>
@@ -32,11 +30,10 @@ namespace PickFolder4TeamStub
             m_oSession = oSession;
             m_nFlags = nFlags;
             m_tree = new FolderTree(nFlags);
-            m_bMulti = (nFlags & PickFlags.pffMultiSelect) != 0;
             Selection = new List<FolderInfo>();
 
             Name = "PickFolderDialog";
-            Text = m_bMulti ? "Select Folders" : "Select Folder";
+            Text = "Select Folder";
             ClientSize = new Size(360, 420);
             MinimumSize = new Size(260, 260);
             MinimizeBox = false;
@@ -44,7 +41,7 @@ namespace PickFolder4TeamStub
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
 
-            tvFolders = new TreeView { Name = "tvFolders", Dock = DockStyle.Fill, HideSelection = false, CheckBoxes = m_bMulti };
+            tvFolders = new TreeView { Name = "tvFolders", Dock = DockStyle.Fill, HideSelection = false };
             btnOK = new Button { Name = "btnOK", Text = "OK", Width = 80 };
             btnCancel = new Button { Name = "btnCancel", Text = "Cancel", Width = 80, DialogResult = DialogResult.Cancel };
             btnNew = new Button { Name = "btnNew", Text = "New Folder...", Width = 100, Visible = (nFlags & PickFlags.pffShowNewButton) != 0 };
@@ -58,66 +55,26 @@ namespace PickFolder4TeamStub
             btnOK.Click += btnOK_Click;
             btnNew.Click += btnNew_Click;
             tvFolders.AfterSelect += delegate { UpdateButtons(); };
-            tvFolders.BeforeCheck += tvFolders_BeforeCheck;
-            tvFolders.AfterCheck += tvFolders_AfterCheck;
 
             m_tree.Fill(tvFolders, oSession);
             foreach (KeyValuePair<string, string> kv in preselected)
             {
                 TreeNode[] found = tvFolders.Nodes.Find(kv.Key, true);
-                if (found.Length == 0) continue;
-                if (m_bMulti && ((FolderInfo)found[0].Tag).Selectable) found[0].Checked = true;
-                tvFolders.SelectedNode = found[0];
+                if (found.Length > 0) tvFolders.SelectedNode = found[0];
             }
             UpdateButtons();
         }
 
         private void UpdateButtons()
         {
-            if (m_bMulti)
-            {
-                bool bAny = false;
-                foreach (TreeNode n in FolderTree.All(tvFolders.Nodes)) bAny |= n.Checked;
-                btnOK.Enabled = bAny;
-            }
-            else
-            {
-                btnOK.Enabled = tvFolders.SelectedNode != null && ((FolderInfo)tvFolders.SelectedNode.Tag).Selectable;
-            }
+            btnOK.Enabled = tvFolders.SelectedNode != null && ((FolderInfo)tvFolders.SelectedNode.Tag).Selectable;
             btnNew.Enabled = tvFolders.SelectedNode != null;
-        }
-
-        private void tvFolders_BeforeCheck(object sender, TreeViewCancelEventArgs e)
-        {
-            if (!e.Node.Checked && !((FolderInfo)e.Node.Tag).Selectable) e.Cancel = true;
-        }
-
-        /// <summary>Under pffMultiSelectResetOtherFolders a checked folder unchecks the folders of other item types.</summary>
-        private void tvFolders_AfterCheck(object sender, TreeViewEventArgs e)
-        {
-            if (e.Node.Checked && (m_nFlags & PickFlags.pffMultiSelectResetOtherFolders) != 0)
-            {
-                int nType = ((FolderInfo)e.Node.Tag).ItemType;
-                foreach (TreeNode n in FolderTree.All(tvFolders.Nodes))
-                    if (n.Checked && ((FolderInfo)n.Tag).ItemType != nType) n.Checked = false;
-            }
-            UpdateButtons();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            List<FolderInfo> lst = new List<FolderInfo>();
-            if (m_bMulti)
-            {
-                foreach (TreeNode n in FolderTree.All(tvFolders.Nodes))
-                    if (n.Checked) lst.Add((FolderInfo)n.Tag);
-            }
-            else if (tvFolders.SelectedNode != null && ((FolderInfo)tvFolders.SelectedNode.Tag).Selectable)
-            {
-                lst.Add((FolderInfo)tvFolders.SelectedNode.Tag);
-            }
-            if (lst.Count == 0) return;
-            Selection = lst;
+            if (tvFolders.SelectedNode == null || !((FolderInfo)tvFolders.SelectedNode.Tag).Selectable) return;
+            Selection = new List<FolderInfo> { (FolderInfo)tvFolders.SelectedNode.Tag };
             DialogResult = DialogResult.OK;
         }
 
@@ -141,9 +98,7 @@ namespace PickFolder4TeamStub
                 }
                 TreeNode[] found = tvFolders.Nodes.Find(frm.ParentFolder.EntryID, true);
                 TreeNode n = found.Length > 0 ? m_tree.Add(found[0], f) : null;
-                if (n == null) return;
-                tvFolders.SelectedNode = n;
-                if (m_bMulti && ((FolderInfo)n.Tag).Selectable) n.Checked = true;
+                if (n != null) tvFolders.SelectedNode = n;
             }
         }
     }

@@ -60,16 +60,8 @@ namespace Redemption
 
         public RdoFields Fields { get { return new RdoFields(this); } }
 
-        public object get_Fields(object PropTag) { return GetProp(PropTypes.ToTag(PropTag)); }
-
-        public void set_Fields(object PropTag, object value) { SetProp(PropTypes.ToTag(PropTag), value); }
-
-        object IPropHolder.GetProp(int tag) { return GetProp(tag); }
-        void IPropHolder.SetProp(int tag, object value) { SetProp(tag, value); }
-
-        internal object GetProp(int tag) { return m_props.Get(tag); }
-
-        internal void SetProp(int tag, object value) { m_props.Set(tag, value); }
+        object IPropHolder.GetProp(int tag) { return m_props.Get(tag); }
+        void IPropHolder.SetProp(int tag, object value) { m_props.Set(tag, value); }
 
         private static readonly KeyValuePair<string, rdoItemType>[] s_classItemTypes = {
             new KeyValuePair<string, rdoItemType>("IPF.Appointment", rdoItemType.olAppointmentItem),

@@ -507,7 +507,7 @@ namespace Redemption
         public string MailingAddressPostalCode { get { return S(PropDefs.MailingAddressPostalCode); } }
         public string MailingAddressCountry { get { return S(PropDefs.MailingAddressCountry); } }
         public string MailingAddressPostOfficeBox { get { return S(PropDefs.MailingAddressPostOfficeBox); } }
-        public rdoMailingAddress SelectedMailingAddress { get { return (rdoMailingAddress)I(PropDefs.SelectedMailingAddress); } set { Set(PropDefs.SelectedMailingAddress, (int)value); } }
+        public rdoMailingAddress SelectedMailingAddress { get { return (rdoMailingAddress)I(PropDefs.SelectedMailingAddress); } }
         public DateTime Birthday { get { return D(PropDefs.Birthday); } set { D(PropDefs.Birthday, value); } }
         public DateTime Anniversary { get { return D(PropDefs.Anniversary); } set { D(PropDefs.Anniversary, value); } }
         public rdoGender Gender { get { return (rdoGender)I(PropDefs.Gender); } set { Set(PropDefs.Gender, (short)value); } }

@@ -35,8 +35,6 @@ namespace Redemption
             m_profile = null;
         }
 
-        public bool LoggedOn { get { return m_profile != null; } }
-
         public string ProfileName { get { return P.Name; } }
 
         /// <summary>The session itself: the comparison library reaches the items through it.</summary>

@@ -1,6 +1,6 @@
 /*
- * Stands in for the Windows API calls of the program's own code: user32.dll (SendMessage, SendMessageTimeout,
- * FindWindow), uxtheme.dll (SetWindowTheme) and kernel32.dll's LocalAlloc and LocalFree. Built by Win32.csproj
+ * Stands in for the Windows API calls of the program's own code: user32.dll (SendMessage, SendMessageTimeout),
+ * uxtheme.dll (SetWindowTheme) and kernel32.dll's LocalAlloc and LocalFree. Built by Win32.csproj
  * into libWin32.so, which DuplicateRemover.exe.config maps these to. The memory and theme calls are done here;
  * the window calls forward their arguments, as they are, to the managed code of Win32Stub.dll (the same stubs
  * project), which finds the window among the program's Windows Forms windows and delivers the message to it
@@ -20,7 +20,6 @@ const struct monobridge monobridge_config = { "Win32", "Win32Stub.dll", "Win32St
 
 typedef void *HWND;
 typedef intptr_t LRESULT;
-typedef char *S;
 
 /* uxtheme.dll: Mono's Windows Forms draws every control itself; there is no theme to set. */
 int SetWindowTheme(HWND hwnd, const uint16_t *pszSubAppName, const uint16_t *pszSubIdList)
@@ -46,10 +45,6 @@ void *LocalFree(void *hMem)
 
 /* user32.dll: the window procedure's result; 0 when hwnd is no window of this process. */
 FWD(LRESULT, SendMessage, (HWND hwnd, unsigned int msg, intptr_t wParam, intptr_t lParam), (hwnd, msg, wParam, lParam))
-
-/* The first top-level window of this process with the title (any title when NULL); NULL when none. A class name
- * finds no window: the windows of Mono's Windows Forms have no Windows class names. */
-FWD(HWND, FindWindow, (S lpClassName, S lpWindowName), (lpClassName, lpWindowName))
 
 /* Nonzero when the window procedure has run, its result in *lpdwResult; else 0, the error in errno
  * (ERROR_TIMEOUT, ERROR_INVALID_WINDOW_HANDLE). */
