@@ -5,5 +5,6 @@ cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$(mktemp -d)"
-xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+# HOME too: Mono keeps the per-user keys (the program's settings) under $HOME/.mono/registry
+HOME="$MONO_REGISTRY_PATH" xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/bin/Debug/Tests.dll -parallel none -noshadow "$@"

@@ -76,14 +76,16 @@ namespace DuplicateRemover {
 		}
 
 		/// <summary>
-		/// Opens the merge form of the similar contacts found (Wizard.fp.sc), centred on rc.
+		/// Opens the merge form of the similar contacts found (Wizard.fp.sc), centred on rc
+		/// inside the screen's working area.
 		/// </summary>
 		public void ShowFormMergeSimilars(Rectangle rc) {
 			Post(EShowForm.MergeSimilars, () => ShowForm(new FormMergeSimilars(), rc));
 		}
 
 		/// <summary>
-		/// Opens the review form of the DK search (Wizard.DR was set up by the caller), centred on rc.
+		/// Opens the review form of the DK search (Wizard.DR was set up by the caller), centred on rc
+		/// inside the screen's working area.
 		/// </summary>
 		public void ShowFormProgress(Rectangle rc) {
 			Post(EShowForm.Progress, () => ShowForm(new FormProgress(), rc));
@@ -120,7 +122,7 @@ namespace DuplicateRemover {
 
 		private void ShowForm(Form frm, Rectangle rc) {
 			frm.StartPosition = FormStartPosition.Manual;
-			frm.Location = new Point(rc.Left + (rc.Width - frm.Width) / 2, rc.Top + (rc.Height - frm.Height) / 2);
+			WinApi.CenterOn(frm.Handle, rc);
 			FormToShow = EShowForm.None;
 			if (Wizard.fp.nModalMode == EWizardModalMode.wmmModeless)
 				frm.Show();

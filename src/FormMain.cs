@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using JaldaRel.Windows.Forms;
@@ -104,16 +105,23 @@ namespace DuplicateRemover {
 
 			try {
 				FormWizardSelector.DialogResultEx eChoice;
-				using (FormWizardSelector frmSelector = new FormWizardSelector())
+				Rectangle rcSelector;
+				using (FormWizardSelector frmSelector = new FormWizardSelector()) {
 					eChoice = frmSelector.ShowDialog();
+					rcSelector = frmSelector.Bounds;
+				}
 				switch (eChoice) {
 				case FormWizardSelector.DialogResultEx.DRWizard:
 					Application.Idle += new EventHandler(Application_Idle);
 					Wizard.RunWizard(EWizardMode.Normal);
+					// RunWizard takes no place: the wizard it has shown (modeless) moves to the selector's.
+					foreach (Form frm in Application.OpenForms)
+						if (frm is CtlWizardBase)
+							frm.Location = rcSelector.Location;
 					break;
 				case FormWizardSelector.DialogResultEx.DKWizard:
 					Application.Idle += new EventHandler(Application_Idle);
-					ShowDKWizard();
+					ShowDKWizard(rcSelector);
 					break;
 				default:
 					Close();
@@ -128,9 +136,9 @@ namespace DuplicateRemover {
 		/// <summary>
 		/// The advanced (DK) wizard on a new profile, in the add-in's session (else the default
 		/// one), on its Folders page (the method was chosen in the selector), starting with the add-in's
-		/// explorer folder when it is known.
+		/// explorer folder when it is known, at the selector's place rcSelector.
 		/// </summary>
-		private void ShowDKWizard() {
+		private void ShowDKWizard(Rectangle rcSelector) {
 			RDOSession oSession = Globals.Sessions.AddinSession ?? Globals.Sessions.DefaultSession;
 			EntryStoreID idFolder = null;
 			RDOFolder oFolder = GetAddinActiveExpolorerFolder(3000);
@@ -138,7 +146,7 @@ namespace DuplicateRemover {
 				idFolder = new EntryStoreID(oFolder.EntryID, oFolder.StoreID);
 				Globals.ReleaseCOM(oFolder);
 			}
-			Globals.frmDummy.ShowFormWizard3(oSession.ProfileName, idFolder, idFolder, null, FormWizard3.EPageKey.Folders);
+			Globals.frmDummy.ShowFormWizard3(oSession.ProfileName, idFolder, idFolder, null, FormWizard3.EPageKey.Folders, rectWizard2: rcSelector);
 		}
 
 		/// <summary>

@@ -188,7 +188,8 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// Releases what Init created: forms, sessions, folder picker and compare library.
+        /// Releases what Init created: forms, sessions, folder picker and compare library, and ends
+        /// the usage-statistics posts still running.
         /// </summary>
         public static void Done()
         {
@@ -221,6 +222,7 @@ namespace DuplicateRemover
                     CompareLib = null;
                 }
                 ProfileTemplates = null;
+                GoogleAnalytics.AbortThreadRequests();
                 if (Lib is IDisposable)
                     ((IDisposable)Lib).Dispose();
                 Lib = null;

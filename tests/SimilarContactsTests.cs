@@ -23,6 +23,8 @@ namespace DuplicateRemover.Tests
             Wizard.fp.Progress_nMode = EProgressMode.epmNone;
             new FormWizard2(null, "progress").Show();
             FormMergeSimilars frm = Similar.Form();
+            // centred on the wizard at 0,0, it stays on the screen (FormDummy.ShowForm)
+            Assert.True(Screen.GetWorkingArea(frm).Contains(frm.Location), frm.Location.ToString());
             Assert.Equal("Bob Green|Bob Green", Similar.Group());
             Dk.Click(frm, "btnSkip");
             Assert.Equal("Mary Brown|Mary Brown", Similar.Group());

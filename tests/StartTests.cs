@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -51,16 +53,23 @@ namespace DuplicateRemover.Tests
         }
 
         /// <summary>
-        /// Jobs 1, 2 and 24: Program.Main with its switches closes the splash window and opens the
-        /// selector; "Automatically" opens wizard 1 (with the Debug button of DebugButton); closing
-        /// it ends the program.
+        /// Jobs 1, 2, 22 and 24: Program.Main with its switches closes the splash window and opens the
+        /// selector; "Automatically" opens wizard 1 in the selector's place (with the Debug button of
+        /// DebugButton); closing it ends the program, and with it a statistics post that waits for
+        /// a host that never answers.
         /// </summary>
         [Fact]
         public void StartShowsSelectorAndOpensTheChosenWizard()
         {
             string sProfile = TestEnv.Profile("<folder name=\"Inbox\" class=\"IPF.Note\"/>").ProfileName;
             bool bSwitches = false, bWizard = false, bDebugButton = false, bSplashClosed = false;
+            Point ptSelector = new Point(70, 50), ptWizard = Point.Empty;
             Exception err = null;
+            var host = new TcpListener(IPAddress.Loopback, 0);
+            host.Start();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)host.LocalEndpoint).Port);
+            Globals.Options.PostEvents2GoogleAnalytics = true;
             var thread = new Thread(() =>
             {
                 try
@@ -78,14 +87,20 @@ namespace DuplicateRemover.Tests
                                 bSplashClosed = splash.IsDisposed;
                                 bSwitches = Globals.Options.DebugButton && Globals.Lang["LID_TITLE"] == "!Duplicate Remover!"
                                     && Globals.Sessions.AddinSessionName == sProfile;
+                                sel.Location = ptSelector;
                                 sel.DialogResult = FormWizardSelector.DialogResultEx.DRWizard;
                                 return;
                             }
                             if (frm is FormWizard wiz && wiz.Visible)
                             {
+                                if (!bWizard)
+                                    GoogleAnalytics.PostJunksSearchEvent(0);
                                 bWizard = true;
                                 bDebugButton = wiz.GetWizardButton(EWizardButton.wbDebug).Visible;
-                                wiz.Close();
+                                ptWizard = wiz.Location;
+                                // closed once the post waits for the host's answer
+                                if (host.Pending())
+                                    wiz.Close();
                                 return;
                             }
                         }
@@ -105,12 +120,19 @@ namespace DuplicateRemover.Tests
             // Program.Main ended with Globals.Done: the other tests get their globals again
             IntPtr hwnd = IntPtr.Zero;
             Globals.Init(ref hwnd);
+            Globals.Options.PostEvents2GoogleAnalytics = false;
+            WebRequest.DefaultWebProxy = proxy;
+            host.Stop();
+            var posts = (System.Collections.Generic.List<Thread>)typeof(GoogleAnalytics)
+                .GetField("m_lstThreadRequests", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Empty(posts);
             Assert.True(bEnded, "the program ends when its wizard is closed");
             Assert.Null(err);
             Assert.True(bSwitches, "switches DebugButton, DebugTexts, AddinSessionName");
             Assert.True(bSplashClosed);
             Assert.True(bWizard, "wizard 1 opened from the selector");
             Assert.True(bDebugButton);
+            Assert.Equal(ptSelector, ptWizard);
         }
 
         /// <summary>

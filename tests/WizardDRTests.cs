@@ -143,13 +143,11 @@ namespace DuplicateRemover.Tests
             Wizard.fp.nMode = EWizardMode.MergeConflicts;
             Wizard.fp.bSilentMode = false;
             Wizard.fp.oFolder = TestEnv.Folder(s, "Contacts");
-            bool bWarned = false;
             using (FormWizard w = new FormWizard(null, "welcome"))
-            using (Dk.Answer(f => f is FormMergeWarning && (bWarned = true)))
             {
                 w.Show();
-                Dk.Next(w);
-                Assert.True(bWarned);
+                // Next closes the modal FormMergeWarning (No) and gives its text
+                Assert.StartsWith("Merge Conflicts also merges", Dk.Next(w));
                 Assert.Equal("welcome", w.CurrentPage.Key);
             }
             Wizard.fp.nMode = EWizardMode.Normal;
