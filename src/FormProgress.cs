@@ -70,10 +70,6 @@ namespace DuplicateRemover
             AddCmd(ECmd.ExpandAll, tbtnExpandAll, mnuExpandAll);
             AddCmd(ECmd.CollapseAll, tbtnCollapseAll, mnuCollapseAll);
             AddCmd(ECmd.CancelPopup, null, mnuCancelPopup);
-            // Nothing here can show an Outlook item (Redemption's RDOMail.Display is not
-            // available), so the open command stays hidden.
-            m_cmds[ECmd.OpenItem].Visible = false;
-            tsSep3.Visible = mnuSep3.Visible = false;
             tsCmds.ImageScalingSize = m_images.Big.ImageSize;
 
             m_fntDuplicate = lvDups.Font;
@@ -105,6 +101,7 @@ namespace DuplicateRemover
                 // window exists.
                 lvDups.Init(lang, m_images, m_progress, m_cmds, m_fntOriginal, m_fntDuplicate, components);
                 lvDups.LoadColumnsWidths();
+                tsSep3.Visible = mnuSep3.Visible = m_cmds[ECmd.ExpandAll].Visible;
 
                 // The stored size can be larger than the window it was centred on.
                 Rectangle rcWork = Screen.GetWorkingArea(this);
@@ -426,6 +423,9 @@ namespace DuplicateRemover
                     case ECmd.ExcludeGroupHide:
                         lvDups.ExcludeGroup(true);
                         break;
+                    case ECmd.OpenItem:
+                        OpenItem((CFoundItem)lvDups.SelectedItems[0].Tag);
+                        break;
                     case ECmd.ExpandAll:
                         lvDups.ExpandAll();
                         break;
@@ -443,6 +443,24 @@ namespace DuplicateRemover
             catch (Exception ex)
             {
                 Globals.Log.Error(dbgMODULENAME + ".RunCmd", ex, cmd.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Shows the item in Outlook's item window; an item that the action moved is opened where it went.
+        /// </summary>
+        private void OpenItem(CFoundItem item)
+        {
+            EntryStoreID id = item.MovedID ?? item.ID;
+            Redemption.RDOMail rdoItem = null;
+            try
+            {
+                rdoItem = Wizard.fp.RdoSession.GetMessageFromID(id.EntryID, id.StoreID);
+                rdoItem.Display();
+            }
+            finally
+            {
+                Globals.ReleaseCOM(rdoItem);
             }
         }
 

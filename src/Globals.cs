@@ -481,11 +481,13 @@ namespace DuplicateRemover
         private static readonly Dictionary<string, DKSkippedEntries> m_mapDKSkippedEntries = new Dictionary<string, DKSkippedEntries>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
-        /// The items skipped by the advanced searches in the profile sSessionName; one object per
-        /// profile, loaded on first use.
+        /// The items skipped by the advanced searches in the profile sSessionName (an empty name:
+        /// the default profile, as in Sessions.GetSession); one object per profile, loaded on first use.
         /// </summary>
         public static DKSkippedEntries DKSkippedEntries(string sSessionName)
         {
+            if (string.IsNullOrEmpty(sSessionName) && Sessions.DefaultSession != null)
+                sSessionName = Sessions.DefaultSession.ProfileName;
             string sKey = sSessionName ?? string.Empty;
             DKSkippedEntries oEntries = null;
             if (!m_mapDKSkippedEntries.TryGetValue(sKey, out oEntries))

@@ -35,6 +35,16 @@ namespace DuplicateRemover.Tests
             Assert.Equal(new[] { "Buy milk", "Call Bob" }, lv.Groups.Cast<ListViewGroup>().Select(g => g.Header).OrderBy(h => h));
             Assert.Equal(4, lv.Items.Count);
 
+            // Open Item follows the selection and shows the item in its own window.
+            ToolStripItem open = Dk.Find<ToolStrip>(frm, "tsCmds").Items["tbtnOpenItem"];
+            Assert.False(open.Enabled);
+            lv.Items[0].Selected = true;
+            Assert.True(open.Available && open.Enabled);
+            open.PerformClick();
+            Form item = Application.OpenForms.Cast<Form>().Single(f => f.Text == lv.Items[0].Group.Header);
+            Assert.Contains(Dk.Find<ListView>(item).Items.Cast<ListViewItem>(), i => i.Text == "Body" && i.SubItems[1].Text == "b");
+            item.Close();
+
             // Process: the free state shows the buy dialog and changes nothing.
             bool bRefused = false;
             using (Dk.Answer(f => f is FormFreeVersionWarning && (bRefused = true)))
@@ -55,11 +65,24 @@ namespace DuplicateRemover.Tests
             frm.Close();
         }
 
-        [Fact]
-        public void ExcludedItemsAreSkippedByLaterSearchesAfterARestart()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ExcludedItemsAreSkippedByLaterSearchesAfterARestart(bool bXmlWithoutSessionName)
         {
-            RDOSession s = Dk.TwoTaskFolders("<item><prop name=\"Subject\">Call Bob</prop><prop name=\"Body\">b</prop></item>");
+            RDOSession s = Dk.TwoTaskFolders("<item><prop name=\"Subject\">Call Bob</prop><prop name=\"Body\">b</prop></item>", bXmlWithoutSessionName ? "Outlook" : null);
             CProfile p = Dk.Profile(s, "Tasks", "Tasks 2");
+            if (bXmlWithoutSessionName)
+            {
+                // As a caller may hand it in: the profile's XML with no SessionName on its folders
+                // (the search uses the default profile's session).
+                XmlDocument xml = new XmlDocument();
+                xml.AppendChild(p.ToXmlElement(xml, EProfileXmlFlags.WriteHeader | EProfileXmlFlags.WriteCreateEntryID | EProfileXmlFlags.WriteFolder | EProfileXmlFlags.WriteSelected));
+                foreach (XmlElement f in xml.SelectNodes("//*[@SessionName]"))
+                    f.RemoveAttribute("SessionName");
+                p = new CProfile();
+                Assert.True(p.FromXmlElement(xml.DocumentElement, p.ItemType, EProfileXmlFlags.None));
+            }
             FormProgress frm = Dk.Review(() => Wizard.RunProfile(p));
             ListViewDups lv = Dk.Find<ListViewDups>(frm);
             // "Call Bob" has three items: one duplicate can go on its own; "Buy milk" goes as a group.
@@ -190,7 +213,7 @@ namespace DuplicateRemover.Tests
         }
 
         /// <summary>"Buy milk" and "Call Bob" in both folders; the Tasks 2 milk is newer, the Tasks one older.</summary>
-        public static RDOSession TwoTaskFolders(string sMoreInTasks = "")
+        public static RDOSession TwoTaskFolders(string sMoreInTasks = "", string sProfile = null)
         {
             return TestEnv.Profile(
                 "<folder name=\"Tasks\" class=\"IPF.Task\">" +
@@ -199,7 +222,7 @@ namespace DuplicateRemover.Tests
                 "<folder name=\"Tasks 2\" class=\"IPF.Task\">" +
                 Task("Buy milk", "<prop name=\"CreationTime\">2023-06-01T10:00:00</prop><prop name=\"LastModificationTime\">2024-03-02T10:00:00</prop><prop name=\"Owner\">Ann</prop>") +
                 Task("Call Bob") + Task("Pay rent") + "</folder>" +
-                "<folder name=\"Archive\" class=\"IPF.Task\"/>");
+                "<folder name=\"Archive\" class=\"IPF.Task\"/>", sProfile);
         }
 
         /// <summary>A task profile over the folders in this order (their priority), searched together.</summary>

@@ -40,15 +40,18 @@ namespace DuplicateRemover.Tests
         }
 
         /// <summary>Writes a profile file from the body of its store's IPM root folder and logs on.</summary>
-        public static RDOSession Profile(string sFolders)
+        public static RDOSession Profile(string sFolders, string sName = null)
         {
             Init();
-            string sName = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            sName = sName ?? "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
             File.WriteAllText(Path.Combine(ProfilesDir, sName + ".xml"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><profile name=\"" + sName + "\"><store name=\"Personal Folders\">" +
                 "<folder name=\"Top of Personal Folders\">" + sFolders +
                 "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
-            return Globals.Sessions.GetSession(sName, true);
+            RDOSession s = Globals.Sessions.GetSession(sName, true);
+            // a session already open on the profile (the default one) reads the new file
+            s.Logon(sName);
+            return s;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@
 // derived from it (RDOContactItem, RDOAppointmentItem, RDOTaskItem, RDONoteItem, RDOJournalItem,
 // RDODistListItem); an item's type follows its message class. As in MAPI, an opened item works
 // on its own copy of the stored data: changes reach the store (and the profile file) on Save.
+// Display stands in for Outlook's item window.
 // The typed members read and write the properties named in PropDefs, the same ones Fields[tag]
 // reaches (named properties through the store's GetIDsFromNames map).
 
@@ -9,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 
 namespace Redemption
 {
@@ -408,6 +410,21 @@ namespace Redemption
                 return m;
             }
             throw MapiError.Invalid("CopyTo");
+        }
+
+        /// <summary>For Outlook's item window: the item's properties, read-only, in a small window.</summary>
+        public void Display()
+        {
+            ListView lv = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
+            lv.Columns.Add("Property", 200);
+            lv.Columns.Add("Value", 360);
+            foreach (KeyValuePair<int, PropValue> kv in m_data.Props.Map.OrderBy(x => x.Key))
+                lv.Items.Add(new ListViewItem(new[] {
+                    PropDefs.NameOf(m_data.Kind, kv.Key, kv.Value.Type, Store_.m_named) ?? PropTypes.Hex((kv.Key << 16) | kv.Value.Type, 8),
+                    kv.Value.Value is string[] a ? string.Join("; ", a) : PropTypes.Format(kv.Value.Value, kv.Value.Type) }));
+            Form frm = new Form { Text = Subject.Length > 0 ? Subject : MessageClass, ClientSize = new System.Drawing.Size(580, 360) };
+            frm.Controls.Add(lv);
+            frm.Show();
         }
     }
 
