@@ -190,7 +190,8 @@ namespace DuplicateRemover
 
 		/// <summary>
 		/// In a contacts folder, adds "similar to selected" (one contact selected) and "merge"
-		/// (two or more) to the context menu, unless the bar already has them.
+		/// (two or more) to the context menu; when the bar has them already, only their Enabled
+		/// follows the selection.
 		/// </summary>
 		private void OnItemContextMenuDisplay(CommandBar oBar, Selection oSelection)
 		{
@@ -199,8 +200,13 @@ namespace DuplicateRemover
 				Explorer explorer = Globals.ActiveExplorer;
 				if ((null == explorer) || !CExplorerWrapper.IsContactsFolder(explorer))
 					return;
-				if (null != oBar.FindControl(Type: System.Reflection.Missing.Value, Id: System.Reflection.Missing.Value, Tag: "braveBex.DR.ContextMenu.MergeContacts"))
+				CommandBarControl oMergeContacts = oBar.FindControl(Type: System.Reflection.Missing.Value, Id: System.Reflection.Missing.Value, Tag: "braveBex.DR.ContextMenu.MergeContacts");
+				if (null != oMergeContacts)
+				{
+					oBar.FindControl(Type: System.Reflection.Missing.Value, Id: System.Reflection.Missing.Value, Tag: "braveBex.DR.ContextMenu.SimilarWizardSel").Enabled = CExplorerWrapper.HasSingleSelectedContact(explorer);
+					oMergeContacts.Enabled = CExplorerWrapper.HasTwoSelectedContacts(explorer);
 					return;
+				}
 				ReleaseContextButtons();
 
 				m_btnSimilarWizardSelCM = CExplorerWrapper.AddButton(oBar.Controls, Globals.Lang["LID_BTN_SIMILAR_WIZARD_SEL"], "SimilarWizardSel", Properties.Resources.BTN_SIMILAR_WIZARD_SEL, Properties.Resources.BTN_SIMILAR_WIZARD_SEL_MASK, 1701);

@@ -106,8 +106,8 @@ namespace DuplicateRemover.Tests
 
         /// <summary>
         /// Job 23: Outlook 2003 loads the add-in with one explorer on the Contacts folder; the
-        /// selection enables the contact buttons, and a click on Quick opens the contacts wizard
-        /// on the explorer's folder.
+        /// selection enables the contact buttons of the menu and of the item context menu as it
+        /// opens, and a click on Quick opens the contacts wizard on the explorer's folder.
         /// </summary>
         [Fact]
         public void ExplorerMenuButtonsFollowSelectionAndQuickRunsTheWizard()
@@ -117,8 +117,8 @@ namespace DuplicateRemover.Tests
                 "<profile name=\"Outlook\"><store name=\"Personal Folders\"><folder name=\"Top of Personal Folders\">" + Contacts +
                 "<folder name=\"Deleted Items\" class=\"IPF.Note\"/></folder></store></profile>");
             Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CurVer").SetValue("", "Outlook.Application.11");
-            bool bOneEnables = false, bTwoEnable = false, bWizardOnFolder = false;
-            string sWizard = null;
+            bool bWizardOnFolder = false;
+            string sWizard = null, sOne = null, sTwo = null;
             try
             {
                 TestEnv.RunAsMainThread(() =>
@@ -129,15 +129,26 @@ namespace DuplicateRemover.Tests
                     var folder = new MAPIFolderClass(contacts.EntryID, contacts.StoreID, OlItemType.olContactItem, contacts.Name);
                     var bars = CommandBarsClass.Outlook2003();
                     var explorer = new ExplorerClass(bars, folder);
-                    Connect.Instance.OnConnection(new ApplicationClass(), explorer);
+                    var app = new ApplicationClass();
+                    Connect.Instance.OnConnection(app, explorer);
                     // read by the connection's Globals.Init; the globals made after the test don't see it
                     Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application");
                     bars.RaiseOnUpdate();
+                    // the enabled contact buttons of the menu and of the context menu
+                    Func<string> enabled = () =>
+                    {
+                        app.RaiseItemContextMenuDisplay(bars["Context Menu"], explorer.Selection);
+                        string s = "";
+                        foreach (string sBar in new[] { "Menu Bar", "Context Menu" })
+                            foreach (string sParameter in new[] { "SimilarWizardSel", "MergeContacts" })
+                                s += bars.FindButton(sBar, sParameter).Enabled ? sParameter + ";" : "";
+                        return s;
+                    };
 
                     explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder));
-                    bOneEnables = bars.FindButton("Menu Bar", "SimilarWizardSel").Enabled && !bars.FindButton("Menu Bar", "MergeContacts").Enabled;
+                    sOne = enabled();
                     explorer.SetSelection(new ContactItemClass(contacts.Items[1].EntryID, folder), new ContactItemClass(contacts.Items[2].EntryID, folder));
-                    bTwoEnable = !bars.FindButton("Menu Bar", "SimilarWizardSel").Enabled && bars.FindButton("Menu Bar", "MergeContacts").Enabled;
+                    sTwo = enabled();
                     bars.FindButton("Menu Bar", "Quick").RaiseClick();
 
                     var timer = new Timer { Interval = 300 };
@@ -165,8 +176,8 @@ namespace DuplicateRemover.Tests
             {
                 Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application", false);
             }
-            Assert.True(bOneEnables, "one contact: similar to selected");
-            Assert.True(bTwoEnable, "two contacts: merge");
+            Assert.Equal("SimilarWizardSel;SimilarWizardSel;", sOne);
+            Assert.Equal("MergeContacts;MergeContacts;", sTwo);
             Assert.Equal("FormWizard2", sWizard);
             Assert.True(bWizardOnFolder, "Quick opens the contacts wizard on the explorer's folder");
         }

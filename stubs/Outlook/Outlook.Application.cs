@@ -2,12 +2,14 @@
 // an add-in sees it): the ApplicationEvents_11 event interface, OlContextMenu, and ApplicationClass,
 // a plain application object that is a COM connection-point container the way Outlook's
 // Application is. A sink (Outlook2007.ApplicationEvents_11_ConnectionPoint) finds the connection
-// point for ApplicationEvents_11 and advises on it.
+// point for ApplicationEvents_11 and advises on it; the host side (RaiseItemContextMenuDisplay)
+// then calls every advised sink as Outlook would.
 
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
+using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -72,6 +74,16 @@ namespace Microsoft.Office.Interop.Outlook
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// Host side: the user opens the context menu of the selected items; every advised sink
+		/// gets ItemContextMenuDisplay.
+		/// </summary>
+		public void RaiseItemContextMenuDisplay(CommandBar CommandBar, Selection Selection)
+		{
+			foreach (ApplicationEvents_11 sink in m_cpEvents.Sinks())
+				sink.ItemContextMenuDisplay(CommandBar, Selection);
+		}
+
 		private class EventsConnectionPoint : IConnectionPoint
 		{
 			private readonly ApplicationClass m_app;
@@ -81,6 +93,12 @@ namespace Microsoft.Office.Interop.Outlook
 			public EventsConnectionPoint(ApplicationClass app)
 			{
 				m_app = app;
+			}
+
+			public List<ApplicationEvents_11> Sinks()
+			{
+				// a copy, so a sink may unadvise while it is called
+				return new List<ApplicationEvents_11>(m_sinks.Values);
 			}
 
 			public void GetConnectionInterface(out Guid pIID)
