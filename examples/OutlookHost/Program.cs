@@ -1,7 +1,8 @@
 // Outlook's part for the add-in DuplicateRemover.Connect, with the Outlook stand-in: an installed
 // Outlook 2003 (command bar menus), one explorer on the Contacts folder of the MAPI stand-in's
-// default profile with its first two contacts selected, the connection, Office's OnUpdate of the
-// bars, and a click on the add-in's button whose Parameter is the first argument (default Quick).
+// default profile with its first contacts selected (as many as the second argument, default 2), the
+// connection, Office's OnUpdate of the bars, the item context menu, and a click on the add-in's
+// button whose Parameter is the first argument (default Quick).
 // Prints the add-in's menus before the click; ends when no window is left open. The Outlook
 // version is set in Mono's registry for the run (MONO_REGISTRY_PATH may point it elsewhere).
 
@@ -18,11 +19,12 @@ static class Program
 	static void Main(string[] args)
 	{
 		string sParameter = (args.Length > 0) ? args[0] : "Quick";
+		int nSelected = (args.Length > 1) ? int.Parse(args[1]) : 2;
 		// installed while the example runs
 		Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CurVer").SetValue("", "Outlook.Application.11");
 		try
 		{
-			Run(sParameter);
+			Run(sParameter, nSelected);
 		}
 		finally
 		{
@@ -30,7 +32,7 @@ static class Program
 		}
 	}
 
-	static void Run(string sParameter)
+	static void Run(string sParameter, int nSelected)
 	{
 		RDOSession session = new RDOSession();
 		session.Logon();
@@ -39,15 +41,18 @@ static class Program
 
 		CommandBarsClass bars = CommandBarsClass.Outlook2003();
 		ExplorerClass explorer = new ExplorerClass(bars, folder);
-		DuplicateRemover.Connect.Instance.OnConnection(new ApplicationClass(), explorer);
+		ApplicationClass app = new ApplicationClass();
+		DuplicateRemover.Connect.Instance.OnConnection(app, explorer);
 		bars.RaiseOnUpdate();
-		object[] selection = new object[Math.Min(2, contacts.Items.Count)];
+		object[] selection = new object[Math.Min(nSelected, contacts.Items.Count)];
 		for (int i = 0; i < selection.Length; i++)
 			selection[i] = new ContactItemClass(contacts.Items[i + 1].EntryID, folder);
 		explorer.SetSelection(selection);
+		app.RaiseItemContextMenuDisplay(bars["Context Menu"], explorer.Selection);
 
 		Print(bars["Menu Bar"], "");
 		Print(bars["Standard"], "");
+		Print(bars["Context Menu"], "");
 		CommandBarButtonClass btn = bars.FindButton("Menu Bar", sParameter) ?? bars.FindButton("Standard", sParameter);
 		Console.WriteLine("Click: " + (btn == null ? "no button " + sParameter : btn.Caption));
 		if (btn != null)
