@@ -159,7 +159,7 @@ namespace DuplicateRemover
             this.lang.TextOffset = new System.Drawing.Point(0, 0);
             this.lang.UnparsedTexts = new System.Collections.Generic.List<string>(new string[] {
                 "FormCaption = \"{PN} - Merge Similar Contacts\"",
-                "lblInfo = \"These contacts look alike. Check the contacts to merge and choose the original, the contact that is kept: the others are merged into it and moved to Deleted Items. On the right you can change the values of the merged contact.\"",
+                "lblInfo = \"These contacts look alike. Check the contacts to merge and choose the original, the contact that is kept: the others are merged into it and moved to a folder named after this one in Duplicate Issues\\\\Backup. On the right you can change the values of the merged contact.\"",
                 "lblInfoCustom = \"Check the contacts to merge and choose the original, the contact that is kept: the others are merged into it and moved to Deleted Items. On the right you can change the values of the merged contact.\"",
                 "chkMerge = \"Merge\"",
                 "rbOriginal = \"Original\""});

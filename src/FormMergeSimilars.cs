@@ -371,9 +371,10 @@ namespace DuplicateRemover
 
         /// <summary>
         /// Merges the checked contacts into the original (Wizard.SC.Kill: the duplicates go to
-        /// Deleted Items), then writes the values the user changed into the original, then goes
-        /// on with the next group. The free version refuses: the buy dialog is shown and nothing
-        /// is merged (Kill and SaveEditedValues check the licence again).
+        /// Duplicate Issues\Backup\(folder name), in the manual merge to Deleted Items), then
+        /// writes the values the user changed into the original, then goes on with the next group.
+        /// The free version refuses: the buy dialog is shown and nothing is merged (Kill and
+        /// SaveEditedValues check the licence again).
         /// </summary>
         private void btnMerge_Click(object sender, EventArgs e)
         {

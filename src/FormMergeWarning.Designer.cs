@@ -52,14 +52,14 @@ namespace DuplicateRemover
             // 
             this.lblWarning.Location = new System.Drawing.Point(68, 20);
             this.lblWarning.Name = "lblWarning";
-            this.lblWarning.Size = new System.Drawing.Size(392, 120);
+            this.lblWarning.Size = new System.Drawing.Size(392, 160);
             this.lblWarning.TabIndex = 1;
-            this.lblWarning.Text = "Merge Conflicts also merges duplicates whose fields hold different values: the conflicting values are added to the original item, and backup copies are kept in the folder \"Duplicate Issues\".\r\n\r\nDo you want to continue?";
+            this.lblWarning.Text = "Merge Conflicts also merges duplicates whose fields hold different values. Where they differ, the original item keeps its own value; only e-mail addresses and phone numbers (into free slots) and list fields such as categories take the other values. The duplicates and a backup copy of the original are moved to a folder named after theirs in \"Duplicate Issues\\Backup\".\r\n\r\nDo you want to continue?";
             // 
             // btnYes
             // 
             this.btnYes.DialogResult = System.Windows.Forms.DialogResult.Yes;
-            this.btnYes.Location = new System.Drawing.Point(244, 152);
+            this.btnYes.Location = new System.Drawing.Point(244, 192);
             this.btnYes.Name = "btnYes";
             this.btnYes.Size = new System.Drawing.Size(104, 30);
             this.btnYes.TabIndex = 3;
@@ -69,7 +69,7 @@ namespace DuplicateRemover
             // btnNo
             // 
             this.btnNo.DialogResult = System.Windows.Forms.DialogResult.No;
-            this.btnNo.Location = new System.Drawing.Point(356, 152);
+            this.btnNo.Location = new System.Drawing.Point(356, 192);
             this.btnNo.Name = "btnNo";
             this.btnNo.Size = new System.Drawing.Size(104, 30);
             this.btnNo.TabIndex = 2;
@@ -81,7 +81,7 @@ namespace DuplicateRemover
             this.AcceptButton = this.btnNo;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.btnNo;
-            this.ClientSize = new System.Drawing.Size(480, 200);
+            this.ClientSize = new System.Drawing.Size(480, 240);
             this.Controls.Add(this.picIcon);
             this.Controls.Add(this.lblWarning);
             this.Controls.Add(this.btnYes);
