@@ -241,6 +241,14 @@ namespace DuplicateRemover
                 grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
+        private void grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            // Mono raises no CurrentCellDirtyStateChanged for a clicked check box: the click is
+            // taken over here, so the summary follows it at once.
+            if (e.ColumnIndex == colDelete.Index)
+                grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
         private void grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (m_bFilling || e.RowIndex < 0 || e.ColumnIndex < 0)
