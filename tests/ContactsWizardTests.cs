@@ -238,14 +238,10 @@ namespace DuplicateRemover.Tests
         public static bool ClickRefused(CtlContactsDuplicates ctl, int iItem, string sButton)
         {
             object metrics = typeof(CtlContactsDuplicates).GetMethod("GetItemMetrics", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctl, new object[] { iItem, null, false });
-            System.Drawing.Rectangle rc = (System.Drawing.Rectangle)metrics.GetType().GetField(sButton).GetValue(metrics);
-            IntPtr lParam = (IntPtr)(((rc.Top + rc.Height / 2) << 16) | (rc.Left + rc.Width / 2));
-            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
             bool bRefused = false;
             using (Dk.Answer(frm => frm is FormFreeVersionWarning && (bRefused = true)))
             {
-                foreach (int nMsg in new[] { 0x200, 0x201, 0x202 })
-                    wndProc.Invoke(ctl, new object[] { Message.Create(ctl.Handle, nMsg, (IntPtr)(nMsg == 0x201 ? 1 : 0), lParam) });
+                Dk.MouseClick(ctl, (System.Drawing.Rectangle)metrics.GetType().GetField(sButton).GetValue(metrics));
                 Application.DoEvents();
             }
             return bRefused;

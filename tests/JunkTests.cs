@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Redemption;
 using Xunit;
@@ -29,17 +27,12 @@ namespace DuplicateRemover.Tests
                 DataGridView grid = Dk.Find<DataGridView>(wiz, "grid");
                 Assert.Equal(2, grid.Rows.Count);
                 DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((JunkContact)r.Tag).JunkType == EJunkContactType.PhoneOnly);
-                // each click on the other row's Delete box (button down and up in the grid's window
-                // procedure) shows in the summary at once
+                // each click on the other row's Delete box shows in the summary at once
                 Label lblSummary = Dk.Find<Label>(wiz, "lblSummary");
-                System.Drawing.Rectangle rc = grid.GetCellDisplayRectangle(grid.Columns["Delete"].Index, 1 - row.Index, false);
-                IntPtr lParam = (IntPtr)(((rc.Top + rc.Height / 2) << 16) | (rc.Left + rc.Width / 2));
-                MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
                 string sSummaries = "";
                 for (int i = 0; i < 2; i++)
                 {
-                    foreach (int nMsg in new[] { 0x201, 0x202 })
-                        wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, nMsg, (IntPtr)(nMsg == 0x201 ? 1 : 0), lParam) });
+                    Dk.MouseClick(grid, grid.GetCellDisplayRectangle(grid.Columns["Delete"].Index, 1 - row.Index, false));
                     sSummaries += lblSummary.Text.Substring(0, 6) + ";";
                 }
                 Assert.Equal("1 of 2;2 of 2;", sSummaries);

@@ -346,6 +346,15 @@ namespace DuplicateRemover.Tests
             return true;
         }
 
+        /// <summary>Clicks the middle of rc in c as the mouse does: move, button down and up in c's window procedure.</summary>
+        public static void MouseClick(Control c, System.Drawing.Rectangle rc)
+        {
+            IntPtr lParam = (IntPtr)(((rc.Top + rc.Height / 2) << 16) | (rc.Left + rc.Width / 2));
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (int nMsg in new[] { 0x200, 0x201, 0x202 })
+                wndProc.Invoke(c, new object[] { Message.Create(c.Handle, nMsg, (IntPtr)(nMsg == 0x201 ? 1 : 0), lParam) });
+        }
+
         /// <summary>Closes the DK windows a failed test left open, so that the next run can start.</summary>
         public static void CloseLeftOvers()
         {
