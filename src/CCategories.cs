@@ -89,6 +89,7 @@ namespace DuplicateRemover
         public int Add(CCategories other)
         {
             m_lst.AddRange(other.m_lst);
+            Sorted = false;
             return other.m_lst.Count;
         }
 
