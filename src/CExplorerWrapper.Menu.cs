@@ -1202,7 +1202,6 @@ namespace DuplicateRemover
 			{
 				oFolder = oExplorer.CurrentFolder;
 				bRet = oFolder.DefaultItemType == OlItemType.olContactItem;
-				Globals.ReleaseCOM(oFolder);
 			}
 			catch (System.Exception ex)
 			{
