@@ -155,6 +155,8 @@ namespace DuplicateRemover
             public void Init(string sPropKeys)
             {
                 m_arPropKeys = null;
+                m_lstGrouppedProps_ = null;
+                m_lstGrouppedPropsF_ = null;
                 // A null, empty or blank string leaves the item with no conflicts, so Count is 0.
                 if (string.IsNullOrWhiteSpace(sPropKeys))
                 {
