@@ -24,13 +24,12 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// Type is only copied when Value is also set, so a typed null in the source becomes
-        /// untyped here.
+        /// Type is always copied, so a typed null in the source stays typed here.
         /// </summary>
         public void CopyFrom(CProfileFieldValue other)
         {
             Key = other.Key;
-            Type = null;
+            Type = other.Type;
             Value = null;
             DisplayValue = other.DisplayValue;
 
