@@ -190,10 +190,10 @@ namespace DuplicateRemover
         /// </summary>
         public void Reset2Default()
         {
-            // Only the item-type map is cleared here, so calling this on a populated instance
-            // makes the Add calls below throw duplicate keys; the constructor runs it on empty
-            // maps.
+            // Both maps are cleared here, so this can be called on a populated instance as well as
+            // from the constructor.
             m_mapItemType2Template.Clear();
+            m_DefaulFolder2Template.Clear();
             m_mapItemType2Template.Add(rdoItemType.olAppointmentItem, new CProfile());
             m_mapItemType2Template.Add(rdoItemType.olContactItem, new CProfile());
             m_mapItemType2Template.Add(rdoItemType.olJournalItem, new CProfile());
