@@ -27,7 +27,7 @@ namespace DuplicateRemover
         {
             try
             {
-                // SelectedFolders is rebuilt from the list order only after a move, so the item
+                // SelectedFolders is rebuilt from the list order only after a move or sort, so the item
                 // order here becomes the search priority.
                 if (m_bDirty)
                 {
@@ -259,8 +259,8 @@ namespace DuplicateRemover
                 lvi.Selected = true;
                 lvi.Focused = true;
 
-                // Only moves mark the page dirty; a column-click sort does not, so a sort alone is
-                // not written back by ApplyData.
+                // Moves and column-click sorts both mark the page dirty, so ApplyData writes the
+                // shown order back.
                 m_bDirty = true;
             }
             catch (Exception ex)
@@ -281,6 +281,7 @@ namespace DuplicateRemover
                 // there is no toggle, so clicking the same column again gives the same order.
                 lvFolders.ListViewItemSorter = lvic;
                 lvFolders.Sort();
+                m_bDirty = true;
                 // Clearing the sorter right after Sort keeps later Insert calls from re-sorting
                 // the list, so Top/Up/Down/Bottom moves stay where they are put.
                 lvFolders.ListViewItemSorter = null;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Redemption;
 using Xunit;
@@ -55,6 +56,35 @@ namespace DuplicateRemover.Tests
             // The older milk in Tasks is the original though Tasks 2 comes first.
             Assert.Equal("Tasks", Dk.OriginalFolder(s, "Buy milk"));
             frm.Close();
+        }
+
+        [Fact]
+        public void ASortByAColumnIsThePriorityWithoutAMove()
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            RDOFolder tasks = TestEnv.Folder(s, "Tasks"), tasks2 = TestEnv.Folder(s, "Tasks 2");
+            Globals.frmDummy.ShowFormWizard3(s.ProfileName, Dk.ID(tasks), Dk.ID(tasks), null, FormWizard3.EPageKey.Folders);
+            FormWizard3 wiz = null;
+            Dk.Pump(() => (wiz = Application.OpenForms.OfType<FormWizard3>().FirstOrDefault()) != null
+                && Dk.Find<CtlOutlookFolders>(wiz).SelectedFoldersCount == 1);
+            Assert.True(Dk.Find<CtlOutlookFolders>(wiz).SelectFolder(tasks2.EntryID, tasks2.StoreID));
+            Dk.Find<ComboBox>(wiz, "cboSeparatly").SelectedIndex = 1;
+            Assert.Null(Dk.Next(wiz));
+            ListView lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
+            lvFolders.SelectedItems.Clear();
+            lvFolders.Items[1].Selected = true;
+            Dk.Pump(() => Dk.Find<Button>(wiz.CurrentPage, "btnTop").Enabled);
+            Dk.Click(wiz.CurrentPage, "btnTop");
+            ((Button)wiz.GetWizardButton(EWizardButton.wbBackClassic)).PerformClick();
+            Assert.Null(Dk.Next(wiz));
+            lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
+            Assert.Equal(new[] { "Tasks 2", "Tasks" }, lvFolders.Items.Cast<ListViewItem>().Select(i => i.Text));
+            // a click on the name column sorts the list back, and Next keeps that order
+            typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lvFolders, new object[] { new ColumnClickEventArgs(0) });
+            Assert.Null(Dk.Next(wiz));
+            CProfile p = wiz.Data.ToProfile();
+            wiz.Close();
+            Assert.Equal(new[] { tasks.EntryID, tasks2.EntryID }, Enumerable.Range(0, p.Folders.Count).Select(i => p.Folders[i].EntryID));
         }
 
         [Fact]
