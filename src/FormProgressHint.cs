@@ -199,7 +199,7 @@ namespace DuplicateRemover
             this.btnOK.Text = "OK";
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnHelp.Location = new System.Drawing.Point(12, 167);
             this.btnHelp.Margin = new System.Windows.Forms.Padding(3, 0, 0, 0);
             this.btnHelp.Name = "btnHelp";
