@@ -420,6 +420,7 @@ namespace DuplicateRemover
                     }
                     Globals.Log.InfoFormat2(MODULENAME + ".Post", "Response received (status = {0}, content type = {1}, content = \"{2}\")", response.StatusCode.ToString(), sResponseContentType, sResponseContent);
                 }
+                response.Close();
 
                 return true;
             }
