@@ -648,9 +648,10 @@ namespace DuplicateRemover {
                             // means the item has no stored reminder time.
                             nSpecialFieldId1 = nSpecialFieldId1 | 0x40;
                             object v1 = Item1.get_Fields(nSpecialFieldId1);
-                            object v2 = Item2.get_Fields(nSpecialFieldId1);
+                            int nSpecialFieldId2 = Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
+                            object v2 = nSpecialFieldId2 == 0 ? null : Item2.get_Fields(nSpecialFieldId2 | 0x40);
                             bGB1 = v1 != null;
-                            bGB2 = v2 != null;
+                            bGB2 = nSpecialFieldId2 == 0 || v2 != null;
                         }
 
                         if (!Item1.ReminderSet)

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Redemption;
 using Xunit;
@@ -72,6 +73,26 @@ namespace DuplicateRemover.Tests
             Assert.Equal("Sunday", t[0].Body.Trim());
             Assert.Contains("Phone", t[0].Categories);
             Assert.Contains("Family", t[0].Categories);
+        }
+
+        [Fact]
+        public void TheReminderOfATaskInAnotherStoreIsTaken()
+        {
+            // the other store maps the reminder time to another named property id
+            const string task = "<prop name=\"Subject\">Call mom</prop><prop name=\"DueDate\">2024-05-06T00:00:00</prop>";
+            File.WriteAllText(Path.Combine(TestEnv.ProfilesDir, "stores2.xml"), "<profile name=\"stores2\">" +
+                "<store name=\"Personal Folders\"><named id=\"0x8000\" guid=\"{00062008-0000-0000-C000-000000000046}\" lid=\"0x8502\"/>" +
+                "<folder name=\"Top of Personal Folders\"><folder name=\"Tasks\" class=\"IPF.Task\"><item>" + task + "</item></folder></folder></store>" +
+                "<store name=\"Archive\"><named id=\"0x8000\" guid=\"{00062003-0000-0000-C000-000000000046}\" lid=\"0x8102\"/>" +
+                "<folder name=\"Top of Archive\"><folder name=\"Tasks\" class=\"IPF.Task\"><item>" + task +
+                "<prop name=\"ReminderSet\">true</prop><prop name=\"ReminderTime\">2024-05-05T09:00:00</prop></item></folder></folder></store></profile>");
+            TestEnv.Init();
+            RDOSession s = Globals.Sessions.GetSession("stores2", true);
+            RDOMail[] t = Enumerable.Range(1, 2).Select(i => s.Stores.Item(i).IPMRootFolder.Folders.Item("Tasks").Items[1]).ToArray();
+            string sKeys;
+            Assert.Equal(EMergeItemsResult.mirOK, MergeDR.Merge(t[0], t[1], EMergeItemsMode.Merge, rdoItemType.olTaskItem, out sKeys));
+            Assert.True(t[0].ReminderSet);
+            Assert.Equal(new System.DateTime(2024, 5, 5, 9, 0, 0), t[0].ReminderTime);
         }
     }
 }
