@@ -108,7 +108,7 @@ namespace DuplicateRemover
                 // A missing Label comes back as null and is read as 0. So an item with no Label
                 // matches an item whose Label is 0.
                 int nLabel1 = (int?)Item1.get_Fields(nDASPID) ?? 0;
-                int nLabel2 = (int?)Item2.get_Fields(nDASPID) ?? 0;
+                int nLabel2 = (int?)Item2.get_Fields(Item2.GetIDsFromNames("{00062002-0000-0000-C000-000000000046}", 0x8214) | 3) ?? 0;
                 if (nLabel1 != nLabel2)
                     return ret;
                 dbgPropName = "Recipients";
@@ -575,7 +575,7 @@ namespace DuplicateRemover
                 nContacts |= 0x1E;
                 // A missing Contacts value reads as an empty string on either side.
                 string sContacts1 = (string)Item1.get_Fields(nContacts) ?? "";
-                string sContacts2 = (string)Item2.get_Fields(nContacts) ?? "";
+                string sContacts2 = (string)Item2.get_Fields(Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586) | 0x1E) ?? "";
                 if (StrComp(sContacts1, sContacts2, true) != 0)
                     return ret;
                 dbgPropName = "Attachments";
