@@ -567,7 +567,7 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// IContactProps over a preview copy (the other half is in MergeDR.9.cs).
+        /// IContactProps over a preview copy (the other half is in MergeDR.Types.cs).
         /// </summary>
         partial class PreviewContactProps : IContactProps
         {
