@@ -1027,7 +1027,7 @@ namespace DuplicateRemover
         Wizard.fp.eWizardResult = EWizardResult.errUnknown;
         Wizard.fp.tagWizard = tag;
         Wizard.fp.wndOwner = WinApi.GetActiveWin32Window(true);
-        Wizard.fp.RdoSession = Globals.Sessions.GetSession(sessionName, true); ;
+        Wizard.fp.RdoSession = Globals.Sessions.GetSession(sessionName, true);
         Wizard.fp.Bases = Globals.Sessions.GetBases(Wizard.fp.RdoSession.ProfileName, true);
         Wizard.fp.eWizard = EWizard.FormWizard3;
         Wizard.fp.nMode = EWizardMode.Normal; /*when wizard2 or clear profile*/
