@@ -152,13 +152,13 @@ namespace PickFolder4Team
                 // Logging is passed as -1 for on and 0 for off.
                 if (m_ip.LogNameExt.Length == 0)
                 {
-                    i = PickFolderLib_Init(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? (int)(-1) : (int)0 );
+                    i = PickFolderLib_Init(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0 );
                 }
                 else 
                 {
-                    i = PickFolderLib_Init2(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? (int)(-1) : (int)0, m_ip.LogNameExt);
+                    i = PickFolderLib_Init2(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0, m_ip.LogNameExt);
                 }
-                if (i != (int)0)
+                if (i != 0)
                 {
                     errLogger("PickFolderLib.InitLib", i, "PickFolderLib_Init");
                     return false;
@@ -180,7 +180,7 @@ namespace PickFolder4Team
         {
             if (m_hLib != IntPtr.Zero)
             {
-                if (PickFolderLib_Done(m_hLib) != (int)(0)) errLogger("PickFolderLib.DoneLib", 0, "Assert failed in \"PickFolderLib_Done == 0\"");
+                if (PickFolderLib_Done(m_hLib) != 0) errLogger("PickFolderLib.DoneLib", 0, "Assert failed in \"PickFolderLib_Done == 0\"");
                 m_hLib = IntPtr.Zero;
             }
         }
