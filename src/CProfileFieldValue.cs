@@ -145,7 +145,7 @@ namespace DuplicateRemover
                         throw new Exception("CProfileFieldValue.SetValue - Invalid type");
                 }
 
-                Type = (EProfileFieldValueType)peType;
+                Type = peType;
             }
             else
             {
