@@ -2801,7 +2801,6 @@ namespace DuplicateRemover
           throw new Exception("profile.search == null");
           
         rdoItemType rdDefaultItemType = Wizard.fp.oProfile.ItemType;
-        CCompareProperties oAllProps = null;
         CCompareProperties srcAllProps = null;
 
         // Builds the full property list with the profile's selected properties first, in profile
@@ -2859,8 +2858,7 @@ namespace DuplicateRemover
           }
         } //for (int i = 1; i <= srcAllProps.Count; i++)
 
-        oAllProps = srcAllProps;
-        Wizard.fp.colAllProps = oAllProps;
+        Wizard.fp.colAllProps = srcAllProps;
       } //private static void fp_colAllProps_Init()
 
       private static void fp_RemoveFoundJunk(string sEntryID, string sStoreID)
