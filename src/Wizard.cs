@@ -5496,10 +5496,10 @@ namespace DuplicateRemover
         try
         {
           bool bDirty = false;
-          // 2 is the flag-marked status. The item is saved only when something actually changed.
-          if (rdoItem.FlagStatus != 2) //olFlagMarked
+          // The item is saved only when something actually changed.
+          if (rdoItem.FlagStatus != (int)OlFlagStatusX.olFlagMarked)
           {
-            rdoItem.FlagStatus = 2;
+            rdoItem.FlagStatus = (int)OlFlagStatusX.olFlagMarked;
             bDirty = true;
           }
 
