@@ -44,7 +44,7 @@ namespace DuplicateRemover
 		/// </summary>
 		public Size GetMaxSize()
 		{
-			Size minSize = new Size(0 , 0);
+			Size maxSize = new Size(0 , 0);
 
 			for (int i = 0; true; ++i)
 			{
@@ -53,13 +53,13 @@ namespace DuplicateRemover
 				if (ctl == null)
 					break;
 
-				if (minSize.Width < ctl.Width)
-					minSize.Width = ctl.Width;
+				if (maxSize.Width < ctl.Width)
+					maxSize.Width = ctl.Width;
 
-				if (minSize.Height < ctl.Height)
-					minSize.Height = ctl.Height;
+				if (maxSize.Height < ctl.Height)
+					maxSize.Height = ctl.Height;
 			}
-			return minSize;
+			return maxSize;
 		}
 
 		protected override void OnResize(EventArgs e)
