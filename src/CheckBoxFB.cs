@@ -73,7 +73,7 @@ namespace DuplicateRemover
 		private void ctl_OnResize()        
 		{
 			int width = this.Width, height = this.Height;
-			int top = 0, right = 0, left = 0;
+			int xOffset = 0, templateWidth = 0, boxWidth = 0;
 			Control curCheckBox = null;
 			int curIdx = 0;
 
@@ -102,18 +102,18 @@ namespace DuplicateRemover
 				}
 			}
 
-			right = curCheckBox.Width;
+			templateWidth = curCheckBox.Width;
 
 			// Even the fallback template may be wider than the control, so the box is clipped to
 			// the control's width.
-			if (right > width)
+			if (templateWidth > width)
 			{
-				left = width;
+				boxWidth = width;
 			}
 			else
 			{
-				left = right;
-				top += (width - left) / 2;
+				boxWidth = templateWidth;
+				xOffset += (width - boxWidth) / 2;
 			}
 
 			// Text, font and height are copied only when the chosen template changes.
@@ -127,7 +127,7 @@ namespace DuplicateRemover
 
 			// Centres the box vertically. For example, height 40 and box height 26 give Top 7.
 			chkCurrent.Top = (height - chkCurrent.Height) / 2;
-			chkCurrent.Width = left;				
+			chkCurrent.Width = boxWidth;				
 		}
 
 		/// <summary>
