@@ -553,8 +553,8 @@ namespace DuplicateRemover
 
         // Junk and similar-contact searches, and FormWizard2, work only on contact folders.
         // Non-contact folders are rejected below and the folder picker is limited to contacts.
-        bool bItemsfolder = nMode == EWizardMode.JunkContacts || nMode == EWizardMode.SimilarContacts;
-        bItemsfolder = bItemsfolder || (peWizard != null && peWizard == EWizard.FormWizard2);
+        bool bContactsFolderOnly = nMode == EWizardMode.JunkContacts || nMode == EWizardMode.SimilarContacts;
+        bContactsFolderOnly = bContactsFolderOnly || (peWizard != null && peWizard == EWizard.FormWizard2);
 
         if (nMode == EWizardMode.MergeConflicts)
         {
@@ -641,7 +641,7 @@ namespace DuplicateRemover
           if (oFolder != null)
           {
             bool bSupported = Globals.SupportedFolder(oFolder);
-            if (bSupported && bItemsfolder)
+            if (bSupported && bContactsFolderOnly)
               bSupported = Globals.IsContactFolder(oFolder);
 
             if (!bSupported)
@@ -666,7 +666,7 @@ namespace DuplicateRemover
           if (oFolder != null)
           {
             bool bSupported = Globals.SupportedFolder(oFolder);
-            if (bSupported && bItemsfolder)
+            if (bSupported && bContactsFolderOnly)
               bSupported = Globals.IsContactFolder(oFolder);
 
             if (!bSupported)
@@ -689,7 +689,7 @@ namespace DuplicateRemover
           }
 
           RDOFolder oDefaultFolder = null;
-          if (bItemsfolder)
+          if (bContactsFolderOnly)
           {
             try
             {
@@ -703,7 +703,7 @@ namespace DuplicateRemover
             oDefaultFolder,
             IntPtr.Zero,
             PickFolder4Team.EPickFolderFlags.pffDefaultDR_
-            | (bItemsfolder ? PickFolder4Team.EPickFolderFlags.pffAllowContacts : PickFolder4Team.EPickFolderFlags.pffAllowAll),
+            | (bContactsFolderOnly ? PickFolder4Team.EPickFolderFlags.pffAllowContacts : PickFolder4Team.EPickFolderFlags.pffAllowAll),
             wait);
 
           if (oDefaultFolder != null)
@@ -715,7 +715,7 @@ namespace DuplicateRemover
             return Wizard.fp.eWizardResult;
           }
 
-          if (bItemsfolder && !Globals.IsContactFolder(oFolder))
+          if (bContactsFolderOnly && !Globals.IsContactFolder(oFolder))
           {
             MessageBox.Show(Globals.Lang["LID_NEED_CONTACT_FOLDER"], Globals.Lang["LID_TITLE"]);
             Globals.ReleaseCOM(oFolder);
