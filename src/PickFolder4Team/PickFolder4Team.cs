@@ -148,19 +148,19 @@ namespace PickFolder4Team
             if (m_hLib != IntPtr.Zero) return true;
             try
             {
-                int i;
+                int nRes;
                 // Logging is passed as -1 for on and 0 for off.
                 if (m_ip.LogNameExt.Length == 0)
                 {
-                    i = PickFolderLib_Init(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0 );
+                    nRes = PickFolderLib_Init(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0 );
                 }
                 else 
                 {
-                    i = PickFolderLib_Init2(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0, m_ip.LogNameExt);
+                    nRes = PickFolderLib_Init2(out m_hLib, m_ip.ProductCode, m_ip.LangID, m_ip.FileMask, m_ip.UseLog ? -1 : 0, m_ip.LogNameExt);
                 }
-                if (i != 0)
+                if (nRes != 0)
                 {
-                    errLogger("PickFolderLib.InitLib", i, "PickFolderLib_Init");
+                    errLogger("PickFolderLib.InitLib", nRes, "PickFolderLib_Init");
                     return false;
                 }
                 return true;
@@ -271,7 +271,7 @@ namespace PickFolder4Team
             string sEntryID = null;
             string sStoreID = null;
             string sFolderPath = null;
-            int nData;
+            int cFolders;
             List<FolderID> lstFolderID2 = null;
             
             try
@@ -319,7 +319,7 @@ namespace PickFolder4Team
                     return null; //Cancelled
                 }
 
-                nRes = PickFolder_GetSelCount(hPickFolder, out nData);
+                nRes = PickFolder_GetSelCount(hPickFolder, out cFolders);
                 if (nRes != 0)
                 {
                     errLogger("PickFolderLib.PickFolders(ID)", nRes, "PickFolder_GetSelCount");
@@ -329,7 +329,7 @@ namespace PickFolder4Team
                 lstFolderID2 = new List<FolderID>();
                 // The same three buffers are reused for every folder. Each string is copied out by
                 // PtrToStringUni before the next call overwrites it.
-                for (int i = 0; i < nData; i++)
+                for (int i = 0; i < cFolders; i++)
                 {
                     nRes = PickFolder_GetSelFolder2(hPickFolder, i, phwswEntryID, pcchEntryID, phwswStoreID, pcchStoreID, phwswFolderPath, pcchFolderPath);
                     if (nRes != 0)
