@@ -193,7 +193,7 @@ namespace DuplicateRemover
             get { return m_sCompanyName; }
         }
 
-        /// <summary> Registry path with all program options without root (CURRENT_USER3 or LOCAL_MACHINE)
+        /// <summary> Registry path with all program options without root (HKEY_CURRENT_USER or HKEY_LOCAL_MACHINE)
         /// </summary>
         public string RegPath
         {
@@ -267,7 +267,7 @@ namespace DuplicateRemover
         //==================================================================
         // Technical staff
         //==================================================================
-        /// <summary> Special product information. Resides in HLCU and HLM.
+        /// <summary> Special product information. Resides in HKCU and HKLM.
         /// </summary>
         public Log.ELevel LogLevel
         {
@@ -753,7 +753,7 @@ namespace DuplicateRemover
         {
             return ReadStringOption_(Registry.LocalMachine, RegPath, strName, sDefault);
         }
-        /// <summary>Read string option, first from HCU, then from HLM.
+        /// <summary>Read string option, first from HKCU, then from HKLM.
         /// </summary>
         private string ReadStringOptionCULM(string sName, string sDefault)
         {
