@@ -204,9 +204,7 @@ namespace DuplicateRemover
 				if (Globals.OutlookVersion < 14)
 				{
 					bool bOnlyOne = HasSingleSelectedContact(m_explorer);
-					// Despite the variable name, this is true only when two or more contacts are
-					// selected.
-					bool bAnySelected = HasTwoSelectedContacts(m_explorer);
+					bool bTwoOrMoreSelected = HasTwoSelectedContacts(m_explorer);
 					if (null != m_btnSimilarWizardSel)
 						m_btnSimilarWizardSel.Enabled = bOnlyOne;
 					if (null != m_btnSimilarWizardSel3)
@@ -214,11 +212,11 @@ namespace DuplicateRemover
 					if (null != m_btnSimilarWizardSel4Cont)
 						m_btnSimilarWizardSel4Cont.Enabled = bOnlyOne;
 					if (null != m_btnMergeContacts)
-						m_btnMergeContacts.Enabled = bAnySelected;
+						m_btnMergeContacts.Enabled = bTwoOrMoreSelected;
 					if (null != m_btnMergeContacts3)
-						m_btnMergeContacts3.Enabled = bAnySelected;
+						m_btnMergeContacts3.Enabled = bTwoOrMoreSelected;
 					if (null != m_btnMergeContacts4Cont)
-						m_btnMergeContacts4Cont.Enabled = bAnySelected;
+						m_btnMergeContacts4Cont.Enabled = bTwoOrMoreSelected;
 				}
 				
 				Connect.Instance.OnExplorerSelectionChange(this);
