@@ -947,7 +947,7 @@ namespace DuplicateRemover
 			CommandBarControls oControls = null;// Функция не вернула значение
 			try
 			{
-				mnuOutlook = (CommandBar)m_OutlookBars["Menu Bar"];
+				mnuOutlook = m_OutlookBars["Menu Bar"];
 				if (null != mnuOutlook)
 				{
 					mnuActions = (CommandBarPopup)mnuOutlook.FindControl(MsoControlType.msoControlPopup, nActionsID);
