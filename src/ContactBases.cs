@@ -83,7 +83,7 @@ namespace DuplicateRemover
                     EnsureDB(store.EntryID);
                     // Each store is released as soon as its EntryID is read; setting it to null
                     // keeps the release after the catch from freeing it twice.
-                    Globals.ReleaseCOM((object)store, true);
+                    Globals.ReleaseCOM(store, true);
                     store = null;
                 }
             }
@@ -92,8 +92,8 @@ namespace DuplicateRemover
                 Globals.Log.Error("ContactBases.EnsureAllDB", exc);
             }
             // Runs on both success and failure; store is non-null here only if the loop threw.
-            Globals.ReleaseCOM((object)store, true);
-            Globals.ReleaseCOM((object)stores, true);
+            Globals.ReleaseCOM(store, true);
+            Globals.ReleaseCOM(stores, true);
         }
         public int Count
         {
