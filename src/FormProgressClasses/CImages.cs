@@ -75,7 +75,7 @@ namespace DuplicateRemover.FormProgressClasses {
                 // The upper bound is taken before the loop, so the icons added inside it are not
                 // processed again. Only the first eight entries get overlaid copies.
                 for (int i = 0, imax = aSmall.Count; i < imax; i++) {
-                    var ico1_0 = (Icon)(aSmall[i]);
+                    var ico1_0 = aSmall[i];
                     Icon ico32 = null;
                     try {
                         Rectangle rect = new Rectangle(0, 0, ico1_0.Width, ico1_0.Height);
