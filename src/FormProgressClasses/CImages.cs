@@ -75,15 +75,15 @@ namespace DuplicateRemover.FormProgressClasses {
                 // The upper bound is taken before the loop, so the icons added inside it are not
                 // processed again. Only the first eight entries get overlaid copies.
                 for (int i = 0, imax = aSmall.Count; i < imax; i++) {
-                    var ico1_0 = aSmall[i];
+                    var icoPlain = aSmall[i];
                     Icon ico32 = null;
                     try {
-                        Rectangle rect = new Rectangle(0, 0, ico1_0.Width, ico1_0.Height);
+                        Rectangle rect = new Rectangle(0, 0, icoPlain.Width, icoPlain.Height);
                         Bitmap bmp = new Bitmap(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                         Graphics grp = Graphics.FromImage(bmp);
                         grp.Clear(Color.Transparent);
                         grp.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        grp.DrawIcon(ico1_0, rect);
+                        grp.DrawIcon(icoPlain, rect);
                         // Draws the "original" overlay on top of the item icon, at the size of the
                         // small icon.
                         grp.DrawIcon(icoOv, rect);
@@ -93,7 +93,7 @@ namespace DuplicateRemover.FormProgressClasses {
                         Globals.Log.Error(MODULENAME + ".InitImageList", exc, "ico.overlayed");
                         // If composing the image fails, the plain icon is used, so the overlaid
                         // key still exists.
-                        ico32 = ico1_0;
+                        ico32 = icoPlain;
                     }
 
                     imageKeys.Add(imageKeys[i] + 8);
