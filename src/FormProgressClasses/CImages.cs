@@ -25,7 +25,7 @@ namespace DuplicateRemover.FormProgressClasses {
         /// when marked as original. This only works if EImage follows that layout.
         /// </summary>
         public static EImage ItemType2Image(Redemption.rdoItemType e, bool bOriginal = false) {
-            return (EImage)(int)e + (bOriginal ? 8 : 0);
+            return (EImage)(int)e + (bOriginal ? (int)EImage._original : 0);
         }
 
         public CImages(bool? pb2013 = null) {
@@ -96,7 +96,7 @@ namespace DuplicateRemover.FormProgressClasses {
                         ico32 = icoPlain;
                     }
 
-                    imageKeys.Add(imageKeys[i] + 8);
+                    imageKeys.Add(imageKeys[i] + (int)EImage._original);
                     aSmall.Add(ico32);
                     // Large lists get no overlay; the original form reuses the plain large icon.
                     aBig.Add(aBig[i]);
