@@ -3029,12 +3029,12 @@ namespace DuplicateRemover.FormProgressClasses
 			{
 				if (value != null)
 				{
-					m_checkboxState = (ECheckboxState)value.Value;
+					m_checkboxState = value.Value;
 					DisabledCheckboxState = null;
 				}
 				else if (m_checkboxState != null)
 				{
-					DisabledCheckboxState = (ECheckboxState)m_checkboxState.Value;
+					DisabledCheckboxState = m_checkboxState.Value;
 					m_checkboxState = null;
 				}
 			}
@@ -3416,15 +3416,15 @@ namespace DuplicateRemover.FormProgressClasses
 						}
 						else
 						{
-							checkboState = ((ECheckboxState)oThisGroup.CheckboxState.Value);
+							checkboState = oThisGroup.CheckboxState.Value;
 						}
 						action4Group = true;
 					}
 					else if (iConst >= 2)
 					{
 						action4Group = false;
-						checkboState = (ECheckboxState)(cSelectedConst == 0 ? 
-							(int)ECheckboxState.Unchecked : (cSelectedConst < iConst) ? (int)ECheckboxState.Mixed : (int)ECheckboxState.Checked);
+						checkboState = cSelectedConst == 0 ? 
+							ECheckboxState.Unchecked : (cSelectedConst < iConst) ? ECheckboxState.Mixed : ECheckboxState.Checked;
 					}
 					return checkboState;
 				}
