@@ -3400,13 +3400,13 @@ namespace DuplicateRemover.FormProgressClasses
 
 				try
 				{
-                    int iConst, cSelectedConst, iGroupsConst;
+                    int cItems, cChecked, cGroups;
 
                     CSelection selection = this.Filter(ESelectionFilter.skipUncheckableAll);
-                    iConst = selection.GetItemsCount(out cSelectedConst);
-                    iGroupsConst = selection.Count;
+                    cItems = selection.GetItemsCount(out cChecked);
+                    cGroups = selection.Count;
 
-                    if (iConst == 1 || (iConst == 0 && iGroupsConst == 1))
+                    if (cItems == 1 || (cItems == 0 && cGroups == 1))
 					{
                         ListViewGroupTag oThisGroup = (ListViewGroupTag)selection[0].lvGroup.Tag;
 						action4Group = true;
@@ -3420,11 +3420,11 @@ namespace DuplicateRemover.FormProgressClasses
 						}
 						action4Group = true;
 					}
-					else if (iConst >= 2)
+					else if (cItems >= 2)
 					{
 						action4Group = false;
-						checkboState = cSelectedConst == 0 ? 
-							ECheckboxState.Unchecked : (cSelectedConst < iConst) ? ECheckboxState.Mixed : ECheckboxState.Checked;
+						checkboState = cChecked == 0 ? 
+							ECheckboxState.Unchecked : (cChecked < cItems) ? ECheckboxState.Mixed : ECheckboxState.Checked;
 					}
 					return checkboState;
 				}
