@@ -1973,8 +1973,8 @@ namespace DuplicateRemover.FormProgressClasses
 				{
 					ea.DrawDefault = false;
 					ListViewItem lvItem = ea.Item;
-					ListViewGroupTag tag2 = (ListViewGroupTag)lvItem.Group.Tag;
-					bool bOriginal = tag2.OriginalKey == lvItem.Name;
+					ListViewGroupTag groupTag = (ListViewGroupTag)lvItem.Group.Tag;
+					bool bOriginal = groupTag.OriginalKey == lvItem.Name;
 					Rectangle rcIcon = lvItem.GetBounds(ItemBoundsPortion.Icon);
 					Rectangle rcLabel = lvItem.GetBounds(ItemBoundsPortion.Label);
 
@@ -1983,13 +1983,13 @@ namespace DuplicateRemover.FormProgressClasses
 					// Draw checkbox
 					{
 						CheckBoxState? _chkboxState = null;
-						if (tag2.CheckboxState != null && IsItemCheckable(ea.Item))
+						if (groupTag.CheckboxState != null && IsItemCheckable(ea.Item))
 						{
 							// A checked original in a Mixed group is drawn with a mixed mark
 							// instead of a check.
 							if (bOriginal && lvItem.Checked)
 							{
-								if (tag2.CheckboxState == ECheckboxState.Mixed)
+								if (groupTag.CheckboxState == ECheckboxState.Mixed)
 								{
 									_chkboxState = CheckBoxState.MixedNormal;
 								}
@@ -2004,7 +2004,7 @@ namespace DuplicateRemover.FormProgressClasses
 							_chkboxState = lvItem.Checked ? CheckBoxState.CheckedDisabled : CheckBoxState.UncheckedDisabled;
 							if (bOriginal && lvItem.Checked)
 							{
-								if (tag2.CheckboxState != null && tag2.CheckboxState == ECheckboxState.Mixed || tag2.DisabledCheckboxState != null && tag2.DisabledCheckboxState == ECheckboxState.Mixed)
+								if (groupTag.CheckboxState != null && groupTag.CheckboxState == ECheckboxState.Mixed || groupTag.DisabledCheckboxState != null && groupTag.DisabledCheckboxState == ECheckboxState.Mixed)
 								{
 									_chkboxState = CheckBoxState.MixedDisabled;
 								}
