@@ -3076,12 +3076,12 @@ namespace DuplicateRemover.FormProgressClasses
 				HeaderIcon = -1;
 				switch (IconType)
 				{
-					case EIconType.Attachment:		HeaderIcon = 28; break;
-					case EIconType.Processed:		HeaderIcon = 25; break;
-					case EIconType.Recurring:		HeaderIcon = 31; break;
-					case EIconType.Reminder:		HeaderIcon = 32; break;
-					case EIconType.FlagStatus:		HeaderIcon = 29; break;
-					case EIconType.Priority:		HeaderIcon = 30; break;
+					case EIconType.Attachment:		HeaderIcon = (int)EImage.AttachHeader; break;
+					case EIconType.Processed:		HeaderIcon = (int)EImage.Processed; break;
+					case EIconType.Recurring:		HeaderIcon = (int)EImage.RecurringHeader; break;
+					case EIconType.Reminder:		HeaderIcon = (int)EImage.ReminderHeader; break;
+					case EIconType.FlagStatus:		HeaderIcon = (int)EImage.FlagHeader; break;
+					case EIconType.Priority:		HeaderIcon = (int)EImage.PriorityHeader; break;
 
 					case EIconType.None:
 					case EIconType.AllDayEvent:
