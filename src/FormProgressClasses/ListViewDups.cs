@@ -1188,11 +1188,11 @@ namespace DuplicateRemover.FormProgressClasses
 
 				// The caption resource key is "col" plus the column name. The contact title column
 				// uses a separate key ending in "C".
-				string caption = string.Format("col{0}{1}", id, ((int)colId == 0 && ItemType == rdoItemType.olContact) ? "C" : "");
+				string caption = string.Format("col{0}{1}", id, (colId == ECol.DisplayTitle && ItemType == rdoItemType.olContact) ? "C" : "");
 				// The title caption gets a leading space, which leaves room for the header check
 				// box drawn at its left.
 				tag = new ColumnHeaderTag(colId, ItemType,
-					string.Format("{1}{0}", m_lang[caption], ((int)colId == 0) ? " " : ""),
+					string.Format("{1}{0}", m_lang[caption], (colId == ECol.DisplayTitle) ? " " : ""),
 					iconType, width.ScaleX(), iDefExtraColumnWidth.ScaleX());
 
 				// Icon columns show no caption text unless they are Photo or AllDayEvent; the icon
