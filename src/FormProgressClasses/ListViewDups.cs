@@ -927,7 +927,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColAppoint.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColAppoint.Location:
                                     width = m_lang.TextAsInt(sKeyWidth, 128);
@@ -939,10 +939,10 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 224);
 									break;
                                 case EColAppoint.Recurring:
-                                    width = 32; iconType = EIconType.Recurring;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Recurring;
                                     break;
                                 case EColAppoint.Reminder:
-                                    width = 32; iconType = EIconType.Reminder;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Reminder;
                                     break;
                                 case EColAppoint.AllDayEvent:
                                     width = m_lang.TextAsInt(sKeyWidth, 170);
@@ -970,7 +970,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColContact.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColContact.Modified:
                                     width = m_lang.TextAsInt(sKeyWidth, 224);
@@ -1004,7 +1004,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     align = HorizontalAlignment.Center;
                                     break;
                                 case EColContact.Attachment:
-                                    width = 32; iconType = EIconType.Attachment;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Attachment;
                                     break;
 								default:
 									throw new Exception("invalid id");
@@ -1024,7 +1024,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColJournal.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColJournal.EntryType:
                                     width = m_lang.TextAsInt(sKeyWidth, 168);
@@ -1060,10 +1060,10 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColMail.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColMail.Attachment:
-                                    width = 32; iconType = EIconType.Attachment;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Attachment;
                                     break;
                                 case EColMail.From:
                                     width = m_lang.TextAsInt(sKeyWidth, 256);
@@ -1084,7 +1084,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 160);
 									break;
                                 case EColMail.FlagStatus:
-                                    width = 32; iconType = EIconType.FlagStatus;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.FlagStatus;
                                     break;
 								default:
 									throw new Exception("invalid id");
@@ -1104,7 +1104,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColNote.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColNote.Created:
                                     width = m_lang.TextAsInt(sKeyWidth, 160);
