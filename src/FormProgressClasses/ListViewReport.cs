@@ -157,7 +157,7 @@ namespace DuplicateRemover.FormProgressClasses
                                 stat.folder.DLsCount);
 
                             // print it into listview
-                            Items.Add(stat.folder.Key, lang["DLs"], 38).SubItems.Add(text);
+                            Items.Add(stat.folder.Key, lang["DLs"], (int)EFolderIcon.ItemDistlist).SubItems.Add(text);
                         }
                     };
                 }
@@ -233,7 +233,7 @@ namespace DuplicateRemover.FormProgressClasses
                     var rcImage = item.GetBounds(ItemBoundsPortion.Icon);
                     var rcText = item.GetBounds(ItemBoundsPortion.Label);
                     // The image index is treated as an EFolderIcon value; distribution list rows
-                    // are added with index 38, which is expected to be ItemDistlist.
+                    // are added with ItemDistlist.
                     var imageIndex = (EFolderIcon)item.ImageIndex;
                     // adjustments for distlist
                     if (imageIndex == EFolderIcon.ItemDistlist)
