@@ -159,7 +159,7 @@ namespace DuplicateRemover.FormProgressClasses
                             // print it into listview
                             Items.Add(stat.folder.Key, lang["DLs"], (int)EFolderIcon.ItemDistlist).SubItems.Add(text);
                         }
-                    };
+                    }
                 }
             }
             catch (Exception exc)
