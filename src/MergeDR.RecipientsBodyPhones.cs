@@ -195,7 +195,7 @@ namespace DuplicateRemover
                     string[] Body2Parts = null;
 
                     divider1 = new string[] { "\r\n________________________________\r\n" };
-                    bool bIdentical;
+                    bool bNotInBody1;
 
                     int nMergedBodyPartsCount = 0;
                     sBody3 = "";
@@ -217,17 +217,17 @@ namespace DuplicateRemover
                     {
                         if (Body2Parts[i].Length > 0)
                         {
-                            bIdentical = true;
+                            bNotInBody1 = true;
                             for (int j = Body1Parts.GetLowerBound(0); j <= Body1Parts.GetUpperBound(0); j++)
                             {
                                 if (StrComp(Body2Parts[i], Body1Parts[j], true) == 0)
                                 {// Body-Parts are identical
-                                    bIdentical = false;
+                                    bNotInBody1 = false;
                                     break;
                                 }
                             }
 
-                            if (bIdentical)
+                            if (bNotInBody1)
                             {// this Body2-Part is not identical with any Body1-Part - we add it to Body1
                                 sBody3 = sBody3 +
                                     "\r\n________________________________\r\n" +
