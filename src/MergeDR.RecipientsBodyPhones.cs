@@ -517,9 +517,9 @@ namespace DuplicateRemover
             bool[] aList1Modified = null;
             string[] aList2 = null;
 
-            string vs;
+            string sValue2;
             bool bOK;
-            string v2;
+            string sSlotValue1;
             string[] aResult = null;
             int i, j;
 
@@ -667,15 +667,15 @@ namespace DuplicateRemover
 
                     // The duplicate check below also sees numbers placed into Item1 earlier in
                     // this loop, so a number that Item2 holds in two slots is added once.
-                    vs = aList2[(int)oKeysArray[i]];
+                    sValue2 = aList2[(int)oKeysArray[i]];
                     aResult[(int)oKeysArray[i]] = "";
-                    if (!IsEmptyString(vs))
+                    if (!IsEmptyString(sValue2))
                     {// Item2 has '<Array>'-property
                         // check is '<Array>'-value is already present in Item1 (comparing by 7 last digits)
                         bOK = true;
                         for (j = aList1.GetLowerBound(0); j <= aList1.GetUpperBound(0); j++)
                         {
-                            if (StrCompEx(aList1[j], vs, EStrCompEx.scePhone7Compare) == 0)
+                            if (StrCompEx(aList1[j], sValue2, EStrCompEx.scePhone7Compare) == 0)
                             {
                                 bOK = false;
                                 break;
@@ -695,11 +695,11 @@ namespace DuplicateRemover
                                     break;
                                 }
 
-                                v2 = aList1[(int)oRulesArray[i, j]];
+                                sSlotValue1 = aList1[(int)oRulesArray[i, j]];
                                 aResult[(int)oKeysArray[i]] = aResult[(int)oKeysArray[i]] +
                                     (j == oRulesArray.GetLowerBound(1) ? "" : ", ") +
-                                    ContactPhoneProp2Str(oRulesArray[i, j]) + "(\"" + v2 + "\")";
-                                if (IsEmptyString(v2))
+                                    ContactPhoneProp2Str(oRulesArray[i, j]) + "(\"" + sSlotValue1 + "\")";
+                                if (IsEmptyString(sSlotValue1))
                                 {
                                     if (nUpdSubArrayIndex == -1)
                                     {
@@ -710,7 +710,7 @@ namespace DuplicateRemover
                         }
 
                         aResult[(int)oKeysArray[i]] = aResult[(int)oKeysArray[i]] +
-                            " <- " + ContactPhoneProp2Str(oKeysArray[i]) + "(\"" + vs + "\")";
+                            " <- " + ContactPhoneProp2Str(oKeysArray[i]) + "(\"" + sValue2 + "\")";
 
                         if (bOK)
                         {
@@ -741,12 +741,12 @@ namespace DuplicateRemover
                                 if (!bLogUpdatePropsOnly)
                                 {
                                     MergeLogAction("Phones." + ContactPhoneProp2Str(oRulesArray[i, nUpdSubArrayIndex], true), EMergeLogAction.mlaSet,
-                                        vs, "Rule={" + aResult[(int)oKeysArray[i]] + "} ", null,
+                                        sValue2, "Rule={" + aResult[(int)oKeysArray[i]] + "} ", null,
                                         "",
                                         EMergeLogActionFlags.mlfDontQuoteV2);
                                 }
                                 j = (int)oRulesArray[i, nUpdSubArrayIndex];
-                                aList1[j] = vs;
+                                aList1[j] = sValue2;
                                 aList1Modified[j] = true;
                                 PropsUpdateCount++;
                                 aResult[j] = aResult[(int)oKeysArray[i]];
