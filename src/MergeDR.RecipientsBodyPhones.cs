@@ -285,7 +285,7 @@ namespace DuplicateRemover
             // yet.
             if (oPropInfo.MAPIPropTag == 0)
             {// MAPI-Tag is not put into oPropInfo yet
-                int nMAPIPropTag = oItem.GetIDsFromNames((object)oPropInfo.MAPINamedPropGUID, oPropInfo.MAPINamedPropID);
+                int nMAPIPropTag = oItem.GetIDsFromNames(oPropInfo.MAPINamedPropGUID, oPropInfo.MAPINamedPropID);
                 if (nMAPIPropTag == 0)
                 {// failed to get MAPI-Tag
                     throw new Exception("oItem.GetIDsFromNames failed for Prop.Key=" + oPropInfo.Key);
