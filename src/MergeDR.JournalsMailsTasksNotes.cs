@@ -39,7 +39,7 @@ namespace DuplicateRemover
 				//	
 				///////////////////////////////////////////////////////////////////
 
-				MergeLogStart((RDOMail)Item1, (RDOMail)Item2, nMode);
+				MergeLogStart(Item1, Item2, nMode);
 
 				// Start CCompareProperties instance
 				CCompareProperties Properties = Props.GetProperties(rdoItemType.olJournal, false);
@@ -476,7 +476,7 @@ namespace DuplicateRemover
 				//	
 				///////////////////////////////////////////////////////////////////
 
-				MergeLogStart((RDOMail)Item1, (RDOMail)Item2, nMode);
+				MergeLogStart(Item1, Item2, nMode);
 
 				// Start CCompareProperties instance
 				CCompareProperties Properties = Props.GetProperties(rdoItemType.olTask, false);
@@ -901,7 +901,7 @@ namespace DuplicateRemover
 				//	
 				///////////////////////////////////////////////////////////////////
 
-				MergeLogStart((RDOMail)Item1, (RDOMail)Item2, nMode);
+				MergeLogStart(Item1, Item2, nMode);
 
 				///////////////////////////////////////////////////////////////////
 				// Subject
