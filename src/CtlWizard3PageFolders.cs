@@ -177,10 +177,10 @@ namespace DuplicateRemover
 					List<CtlOutlookFolders.FolderInfo> arrSelectedFolders = ctlFolders.GetSelectedFolders().ToList<CtlOutlookFolders.FolderInfo>();
 					for (int i = 0; i < nSize; i++)
 					{
-						CtlOutlookFolders.FolderInfo fl1 = arrSF[i];
+						CtlOutlookFolders.FolderInfo storedFolder = arrSF[i];
 						for (int j = 0; j < arrSelectedFolders.Count; j++)
 						{
-							if (fl1.Equals(arrSelectedFolders[j]))
+							if (storedFolder.Equals(arrSelectedFolders[j]))
 							{
 								vFolders.Add(arrSelectedFolders[j]);
 								// Removal ensures each selected folder is added once, even if the
