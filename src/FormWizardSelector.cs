@@ -83,14 +83,14 @@ namespace DuplicateRemover {
 			// is logged and the designer icons remain.
 			try {
 				var iconSizeX3 = WinApi.Scale(new Size(48, 48));
-				var icon = new Icon(Properties.Resources.MAIN_ICON_LEFT_ALIGNED, iconSizeX3);
-				var icon2 = new Icon(Properties.Resources.ICO_ADVANCED_WIZARD, iconSizeX3);
+				var iconDR = new Icon(Properties.Resources.MAIN_ICON_LEFT_ALIGNED, iconSizeX3);
+				var iconDK = new Icon(Properties.Resources.ICO_ADVANCED_WIZARD, iconSizeX3);
 
-				btnDR_.Image = icon.ToBitmap();
-				btnDK_.Image = icon2.ToBitmap();
+				btnDR_.Image = iconDR.ToBitmap();
+				btnDK_.Image = iconDK.ToBitmap();
 
-				btnDR.Icon = icon;
-				btnDK.Icon = icon2;
+				btnDR.Icon = iconDR;
+				btnDK.Icon = iconDK;
 			} catch (Exception exc) {
 				Globals.Log.Error("FormWizardSelector.FormWizardSelector", exc, "button icons");
 			}
