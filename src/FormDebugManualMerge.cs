@@ -129,28 +129,28 @@ namespace DuplicateRemover
                 switch (itemClass)
                 {
                     case Outlook.OlObjectClass.olAppointment:
-                        nItemType = 1;
+                        nItemType = (int)Outlook.OlItemType.olAppointmentItem;
                         break;
 
                     case Outlook.OlObjectClass.olContact:
-                        nItemType = 2;
+                        nItemType = (int)Outlook.OlItemType.olContactItem;
                         break;
 
                     case Outlook.OlObjectClass.olJournal:
-                        nItemType = 4;
+                        nItemType = (int)Outlook.OlItemType.olJournalItem;
                         break;
 
                     case Outlook.OlObjectClass.olMail:
                     case Outlook.OlObjectClass.olPost:
-                        nItemType = 0;
+                        nItemType = (int)Outlook.OlItemType.olMailItem;
                         break;
 
                     case Outlook.OlObjectClass.olNote:
-                        nItemType = 5;
+                        nItemType = (int)Outlook.OlItemType.olNoteItem;
                         break;
 
                     case Outlook.OlObjectClass.olTask:
-                        nItemType = 3;
+                        nItemType = (int)Outlook.OlItemType.olTaskItem;
                         break;
 
                     default:
