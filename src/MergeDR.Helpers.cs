@@ -271,11 +271,11 @@ namespace DuplicateRemover
         {
             switch (n)
             {
-                case 0:
+                case (int)rdoImportance.olImportanceLow:
                     return "Low";
-                case 1:
+                case (int)rdoImportance.olImportanceNormal:
                     return "Normal";
-                case 2:
+                case (int)rdoImportance.olImportanceHigh:
                     return "High";
             }
             return "UnknownImportance(" + n.ToString() + ")";
