@@ -78,7 +78,7 @@ namespace DuplicateRemover
         protected override void OnNotifyMessage(Message m)
         {
             //Filter out the WM_ERASEBKGND message
-            if (m.Msg != 0x14) base.OnNotifyMessage(m);
+            if (m.Msg != WinApi.WM_ERASEBKGND) base.OnNotifyMessage(m);
         }
 
         public Icon Icon

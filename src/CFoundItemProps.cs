@@ -159,7 +159,7 @@ namespace DuplicateRemover
 				// The named property is resolved to a tag number and OR-ed with 0x1F so the field
 				// is read as a Unicode string. Any failure, including a missing property, yields
 				// null.
-				int pn = rdoItem.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586) | 0x1F;
+				int pn = rdoItem.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586) | Props.PT_UNICODE;
 				return (string)rdoItem.Fields[pn];
 			}
 			catch
@@ -179,7 +179,7 @@ namespace DuplicateRemover
 				// If the item's attachment flag reads false or null there is nothing to enumerate,
 				// so the method returns early. When reading the flag throws, the full attachment
 				// scan below still runs.
-				object o = rdoItem.Fields[0x0E1B000B];
+				object o = rdoItem.Fields[Props.PR_HASATTACH];
 				if (o == null || !(bool)o) return false;
 			}
 			catch { }
@@ -527,7 +527,7 @@ namespace DuplicateRemover
 				// The named property is OR-ed with 0x5 to read it as a double; the stored fraction
 				// is scaled to a percentage, so 0.25 gives 25. A missing value or any error gives
 				// 0.
-				int pn = rdoTask.GetIDsFromNames("{00062003-0000-0000-C000-000000000046}", 0x8102) | 0x5;
+				int pn = rdoTask.GetIDsFromNames("{00062003-0000-0000-C000-000000000046}", 0x8102) | Props.PT_DOUBLE;
 				object o = rdoTask.Fields[pn];
 				return (o == null) ? 0.0 : 100.0 * (double)o;
 			}

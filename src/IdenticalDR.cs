@@ -104,11 +104,11 @@ namespace DuplicateRemover
                 // GetIDsFromNames returns a tag with no type in its low 16 bits, so the type bits
                 // are ORed in before get_Fields. This read is cast to int?, so the type here has
                 // to give back an integer value.
-                nDASPID |= 3;
+                nDASPID |= Props.PT_LONG;
                 // A missing Label comes back as null and is read as 0. So an item with no Label
                 // matches an item whose Label is 0.
                 int nLabel1 = (int?)Item1.get_Fields(nDASPID) ?? 0;
-                int nLabel2 = (int?)Item2.get_Fields(Item2.GetIDsFromNames("{00062002-0000-0000-C000-000000000046}", 0x8214) | 3) ?? 0;
+                int nLabel2 = (int?)Item2.get_Fields(Item2.GetIDsFromNames("{00062002-0000-0000-C000-000000000046}", 0x8214) | Props.PT_LONG) ?? 0;
                 if (nLabel1 != nLabel2)
                     return ret;
                 dbgPropName = "Recipients";
@@ -572,10 +572,10 @@ namespace DuplicateRemover
                 // in IsIdenticalItemsA. This read is cast to string, so the type here has to give
                 // back a string value. Unlike the Label lookup, a zero result from GetIDsFromNames
                 // is not checked here.
-                nContacts |= 0x1E;
+                nContacts |= Props.PT_STRING8;
                 // A missing Contacts value reads as an empty string on either side.
                 string sContacts1 = (string)Item1.get_Fields(nContacts) ?? "";
-                string sContacts2 = (string)Item2.get_Fields(Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586) | 0x1E) ?? "";
+                string sContacts2 = (string)Item2.get_Fields(Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586) | Props.PT_STRING8) ?? "";
                 if (StrComp(sContacts1, sContacts2, true) != 0)
                     return ret;
                 dbgPropName = "Attachments";

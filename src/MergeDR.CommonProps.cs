@@ -35,7 +35,7 @@ namespace DuplicateRemover {
             CCompareProperties oProperties = new CCompareProperties();
             // Only the subject is registered as a compare property. The matrix is used here for
             // its attachment comparison, not for a property comparison.
-            oProperties.Add("Subject", false, "Subject").MAPIPropTag = 0x0037001F;
+            oProperties.Add("Subject", false, "Subject").MAPIPropTag = Props.PR_SUBJECT;
 
                     if (!Globals.CompareLib.Matrix_Create(Wizard.fp.RdoSession, oProperties, bIsContact ? ECmpMatrixCreateFlags.cmcfContactItem : ECmpMatrixCreateFlags.cmcfNone))
                     {
@@ -414,7 +414,7 @@ namespace DuplicateRemover {
                 // The tag type 0x1F (Unicode string) is OR-ed into the ID returned for the named
                 // property, giving a full string property tag.
                 nLinks1SpecialFieldId = Item1.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586);
-                nLinks1SpecialFieldId = nLinks1SpecialFieldId | 0x1F;
+                nLinks1SpecialFieldId = nLinks1SpecialFieldId | Props.PT_UNICODE;
                 string sListSeparator = Globals.ListSeparator;
                 // The unresolved names are read before any links are added. That way names that
                 // become resolved by the additions below can still be filtered out later against
@@ -577,7 +577,7 @@ namespace DuplicateRemover {
             RDOLinks rdoLinks = null;
             try {
                 nLinks1SpecialFieldId = oItem.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586);
-                nLinks1SpecialFieldId = nLinks1SpecialFieldId | 0x1F;
+                nLinks1SpecialFieldId = nLinks1SpecialFieldId | Props.PT_UNICODE;
                 sLinks1Special = (string)oItem.get_Fields(nLinks1SpecialFieldId);
                 if (sLinks1Special == null)
                 {
@@ -646,10 +646,10 @@ namespace DuplicateRemover {
                         } else {
                             // The tag type 0x40 (PT_SYSTIME) is OR-ed into the ID. A null read
                             // means the item has no stored reminder time.
-                            nSpecialFieldId1 = nSpecialFieldId1 | 0x40;
+                            nSpecialFieldId1 = nSpecialFieldId1 | Props.PT_SYSTIME;
                             object v1 = Item1.get_Fields(nSpecialFieldId1);
                             int nSpecialFieldId2 = Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
-                            object v2 = nSpecialFieldId2 == 0 ? null : Item2.get_Fields(nSpecialFieldId2 | 0x40);
+                            object v2 = nSpecialFieldId2 == 0 ? null : Item2.get_Fields(nSpecialFieldId2 | Props.PT_SYSTIME);
                             bGB1 = v1 != null;
                             bGB2 = nSpecialFieldId2 == 0 || v2 != null;
                         }
