@@ -60,7 +60,7 @@ namespace DuplicateRemover
 				EContactType nType2 = GetContactType(Item2.FirstName, Item2.LastName, Item2.CompanyName);
 				// An empty contact type (value 0) on either side is not treated as a type
 				// conflict.
-				if(nType1 != nType2 && nType1 != 0 && nType2 != 0)
+				if(nType1 != nType2 && nType1 != EContactType.ctEmptyContact && nType2 != EContactType.ctEmptyContact)
 				{
 					MergeLogAction(
 						sAction, EMergeLogAction.mlaConflict, 
