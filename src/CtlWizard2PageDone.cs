@@ -218,7 +218,7 @@ namespace DuplicateRemover {
 
                 {
                     ButtonBase wbBackShadow = m_wizard.GetWizardButton( EWizardButton.wbBack );
-                    ButtonBase wbBack = ( ButtonBase )m_wizard.GetWizardButton( EWizardButton.wbBackVista );
+                    ButtonBase wbBack = m_wizard.GetWizardButton( EWizardButton.wbBackVista );
                     wbBackShadow.Enabled = false;
                     // The back button stays visible only when wbBack and wbBackVista are the same
                     // button and the wizard forces it to show.

@@ -70,7 +70,7 @@ namespace DuplicateRemover
                 int left = opt.Right;
                 // The width is computed from the link's Left before it is moved to opt.Right
                 // below.
-                int width = (int)(wMax - lnk.Left);
+                int width = wMax - lnk.Left;
                 if (lnk.Left != left)
                     lnk.Left = left;
                 if (lnk.Width != width)
@@ -459,7 +459,7 @@ namespace DuplicateRemover
                             // the first folder of the new profile.
                             Globals.ReleaseCOM(DuplicateRemover.Wizard.fp.oFolder);
                             DuplicateRemover.Wizard.fp.oFolder = null;
-                            DuplicateRemover.Wizard.fp.oFolder = (Redemption.RDOFolder)
+                            DuplicateRemover.Wizard.fp.oFolder =
                                 DuplicateRemover.Wizard.fp.RdoSession.GetFolderFromID(
                                     profile.Folders.First.EntryID,
                                     profile.Folders.First.StoreID);
@@ -610,7 +610,7 @@ namespace DuplicateRemover
                 // --- ---
                 if (!this.m_folder.IsEmptyID)
                 {
-                    oFolderInit = (Redemption.RDOFolder)this.Wizard.rdoSession.GetFolderFromID(
+                    oFolderInit = this.Wizard.rdoSession.GetFolderFromID(
                         this.m_folder.EntryID, this.m_folder.StoreID);
                 }
                 oFolder = Globals.PickFolder(this.Wizard.rdoSession, oFolderInit, this.Handle, eFlags);
@@ -648,7 +648,7 @@ namespace DuplicateRemover
         {
             try
             {
-                FormCategories f = new FormCategories((Redemption.RDOSession)this.Wizard.rdoSession,
+                FormCategories f = new FormCategories(this.Wizard.rdoSession,
                     this.m_categories);
                 if (f.ShowDialog(this) == DialogResult.OK)
                 {
