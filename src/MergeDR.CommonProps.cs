@@ -47,14 +47,14 @@ namespace DuplicateRemover {
                     // Matrix_AttachValue(1, …) and Matrix_AttachValue(2, …) below rely on that
                     // order.
                     rdoStore1 = Item1.Store;
-                    if (!Globals.CompareLib.Matrix_Add(Item1.EntryID, (string)rdoStore1.EntryID))
+                    if (!Globals.CompareLib.Matrix_Add(Item1.EntryID, rdoStore1.EntryID))
                     {
                         Globals.Log.Error("MergeDR.MergePropAttachments", 0, "Matrix_Add(original) failed");
                         goto Finished;
                     }
 
                     rdoStore2 = Item2.Store;
-                    if (!Globals.CompareLib.Matrix_Add(Item2.EntryID, (string)rdoStore2.EntryID))
+                    if (!Globals.CompareLib.Matrix_Add(Item2.EntryID, rdoStore2.EntryID))
                     {
                         Globals.Log.Error("MergeDR.MergePropAttachments", 0, "Matrix_Add(duplicate) failed");
                         goto Finished;
@@ -448,8 +448,8 @@ namespace DuplicateRemover {
                         for (c = 1; c <= rdoLinks2.Count; c++) {
                             RDOLink rdoLink2 = rdoLinks2.Item(c);
 
-                            string sSearchKey = (string)rdoLink2.SearchKey;
-                            string sName = (string)rdoLink2.Name;
+                            string sSearchKey = rdoLink2.SearchKey;
+                            string sName = rdoLink2.Name;
 
                                     bB = true;
                                     for (l = 1; l <= rdoLinks1.Count; l++) {
