@@ -393,7 +393,7 @@ namespace DuplicateRemover {
         /// </summary>
         static private Boolean MergePropContacts(RDOMail Item1, RDOMail Item2) {
 
-            Boolean bB;
+            Boolean bAdd;
             Boolean bChanged = false;
             int c, l;
             string sLink;
@@ -451,7 +451,7 @@ namespace DuplicateRemover {
                             string sSearchKey = rdoLink2.SearchKey;
                             string sName = rdoLink2.Name;
 
-                                    bB = true;
+                                    bAdd = true;
                                     for (l = 1; l <= rdoLinks1.Count; l++) {
                                         RDOLink rdoLink1 = rdoLinks1.Item(l);
                                         // A link counts as present when either its search key or
@@ -459,13 +459,13 @@ namespace DuplicateRemover {
                                         // same name are not both kept.
                                         if (sSearchKey == rdoLink1.SearchKey || StrComp(sName, rdoLink1.Name, true) == 0)
                                         {
-                                            bB = false;
+                                            bAdd = false;
                                             Globals.ReleaseCOM(rdoLink1, true);
                                             break;
                                         }
                                         Globals.ReleaseCOM(rdoLink1, true);
                                     }
-                                    if (bB) {
+                                    if (bAdd) {
 
                                                 bool bAdded = true;
                                                 try {
@@ -511,19 +511,19 @@ namespace DuplicateRemover {
                                     sLink = arrLinks2[i].Trim();
                                     if (sLink.Length > 0)
                                     {
-                                        bB = true;
+                                        bAdd = true;
                                         for (c = 1; c <= rdoLinks1.Count; c++)
                                         {
                                             RDOLink rdoLink1 = rdoLinks1.Item(c);
                                             if (StrComp(sLink, rdoLink1.Name, true) == 0)
                                             {
-                                                bB = false;
+                                                bAdd = false;
                                                 Globals.ReleaseCOM(rdoLink1, true);
                                                 break;
                                             }
                                             Globals.ReleaseCOM(rdoLink1, true);
                                         }
-                                        if (bB)
+                                        if (bAdd)
                                         {
                                             sUnresolved12Str += (sUnresolved12Str.Length > 0 ? sListSeparator + " " : "") + sLink;
                                         }
