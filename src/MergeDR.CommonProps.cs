@@ -636,13 +636,13 @@ namespace DuplicateRemover {
                             return false;
                         }
 
-                        bool bGB1;
-                        bool bGB2;
+                        bool bHasReminderTime1;
+                        bool bHasReminderTime2;
                         int nSpecialFieldId1 = Item1.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
                         if (nSpecialFieldId1 == 0) {
                             Globals.Log.Error("MergeDR.MergePropReminder", 0, "GetIDsFromNames(ReminderTime) failed");
-                            bGB1 = true;
-                            bGB2 = true;
+                            bHasReminderTime1 = true;
+                            bHasReminderTime2 = true;
                         } else {
                             // The tag type 0x40 (PT_SYSTIME) is OR-ed into the ID. A null read
                             // means the item has no stored reminder time.
@@ -650,27 +650,27 @@ namespace DuplicateRemover {
                             object v1 = Item1.get_Fields(nSpecialFieldId1);
                             int nSpecialFieldId2 = Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
                             object v2 = nSpecialFieldId2 == 0 ? null : Item2.get_Fields(nSpecialFieldId2 | Props.PT_SYSTIME);
-                            bGB1 = v1 != null;
-                            bGB2 = nSpecialFieldId2 == 0 || v2 != null;
+                            bHasReminderTime1 = v1 != null;
+                            bHasReminderTime2 = nSpecialFieldId2 == 0 || v2 != null;
                         }
 
                         if (!Item1.ReminderSet)
                         {
                             MergeLogAction("ReminderSet", EMergeLogAction.mlaSet, "true");
                             Item1.ReminderSet = true;
-                            if (bGB2) {
+                            if (bHasReminderTime2) {
                                 MergeLogAction("ReminderTime", EMergeLogAction.mlaSet, Item2.ReminderTime);
                                 Item1.ReminderTime = Item2.ReminderTime;
                             }
                             bChanged = true;
                         }
-                        else if (!bGB1 & bGB2)
+                        else if (!bHasReminderTime1 & bHasReminderTime2)
                         {
                             MergeLogAction("ReminderTime", EMergeLogAction.mlaSet, Item2.ReminderTime);
                             Item1.ReminderTime = Item2.ReminderTime;
                             bChanged = true;
                         }
-                        else if (bGB1 & bGB2 && Item1.ReminderTime != Item2.ReminderTime)
+                        else if (bHasReminderTime1 & bHasReminderTime2 && Item1.ReminderTime != Item2.ReminderTime)
                         {
                             // When both times are in the future, the earlier one wins. Otherwise
                             // the later one wins. Example: with today's date, reminders at +1h and
