@@ -25,11 +25,11 @@ namespace DuplicateRemover {
             // 11 or later. Older versions always use cmcfNone.
             if (Globals.OutlookVersion >= 11)
             {
-                string oType = SafeString(Item1.MessageClass);
+                string sMessageClass = SafeString(Item1.MessageClass);
                 // A contact is either the exact class "IPM.Contact" or a subclass starting with
                 // "IPM.Contact.". The trailing dot keeps other classes that merely begin with
                 // "IPM.Contact" from matching.
-                bIsContact = StrComp(oType, "IPM.Contact", true) == 0 || oType.IndexOf("IPM.Contact.", StringComparison.OrdinalIgnoreCase) == 0;
+                bIsContact = StrComp(sMessageClass, "IPM.Contact", true) == 0 || sMessageClass.IndexOf("IPM.Contact.", StringComparison.OrdinalIgnoreCase) == 0;
             }
 
             CCompareProperties oProperties = new CCompareProperties();
