@@ -597,15 +597,15 @@ namespace DuplicateRemover
 				sAction = "WebPage:BusinessHomePage";
 				if(!bDetectOnly)
 				{
-					string sTitle = SafeString(Item1.BusinessHomePage);
+					string sHomePage = SafeString(Item1.BusinessHomePage);
 					// Home pages are compared as HTTP URLs, case-sensitively, and joined with " /
 					// ".
-					if(MergePropStrList(ref sTitle, SafeString(Item2.BusinessHomePage), " / ", EStrCompEx.sceHttpUrlCompare, sCleanTrash: true, bIgnoreCase: false))
+					if(MergePropStrList(ref sHomePage, SafeString(Item2.BusinessHomePage), " / ", EStrCompEx.sceHttpUrlCompare, sCleanTrash: true, bIgnoreCase: false))
 					{
 						MergeLogAction(
 							sAction, EMergeLogAction.mlaMerge,
-							SafeString(Item1.BusinessHomePage), SafeString(Item2.BusinessHomePage), sTitle);
-						Item1.BusinessHomePage = sTitle;
+							SafeString(Item1.BusinessHomePage), SafeString(Item2.BusinessHomePage), sHomePage);
+						Item1.BusinessHomePage = sHomePage;
 						bDirty = true;
 					}
 				}
