@@ -472,7 +472,7 @@ namespace DuplicateRemover
 						// Under company rules a department mismatch is always a conflict; there is
 						// no similar-name rule here.
 						if(nMode == EMergeItemsMode.MergeSkipConflicts)
-							goto Check_6;
+							goto Check_Phones;
 						
 						eRet = EMergeItemsResult.mirConflict;
 						goto Ex;
@@ -502,7 +502,7 @@ namespace DuplicateRemover
 				}
 				
 				
-				Check_6:
+				Check_Phones:
 				
 				sAction = "Phones";
 				nEx = MergePropContactPhones(oC1, oC2, nMode);
