@@ -820,7 +820,6 @@ namespace DuplicateRemover
                 dbgPropName = "RP.Exceptions.Count";
                 Exceptions1 = RP1.Exceptions;
                 Exceptions2 = RP2.Exceptions;
-                int nCount1 = Exceptions1.Count;
                 if (Exceptions1.Count != Exceptions2.Count)
                     goto END_PROC;
 
