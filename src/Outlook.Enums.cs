@@ -49,5 +49,4 @@ namespace DuplicateRemover
 		urdUnread = (urdRead + 1),
 
 	}
-	; //end enums
 }
