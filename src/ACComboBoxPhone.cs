@@ -91,14 +91,14 @@ namespace DuplicateRemover
         private int SetItems_ComparePhones(string sPhone1, string sPhone2)
         {
             int nResult;
-            string s1 = GetPhoneDigits(sPhone1);
-            string s2 = GetPhoneDigits(sPhone2);
+            string sDigits1 = GetPhoneDigits(sPhone1);
+            string sDigits2 = GetPhoneDigits(sPhone2);
             // When neither phone has digits, only the text can decide the order.
-            if ((s1.Length == 0) && (s2.Length == 0))
+            if ((sDigits1.Length == 0) && (sDigits2.Length == 0))
                 nResult = string.Compare(sPhone1, sPhone2, true);
             else
             {
-                nResult = string.Compare(s1, s2);
+                nResult = string.Compare(sDigits1, sDigits2);
                 if (nResult == 0)
                     nResult = string.Compare(sPhone1, sPhone2, true);
             }
