@@ -2320,7 +2320,7 @@ namespace DuplicateRemover
 								arrCorrectedWidth[0] = Math.Min( nWdDiv3, maxWidthPerColumn[0] );
 								arrCorrectedWidth[1] = nValueNew - arrCorrectedWidth[0];
 							} else if( arrCorrectedWidth[1] < nWdDiv3 ) {
-								arrCorrectedWidth[1] = Math.Min( nWdDiv3, arrCorrectedWidth[0] ); ;
+								arrCorrectedWidth[1] = Math.Min( nWdDiv3, arrCorrectedWidth[0] );
 								arrCorrectedWidth[0] = nValueNew - arrCorrectedWidth[1];
 							}
 						}

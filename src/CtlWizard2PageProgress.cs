@@ -43,7 +43,7 @@ namespace DuplicateRemover
             ctlFolder.FolderPath = "";
             // Major version 6 or later turns on the two-step progress-bar write in UpdateProgress.
             m_bVista = System.Environment.OSVersion.Version.Major >= 6;
-            m_dt1 = System.DateTime.Now; ;
+            m_dt1 = System.DateTime.Now;
             m_dt2 = m_dt1;
             picBanner.Cursor = WinApi.CursorHand;
         }
