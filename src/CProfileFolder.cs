@@ -86,7 +86,7 @@ namespace DuplicateRemover
             ID = (other.ID != null) ? new ConstEntryStoreID(other.ID) : null;
             Path = other.Path;
             Name = other.Name;
-            DefaultFolder = (other.DefaultFolder == null) ? (rdoDefaultFolders?)null : (other.DefaultFolder.Value);
+            DefaultFolder = other.DefaultFolder;
         }
 
         /// <summary> Assign fields from Folder.

@@ -50,7 +50,7 @@ namespace DuplicateRemover
         /// <summary>Sets the banner image after the page was localized</summary>
         public override void OnPageLocalized()
         {
-            picBanner.Image = (Image)FreeVersionBanner_784x80;
+            picBanner.Image = FreeVersionBanner_784x80;
         }
         /// <summary>Initializes the wizard page before display</summary>
         public override void OnPageEnter()

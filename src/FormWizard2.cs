@@ -167,7 +167,7 @@ namespace DuplicateRemover {
         public override ButtonBase GetWizardButton(EWizardButton eBtn) {
             // The extended enum shares the int space of EWizardButton, so Skip and Review map to
             // this form's buttons and all other values fall through to the base.
-            switch ((EWizard2Button)(int)eBtn) {
+            switch ((EWizard2Button)eBtn) {
                 case EWizard2Button.wbSkip: return btnSkip;
                 case EWizard2Button.wbReviewAndMerge: return btnReviewAndMerge;
                 default: return base.GetWizardButton(eBtn);
@@ -183,7 +183,7 @@ namespace DuplicateRemover {
 		}
 
 		protected override void OnWizardButtonClick(EWizardButton eBtn) {
-            switch ((EWizard2Button)(int)eBtn) {
+            switch ((EWizard2Button)eBtn) {
                 case EWizard2Button.wbSkip: {
                     if (CurrentPage != null) {
                         // Skip and Review are only expected on the Done page; the click is still

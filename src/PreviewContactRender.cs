@@ -658,7 +658,7 @@ namespace DuplicateRemover
             {
                 // Height is rounded to whole lines so later rows stay on the line grid, e.g. 44
                 // pixels with line height 15 rounds to 45.
-                int nValignedHeight = (int)Math.Round((float)rcText.Height / (float)this.TextLineHeight) * this.TextLineHeight;
+                int nValignedHeight = (int)Math.Round((float)rcText.Height / this.TextLineHeight) * this.TextLineHeight;
                 rcText.Height = nValignedHeight;
             }
 

@@ -80,9 +80,9 @@ namespace DuplicateRemover.FormProgressClasses
 
             OnItem = (OnItemIcon | OnItemLabel | OnItemStateicon),
 
-            ExGroupHeader = (int)0x10000000,
-            ExGroupFooter = (int)0x20000000,
-            ExGroupCollapse = (int)0x40000000,
+            ExGroupHeader = 0x10000000,
+            ExGroupFooter = 0x20000000,
+            ExGroupCollapse = 0x40000000,
             /// <summary>
             /// unchecked is needed because 0x80000000 does not fit in a positive int.
             /// </summary>
@@ -104,7 +104,7 @@ namespace DuplicateRemover.FormProgressClasses
             if(!this.IsHandleCC6W6)
                 return false;
 
-            IntPtr ret = SendMessageHT6(this.Handle, (uint)LVM_SUBITEMHITTEST, new IntPtr(-1), ref hti);
+            IntPtr ret = SendMessageHT6(this.Handle, LVM_SUBITEMHITTEST, new IntPtr(-1), ref hti);
             if ((int)ret == -1)
                 hti.iSubItem = hti.iItem = -1;
             return true;
