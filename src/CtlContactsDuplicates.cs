@@ -2130,8 +2130,7 @@ namespace DuplicateRemover
 			private Size GetTooltipMaxSize() {
 				var screen = Screen.FromControl( m_lb );
 				// Tooltips are capped at 75% of the working area's width and 90% of its height.
-				var screenSize = new Size( (int)(screen.WorkingArea.Width * 0.75), (int)(screen.WorkingArea.Height * 0.9) );
-				return screenSize;
+				return new Size( (int)(screen.WorkingArea.Width * 0.75), (int)(screen.WorkingArea.Height * 0.9) );
 			}
 
 			private CContactMetrics Contact_OnMeasure( CListItem oItem, Graphics g )

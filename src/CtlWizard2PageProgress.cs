@@ -242,8 +242,7 @@ namespace DuplicateRemover
             }
             else
             {
-                var dt = (m_dt2 - m_dt1);
-                var dtTotal = dt.TotalMilliseconds;
+                var dtTotal = (m_dt2 - m_dt1).TotalMilliseconds;
                 // A negative span means the clock moved backward, so a pump happens instead of
                 // waiting indefinitely.
                 bDoEvents = dtTotal >= nMaxInterval || dtTotal < 0; // extra: detect when time was set backward in current session

@@ -750,11 +750,10 @@ namespace DuplicateRemover
         {
             bool bVScroll = true;
             int nMaxPhotoWidth = PreviewContactRender.PhotoMaxWidth;
-            System.Drawing.Size real = new System.Drawing.Size(
+            return new System.Drawing.Size(
                 padContent.Left + nMaxPhotoWidth + padContent.Left + nMaxPhotoWidth + padContent.Right +
                 (!bVScroll ? 0 : (padVScroll.Left + VScrollWidth + padVScroll.Right)), 
                 padContent.Top + nMaxPhotoWidth + padContent.Bottom);
-            return real;
         }
 
         /// <summary>

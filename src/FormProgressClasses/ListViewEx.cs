@@ -209,7 +209,7 @@ namespace DuplicateRemover.FormProgressClasses
             grp.stateMask = (uint)mask;
             grp.iGroupId = GetGroupIdOrIndex(group);
 
-            var result = SendMessageLVGROUP(this.Handle, LVM_SETGROUPINFO, new IntPtr(grp.iGroupId), grp);
+            SendMessageLVGROUP(this.Handle, LVM_SETGROUPINFO, new IntPtr(grp.iGroupId), grp);
             return true;
         }
         /// <summary>
@@ -229,7 +229,7 @@ namespace DuplicateRemover.FormProgressClasses
             grp.stateMask = (uint)GroupState.All;
             grp.iGroupId = GetGroupIdOrIndex(group);
 
-            var result = SendMessageLVGROUP(this.Handle, LVM_GETGROUPINFO, new IntPtr(grp.iGroupId), grp);
+            SendMessageLVGROUP(this.Handle, LVM_GETGROUPINFO, new IntPtr(grp.iGroupId), grp);
             return (GroupState)grp.state;
         }
 

@@ -92,8 +92,7 @@ namespace JaldaRel.IO
         /// </summary>
         public static Log CreateDummyLog()
         {
-            var log = new Log(null, "4Team", "Default", "Default", IsDebug ? EMode.Debug : EMode.None, false, ELogHeader.None) { Level = ELevel.Full };
-            return log;
+            return new Log(null, "4Team", "Default", "Default", IsDebug ? EMode.Debug : EMode.None, false, ELogHeader.None) { Level = ELevel.Full };
         }
 
         #endregion static methods
