@@ -178,7 +178,7 @@ namespace DuplicateRemover
                         }
                 }
                 // refresh the main progress chart and the wizard caption
-                int iValue = (int)(dCur * 1000);
+                int iValue = (int)(dCur * MAX_VALUE);
                 // Only a change in the bar value updates the controls, so repeated OnChange calls
                 // at the same value do no UI work.
                 if (m_nProgressValue != iValue)

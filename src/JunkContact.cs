@@ -175,7 +175,7 @@ namespace  DuplicateRemover
 				// skipped, and a false result returns early because the contact is already
 				// NotJunk. The order of the calls therefore decides how soon a real contact is
 				// given up on, and which fields end up in the list.
-				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_ACCOUNT", (String)oItem.Fields[0x3A00001F])) // constants see SchemaExchange.cs            
+				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_ACCOUNT", (String)oItem.Fields[Props.PR_ACCOUNT]))
 					return oRet;
 				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_ANNIVERSARY", Date2Str(oItem.Anniversary)))
 					return oRet;
@@ -365,7 +365,7 @@ namespace  DuplicateRemover
 					return oRet;
 				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_LANGUAGE", oItem.Language))
 					return oRet;
-				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_LOCATION_", (String)oItem.Fields[0x3A0D001F])) // constants see SchemaExchange.cs            
+				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_LOCATION_", (String)oItem.Fields[Props.PR_LOCATION]))
 					return oRet;
 				if (!oRet.FilledProps_Add(nColumn, "LID_PROPC_MILEAGE", oItem.Mileage))
 					return oRet;

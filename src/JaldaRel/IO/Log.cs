@@ -133,7 +133,7 @@ namespace JaldaRel.IO
         /// <summary>
         /// -1 means not yet read. The Level getter goes to the registry while this is negative.
         /// </summary>
-        private ELevel m_nLevel = (ELevel)(-1);
+        private ELevel m_nLevel = ELevel._Unknown;
         /// <summary>
         /// Clearing FileLog or FileErr closes that writer at once. Setting a bit opens nothing;
         /// files are opened on the next logged message.
@@ -176,7 +176,7 @@ namespace JaldaRel.IO
         /// <summary>
         /// Drops the cached level, so the registry is read again, e.g. after an outside change.
         /// </summary>
-        public ELevel Level_Reload() { m_nLevel = (ELevel)(-1); return Level; }
+        public ELevel Level_Reload() { m_nLevel = ELevel._Unknown; return Level; }
         /// <summary>
         /// Lookup order: HKCU "LogLevel.&lt;module&gt;" (skipped for the main product log), then
         /// HKCU "LogLevel", then HKLM "LogLevel", else 1 (Min). The value is not range-checked: a
@@ -192,7 +192,7 @@ namespace JaldaRel.IO
                     nLevel = m_bMainProductLog ? -1 : RegReadDWORD(Registry.CurrentUser, this.ProductRegPath, "LogLevel." + m_sModuleName, -1);
                     nLevel = nLevel != -1 ? nLevel : RegReadDWORD(Registry.CurrentUser, this.ProductRegPath, "LogLevel", -1);
                     nLevel = nLevel != -1 ? nLevel : RegReadDWORD(Registry.LocalMachine, this.ProductRegPath, "LogLevel", -1);
-                    m_nLevel = (ELevel)(nLevel == -1 ? 1 : nLevel);
+                    m_nLevel = nLevel == -1 ? ELevel.Default : (ELevel)nLevel;
                 }
                 return m_nLevel;
             }
