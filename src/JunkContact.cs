@@ -128,8 +128,8 @@ namespace  DuplicateRemover
 							{
 								String sLeft = arrLines[i].Substring(0, nPos);
 								String sRight = arrLines[i].Substring(nPos);
-								String sRight2 = sRight.PadLeft(sRight.Length + (nMaxLeftPartLen - nPos));
-								m_sLog += sLeft + sRight2;
+								String sRightPadded = sRight.PadLeft(sRight.Length + (nMaxLeftPartLen - nPos));
+								m_sLog += sLeft + sRightPadded;
 							}
 							else
 								m_sLog += arrLines[i];
@@ -505,7 +505,7 @@ namespace  DuplicateRemover
 		{
 			// NULL - da1t nepatikrinta, bet vienas privalo but patikrintas
 			bool? bNameOnly = null;
-			bool bHasEmptyNameFields = false;
+			bool bHasUniqueNameField = false;
 
 			bool? bPhoneOnly = null;
 			String sPhone1 = null;
@@ -515,7 +515,7 @@ namespace  DuplicateRemover
 
 			bool? bOnlyOneOtherField = null;
 			String sOtherField1 = null;
-			bool bOtherField1IsSubject = false;
+			bool bHasNonSubjectOtherField = false;
 
 			bool? bOtherPossibleJunk = null;
 
@@ -560,7 +560,7 @@ namespace  DuplicateRemover
 						{
 							bNameOnly = true;
 							if (m_lstFilledProps[i].nColumn == EPropColumn.Unique)
-								bHasEmptyNameFields = true;
+								bHasUniqueNameField = true;
 						}
 						bIsPropUsed4OtherFiledsCnt = false;
 					}
@@ -610,7 +610,7 @@ namespace  DuplicateRemover
 				{
 					bOnlyOneOtherField = true;
 					sOtherField1 = m_lstFilledProps[i].sValue;
-					bOtherField1IsSubject =
+					bHasNonSubjectOtherField =
 						sLID != "LID_PROPC_SUBJECT" &&
 						sLID != "LID_PROPC_FILEAS";
 				}
@@ -621,10 +621,10 @@ namespace  DuplicateRemover
 					{
 						// Subject and FileAs may repeat the single other field. A second field
 						// that is neither of them ends OnlyOneOtherField.
-						if (bOtherField1IsSubject)
+						if (bHasNonSubjectOtherField)
 							bOnlyOneOtherField = false;
 						else
-							bOtherField1IsSubject = true; // leidziam turet kazkokia reiksme tam, kad kazkas nepatektu impftable
+							bHasNonSubjectOtherField = true; // leidziam turet kazkokia reiksme tam, kad kazkas nepatektu impftable
 					}
 					if (bOnlyOneOtherField == true)
 						if (String.Compare(sOtherField1, m_lstFilledProps[i].sValue, true) != 0)
@@ -652,7 +652,7 @@ namespace  DuplicateRemover
 				{
 					String sGroups = "";
 					if (bNameOnly == true)
-						sGroups += (sGroups.Length > 0 ? "; " : "") + "NameOnly" + (!bHasEmptyNameFields ? "?" : "");
+						sGroups += (sGroups.Length > 0 ? "; " : "") + "NameOnly" + (!bHasUniqueNameField ? "?" : "");
 					if (bPhoneOnly == true)
 						sGroups += (sGroups.Length > 0 ? "; " : "") + "PhoneOnly";
 					if (bEmailOnly == true)
@@ -671,7 +671,7 @@ namespace  DuplicateRemover
 			// The order of these checks is the precedence when several filters still hold.
 			// NameOnly also needs at least one name field in the Unique column, so title, suffix
 			// or initials alone never make a NameOnly contact.
-			if (bNameOnly == true && bHasEmptyNameFields)
+			if (bNameOnly == true && bHasUniqueNameField)
 				this.m_nType = EJunkContactType.NameOnly;
 			else if (bPhoneOnly == true)
 				this.m_nType = EJunkContactType.PhoneOnly;
