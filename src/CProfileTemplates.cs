@@ -93,20 +93,20 @@ namespace DuplicateRemover
             /// </summary>
             public bool TryGetValue(rdoDefaultFolders eDefFolder, bool bDefSubFolder, out CProfile profile)
             {
-                bool b = false;
+                bool bFound = false;
                 if (bDefSubFolder)
                 {
-                    b = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, true), out profile);
+                    bFound = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, true), out profile);
                 }
                 else
                 {
-                    b = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, false), out profile);
-                    if (!b)
+                    bFound = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, false), out profile);
+                    if (!bFound)
                     {
-                        b = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, true), out profile); // the user may have both definitions - however we support only one of them
+                        bFound = m_map.TryGetValue(CDefFolder.GetKey(eDefFolder, true), out profile); // the user may have both definitions - however we support only one of them
                     }
                 }
-                return b;
+                return bFound;
             }
 
             /// <summary>
@@ -348,7 +348,7 @@ namespace DuplicateRemover
             {
                 // bResolveSelected2CustomProps writes property sets instead of the current
                 // selection.
-                EProfileXmlFlags f = EProfileXmlFlags.WriteHeader | EProfileXmlFlags.WriteCreateEntryID | EProfileXmlFlags.WriteFolder | (bResolveSelected2CustomProps ? EProfileXmlFlags.WritePropset : EProfileXmlFlags.WriteSelected);
+                EProfileXmlFlags eFlags = EProfileXmlFlags.WriteHeader | EProfileXmlFlags.WriteCreateEntryID | EProfileXmlFlags.WriteFolder | (bResolveSelected2CustomProps ? EProfileXmlFlags.WritePropset : EProfileXmlFlags.WriteSelected);
 
                 XmlElement xmlTemplates = xml.CreateElement(XML_TEMPLATES);
 
@@ -371,7 +371,7 @@ namespace DuplicateRemover
                     xmlItemType.InnerText = Props.ItemType2Key(template.ItemType);
                     xmlTemplate.AppendChild(xmlItemType);
                     // profile
-                    xmlProfile = template.ToXmlElement(xml, f);
+                    xmlProfile = template.ToXmlElement(xml, eFlags);
                     xmlTemplate.AppendChild(xmlProfile);
 
                     xmlTemplates.AppendChild(xmlTemplate);
@@ -410,7 +410,7 @@ namespace DuplicateRemover
                     }
 
                     // profile
-                    xmlProfile = template.ToXmlElement(xml, f);
+                    xmlProfile = template.ToXmlElement(xml, eFlags);
                     xmlTemplate.AppendChild(xmlProfile);
 
                     xmlTemplates.AppendChild(xmlTemplate);
@@ -549,12 +549,12 @@ namespace DuplicateRemover
                 XmlElement xmlProfile = null;
                 if (mapChildElements != null)
                 {
-                    List<XmlElement> l = null;
+                    List<XmlElement> lstFound = null;
                     // Only the first ItemType and Profile elements are used; any extras are
                     // ignored.
-                    if (mapChildElements.TryGetValue(XML_ITEM_TYPE, out l)) { xmlItemType = l[0]; }
-                    if (mapChildElements.TryGetValue(XML_DEFAULT_FOLDER, out l)) { xmlDefFolders = l; } // may be multiple
-                    if (mapChildElements.TryGetValue("Profile", out l)) { xmlProfile = l[0]; }
+                    if (mapChildElements.TryGetValue(XML_ITEM_TYPE, out lstFound)) { xmlItemType = lstFound[0]; }
+                    if (mapChildElements.TryGetValue(XML_DEFAULT_FOLDER, out lstFound)) { xmlDefFolders = lstFound; } // may be multiple
+                    if (mapChildElements.TryGetValue("Profile", out lstFound)) { xmlProfile = lstFound[0]; }
                 }
 
                 if (xmlItemType == null) { throw new Exception(String.Format("Template[\"{0}\"]  - has no itemtype", sTemplateName)); }
@@ -574,11 +574,11 @@ namespace DuplicateRemover
                         XmlElement xmlDefFolder = xmlDefFolders[n];
                         xmlAttr = xmlDefFolder.GetAttributeNode(XML_INCLUDE_SUBFOLDERS);
                         string sIncludeSubFolders = (xmlAttr == null ? "" : xmlAttr.InnerText);
-                        bool? z = CProfile.Str2Bool(sIncludeSubFolders);
-                        bIncludeSubFolders = (z.HasValue ? z.Value : false);
+                        bool? bParsed = CProfile.Str2Bool(sIncludeSubFolders);
+                        bIncludeSubFolders = (bParsed.HasValue ? bParsed.Value : false);
                         defFolder_Key = xmlDefFolder.InnerText;
                         _eDefFolder = Wizard.Str2ERdoDefaultFolder(defFolder_Key);
-                        if (!z.HasValue && !String.IsNullOrWhiteSpace(sIncludeSubFolders)) { throw new Exception(String.Format("Template[\"{0}\"].DefaultFolder[{1}].IncludeSubFolder  - bad value({2})", sTemplateName, n, sIncludeSubFolders)); }
+                        if (!bParsed.HasValue && !String.IsNullOrWhiteSpace(sIncludeSubFolders)) { throw new Exception(String.Format("Template[\"{0}\"].DefaultFolder[{1}].IncludeSubFolder  - bad value({2})", sTemplateName, n, sIncludeSubFolders)); }
                         if (!_eDefFolder.HasValue) { throw new Exception(String.Format("Template[\"{0}\"].DefaultFolder[{1}].DefFolder  - bad value({2})", sTemplateName, n, defFolder_Key)); }
                         lstDefFolders.Add(new CDefFolder(_eDefFolder.Value, bIncludeSubFolders));
                     }
