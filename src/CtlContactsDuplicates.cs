@@ -1637,15 +1637,15 @@ namespace DuplicateRemover
 				bool bIsIndexValid = m_HotItem.IsIndexValid;
 				// Only a control that is hovered or pressed was drawn differently, so only then
 				// does its old rectangle need repainting when the hot item moves.
-				bool bIfstatement = bIsIndexValid && m_HotItem.eControl != EListItemControl.None && m_HotItem.eControlState != EListItemControlState.Normal;
+				bool bOldControlHighlighted = bIsIndexValid && m_HotItem.eControl != EListItemControl.None && m_HotItem.eControlState != EListItemControlState.Normal;
 				Rectangle rcInvalidate = new Rectangle();
-				if( bIfstatement ) {
+				if( bOldControlHighlighted ) {
 					m_HotItem.UpdateMetrics();
 					rcInvalidate = m_HotItem.GetControlRect( m_HotItem.eControl );
 				}
 				if( indexNew < 0 ) {
 					m_HotItem.Clear();
-					if( bIsIndexValid && bIfstatement ) {
+					if( bIsIndexValid && bOldControlHighlighted ) {
 						Globals.Log.InfoFormat1( "CtlContactsDuplicates.SetHotItem_", "this.Invalidate( {0} )", rcInvalidate.ToString() );
 						this.Invalidate( rcInvalidate );
 					}
@@ -1657,7 +1657,7 @@ namespace DuplicateRemover
 					m_HotItem.index = indexNew; m_HotItem.metrics = GetItemMetrics( indexNew );
 					m_HotItem.eControl = EListItemControl.None;
 					m_HotItem.eControlState = EListItemControlState.Normal;
-					if( bIsIndexValid && bIfstatement ) {
+					if( bIsIndexValid && bOldControlHighlighted ) {
 						Globals.Log.InfoFormat1( "CtlContactsDuplicates.SetHotItem_", "this.Invalidate( {0} )", rcInvalidate.ToString() );
 						this.Invalidate( rcInvalidate );
 					}
@@ -1792,8 +1792,8 @@ namespace DuplicateRemover
 					for( int i = iTo - arrIndexToRemove.Count ; i >= iFrom ; --i ) {
 						// Uses the cached height against the recalculated height to find stale
 						// rows.
-						int nH = GetItemHeight( i ); int nH2 = CalcItemHeight( i );
-						if( nH != nH2 ) {
+						int nCachedHeight = GetItemHeight( i ); int nNeededHeight = CalcItemHeight( i );
+						if( nCachedHeight != nNeededHeight ) {
 							var item = (CListItem)Items[i];
 							this.Items.RemoveAt( i );
 							this.Items.Insert( i, item );
@@ -2117,10 +2117,10 @@ namespace DuplicateRemover
 			}
 			static List<CFoundItemProps4Contact.TPropValue> Contact_GetDisplayProps( CListItem item )
 			{
-				CFoundItemProps4Contact pIIPROPS = item.GroupItem.CachedProps as CFoundItemProps4Contact;
-				if( pIIPROPS == null )
+				CFoundItemProps4Contact props = item.GroupItem.CachedProps as CFoundItemProps4Contact;
+				if( props == null )
 					return new List<CFoundItemProps4Contact.TPropValue>();
-				return pIIPROPS.GetDisplayProps( MAX_PROPS, MAX_TOOLTIP_PHONES, true );
+				return props.GetDisplayProps( MAX_PROPS, MAX_TOOLTIP_PHONES, true );
 			}
 			const int MAX_PROPS_PER_COLUMN = 22;
 			const int MAX_COLUMNS = 2;
@@ -2138,7 +2138,7 @@ namespace DuplicateRemover
 				Size szScreen = GetTooltipMaxSize();
 
 				var rst = new CContactMetrics();
-				CFoundItemProps4Contact pIIPROPS = oItem.GroupItem.CachedProps as CFoundItemProps4Contact;
+				CFoundItemProps4Contact props = oItem.GroupItem.CachedProps as CFoundItemProps4Contact;
 				List<CFoundItemProps4Contact.TPropValue> propsDisplay = Contact_GetDisplayProps( oItem );
 
 				var padPropsItem = (int)(2 * WinApi.PrimaryDPIScaleFactor.Width);
@@ -2147,11 +2147,11 @@ namespace DuplicateRemover
 
 				int[] maxWidthPerColumn = null;
 
-				if( pIIPROPS.PhotoPreview == null ) {
+				if( props.PhotoPreview == null ) {
 					rst.rcPhoto = new Rectangle( padContent, PhotoDefaultSize );
 					ptNext = new Point( rst.rcPhoto.Right + padContent.X, padContent.Y );
 				} else {
-					rst.rcPhoto = new Rectangle( new Point( 0, 0 ), pIIPROPS.PhotoPreview.Size );
+					rst.rcPhoto = new Rectangle( new Point( 0, 0 ), props.PhotoPreview.Size );
 					rst.rcPhoto.Offset( padContent.X + PhotoCustomBorderPadding.Width, padContent.Y + PhotoCustomBorderPadding.Height );
 					rst.rcPhotoBorder = new Rectangle( padContent.X, padContent.Y,
 						rst.rcPhoto.Width + 2 * PhotoCustomBorderPadding.Width - 1, rst.rcPhoto.Height + 2 * PhotoCustomBorderPadding.Height - 1 );
@@ -2381,9 +2381,9 @@ namespace DuplicateRemover
 				// the drawing matches the window size worked out in BuildDummyText4Tooltip.
 				var metrics = Contact_OnMeasure( oItem, g );
 
-				CFoundItemProps4Contact pIIPROPS = oItem.GroupItem.CachedProps as CFoundItemProps4Contact;
+				CFoundItemProps4Contact props = oItem.GroupItem.CachedProps as CFoundItemProps4Contact;
 				List<CFoundItemProps4Contact.TPropValue> propsDisplay = Contact_GetDisplayProps( oItem );
-				Bitmap bmpPhoto = pIIPROPS != null ? pIIPROPS.PhotoPreview : null;
+				Bitmap bmpPhoto = props != null ? props.PhotoPreview : null;
 
 				if( bmpPhoto == null ) {
 					g.DrawImage( PhotoDefault, metrics.rcPhoto );
