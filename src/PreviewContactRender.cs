@@ -397,37 +397,37 @@ namespace DuplicateRemover
 
                 // H layout
                 bool bElipsis;
-                Rectangle rcA = this.MesureSingleLineText(g, Globals.Lang["LID_PREVIEW_CONTACT_WHY_MERGE"], "", out bElipsis, this.m_fntBold, ptSimilarReasonFields, szProposedSimilarReasonFields);
+                Rectangle rcReasonCaption = this.MesureSingleLineText(g, Globals.Lang["LID_PREVIEW_CONTACT_WHY_MERGE"], "", out bElipsis, this.m_fntBold, ptSimilarReasonFields, szProposedSimilarReasonFields);
 
                 // V layout
-                Rectangle rcB;
+                Rectangle rcReasonFields;
                 // If the caption itself was truncated there is no room for the field list, so it
                 // gets an empty rectangle and the caption's ellipsis flag stands for the tooltip.
                 if (bElipsis)
                 {
-                    rcB = new Rectangle();
+                    rcReasonFields = new Rectangle();
                 }
                 else
                 {
-                    Point ptOffsetA = new Point(rcA.Right, ptSimilarReasonFields.Y);
-                    Size szAdjustedOffsetA = new Size(szProposedSimilarReasonFields.Width - (ptOffsetA.X - ptSimilarReasonFields.X), szProposedSimilarReasonFields.Height);
+                    Point ptReasonFields = new Point(rcReasonCaption.Right, ptSimilarReasonFields.Y);
+                    Size szReasonFields = new Size(szProposedSimilarReasonFields.Width - (ptReasonFields.X - ptSimilarReasonFields.X), szProposedSimilarReasonFields.Height);
                     // The field list continues on the same line right after the caption, in the
                     // width that remains.
-                    rcB = this.MesureSingleLineText(g, this.m_c.SimilarReasonFields, "", out bElipsis, this.m_fnt, ptOffsetA, szAdjustedOffsetA);
+                    rcReasonFields = this.MesureSingleLineText(g, this.m_c.SimilarReasonFields, "", out bElipsis, this.m_fnt, ptReasonFields, szReasonFields);
                 }
-                this.rcSimilarReasonFieldsH = rcA;
-                this.rcSimilarReasonFieldsV = rcB;
+                this.rcSimilarReasonFieldsH = rcReasonCaption;
+                this.rcSimilarReasonFieldsV = rcReasonFields;
                 this.bSimilarReasonFieldsTT = bElipsis;
                 this.rcSimilarReasonFieldsTT = this.rcSimilarReasonFieldsH;
-                if (rcB.IsEmpty)
+                if (rcReasonFields.IsEmpty)
                 {
-                    this.rcSimilarReasonFieldsTT = rcA;
+                    this.rcSimilarReasonFieldsTT = rcReasonCaption;
                 }
                 else
                 {
                     // The tooltip area joins caption and field list into one span so hovering
                     // either part shows the same tooltip.
-                    this.rcSimilarReasonFieldsTT = new Rectangle(rcA.X, rcA.Y, rcB.Right - rcA.Left, rcA.Height);
+                    this.rcSimilarReasonFieldsTT = new Rectangle(rcReasonCaption.X, rcReasonCaption.Y, rcReasonFields.Right - rcReasonCaption.Left, rcReasonCaption.Height);
                 }
 
                 // The reason row always takes exactly one line, even when both parts are
@@ -679,22 +679,22 @@ namespace DuplicateRemover
                 // The copy is cut back to the original length; ModifyString lets MeasureText
                 // rewrite it in place with the ellipsis, so comparing it with sText afterwards
                 // tells whether the text was truncated.
-                string SS = sText + " ";
+                string sMeasured = sText + " ";
                 // Appending a space before Substring forces a distinct string instance, so the
                 // in-place rewrite by ModifyString cannot alter sText or the contact's own string.
-                SS = SS.Substring(0, sText.Length);
+                sMeasured = sMeasured.Substring(0, sText.Length);
                 if (this.m_bShowPropNames && !string.IsNullOrEmpty(sPropName))
                 {
                     // When property names are shown, both the measured copy and the comparison
                     // text get the same "name=" prefix, so the ellipsis check still compares like
                     // with like.
-                    SS = sPropName + "=" + sText;
+                    sMeasured = sPropName + "=" + sText;
                     sText = sPropName + "=" + sText;
                 }
-                Size szText = TextRenderer.MeasureText(g, SS, fnt, szProposed, nFlags);
+                Size szText = TextRenderer.MeasureText(g, sMeasured, fnt, szProposed, nFlags);
                 // True only when the measured copy differs from the text, meaning an ellipsis was
                 // inserted; this flag drives the tooltip for the field.
-                bElipsis = (sText != SS);
+                bElipsis = (sText != sMeasured);
                 return new Rectangle(pt, szText);
             }
         }
