@@ -66,11 +66,11 @@ public class ApplicationEvents_11_ConnectionPoint
   [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
   public sealed class ApplicationEvents_11_SinkHelper : ApplicationEvents_11
   {
-    private ApplicationEvents_11_ConnectionPoint m_oThis;
+    private ApplicationEvents_11_ConnectionPoint m_oOwner;
 
     public ApplicationEvents_11_SinkHelper(ApplicationEvents_11_ConnectionPoint oThis)
     {
-      m_oThis = oThis;
+      m_oOwner = oThis;
     } 
     
 
@@ -165,15 +165,15 @@ public class ApplicationEvents_11_ConnectionPoint
     {
 	_Log("->ApplicationEvents_11.ItemContextMenuDisplay");
 	// The event is null until someone subscribes, so it is checked before raising it.
-	if (m_oThis.ItemContextMenuDisplay != null)
-		m_oThis.ItemContextMenuDisplay((Microsoft.Office.Core.CommandBar)CommandBar, (Microsoft.Office.Interop.Outlook.Selection)Selection);
+	if (m_oOwner.ItemContextMenuDisplay != null)
+		m_oOwner.ItemContextMenuDisplay((Microsoft.Office.Core.CommandBar)CommandBar, (Microsoft.Office.Interop.Outlook.Selection)Selection);
     }
 
     public void ContextMenuClose(int ContextMenu)
     {
 	_Log("->ApplicationEvents_11.ContextMenuClose");
-	if (m_oThis.ContextMenuClose != null)
-		m_oThis.ContextMenuClose((OlContextMenu)ContextMenu);
+	if (m_oOwner.ContextMenuClose != null)
+		m_oOwner.ContextMenuClose((OlContextMenu)ContextMenu);
     }
 
     public void ItemLoad(object Item)
