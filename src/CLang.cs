@@ -706,7 +706,7 @@ namespace DuplicateRemover
 
     private SortedList<string, Control> DumpForm_SortControls(Control.ControlCollection colControls)
     {
-      SortedList<string, Control> m_Sorted = new SortedList<string, Control>();
+      SortedList<string, Control> sorted = new SortedList<string, Control>();
       int nIndex = 0;
       foreach (Control ctl in colControls)
       {
@@ -716,10 +716,10 @@ namespace DuplicateRemover
         string sTop = ctl.Top.ToString().PadLeft(5, '0') + "." + ctl.Left.ToString().PadLeft(5, '0') + "." + nIndex.ToString().PadLeft(3);
         if (ctl is CLangControl)
           sTop = "Z"; // lang controls have last position
-        m_Sorted.Add(sTop, ctl);
+        sorted.Add(sTop, ctl);
         nIndex++;
       } // foreach (Control ctlT in fr.Controls)
-      return m_Sorted;
+      return sorted;
     }
 
     private void DumpForm_DumpControl(List<string> lines, string sPrefix, Control ctl, EDumpForm nDump)
@@ -851,22 +851,22 @@ namespace DuplicateRemover
         Dictionary<string, string> map = m_mapmapForms[sFormName.ToLower()];
 
         sKeyNameCurrent = ".text";
-        string sLID;
-        if (map.TryGetValue(sKeyNameCurrent, out sLID))
+        string sValue;
+        if (map.TryGetValue(sKeyNameCurrent, out sValue))
         {
-          sLID = sprintf2(sLID);
+          sValue = sprintf2(sValue);
           if (DebugTexts)
-            sLID = "!" + sLID + "!";
-          oFrm.Text = sLID;
+            sValue = "!" + sValue + "!";
+          oFrm.Text = sValue;
         }
 
         sKeyNameCurrent = ".clientsize";
-        if (map.TryGetValue(sKeyNameCurrent, out sLID))
+        if (map.TryGetValue(sKeyNameCurrent, out sValue))
         {
           // The values have the form "Width=400,Height=300". The dwidth/dheight entries add to the
           // current size, for example dwidth=20 on a width of 400 gives 420. Entries are applied
           // in order, and a bad entry stops the rest, though earlier entries stay applied.
-          string[] arSize = sLID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+          string[] arSize = sValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
           bool bErr = (arSize.GetLength(0) == 0);
           for (int i = 0; i <= arSize.GetUpperBound(0); i++)
           {
