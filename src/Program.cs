@@ -63,8 +63,8 @@ namespace DuplicateRemover
 			addinSession = null;
 			hwndSplash = IntPtr.Zero;
 			int i = 0;
-			int j = (args == null ? 0 : args.Length);
-			while (i < j)
+			int nArgs = (args == null ? 0 : args.Length);
+			while (i < nArgs)
 			{
 				// Switch names are matched case-insensitively; unknown arguments are ignored.
 				if (string.Compare(args[i], "silent", true) == 0)
@@ -84,7 +84,7 @@ namespace DuplicateRemover
 					// This switch takes the next argument as its value, and that value is skipped
 					// by the loop; a missing or empty value leaves addinSession null.
 					i++;
-					string value = (i >= j ? null : args[i]);
+					string value = (i >= nArgs ? null : args[i]);
 					if (string.IsNullOrEmpty(value))
 					{
 						Globals.Log.Error("Program.ParseCmdLine", 0, "AddinSessionName not specified");
@@ -97,7 +97,7 @@ namespace DuplicateRemover
 				else if (string.Compare(args[i], "Splash", true) == 0)
 				{
 					i++;
-					if (i >= j)
+					if (i >= nArgs)
 					{
 						Globals.Log.Error("Program.ParseCmdLine", 0, "No splash value");
 					}

@@ -180,9 +180,9 @@ namespace DuplicateRemover.FormProgressClasses
             if (!this.IsHandleCC6W6)
                 return false;
 
-            foreach (ListViewGroup list in this.Groups)
+            foreach (ListViewGroup group in this.Groups)
             {
-                if(!SetGroupState(list, value, mask))
+                if(!SetGroupState(group, value, mask))
                     return false;
             }
 
