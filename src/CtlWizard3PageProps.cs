@@ -162,7 +162,7 @@ namespace DuplicateRemover
         private RDOSession rdoSession { get { return this.Wizard.rdoSession; } }
 
         #region " Contruction "
-        public CtlWizard3PageProps(FormWizard3 wizard) : base((CtlWizardBase)wizard, FormWizard3.EPageKey.Props.ToString())
+        public CtlWizard3PageProps(FormWizard3 wizard) : base(wizard, FormWizard3.EPageKey.Props.ToString())
         {
             InitializeComponent();
         }

@@ -691,7 +691,7 @@ namespace DuplicateRemover
                     oBackupFolder = Wizard.Tools.GetBackupFolder(Wizard.fp.oFolder);
                 else
                 {
-                    oStore = (Redemption.RDOStore)((RDOFolder)Wizard.fp.oFolder).Store;
+                    oStore = Wizard.fp.oFolder.Store;
                     oBackupFolder = Globals.GetDefaultFolder(Wizard.fp.RdoSession, rdoDefaultFolders.olFolderDeletedItems, oStore, false);
                     if (oBackupFolder == null)
                     {

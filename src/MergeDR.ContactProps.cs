@@ -703,7 +703,7 @@ namespace DuplicateRemover
             string sRes = "";
             // Below trace level only the addresses are logged. At trace level the display name and
             // address type are logged as well.
-            bool bNoDetails = ((int)Globals.Options.LogLevel < (int)JaldaRel.IO.Log.ELevel.Full);
+            bool bNoDetails = (Globals.Options.LogLevel < JaldaRel.IO.Log.ELevel.Full);
             int i = ar.GetLowerBound(0);
             int j = 1;
             for ( ; i <= ar.GetUpperBound(0); i++) {
