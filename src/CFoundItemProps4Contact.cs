@@ -404,8 +404,7 @@ namespace DuplicateRemover
 		string TrimToSingleLine(string sValue, int nMaxLen = 0, string sMaxLenSuffix = "...")
 		{
 			if (sValue == null) return string.Empty;
-			var xValue = sValue.Length;
-			if (xValue == 0) return sValue;
+			if (sValue.Length == 0) return sValue;
 			if (sValue.IndexOfAny("\r\n".ToCharArray()) >= 0)
 			{
 				// "\r\n" is replaced before the single characters, so a Windows line break becomes

@@ -1321,7 +1321,6 @@ namespace DuplicateRemover
             } // if (!tagParent.HasChildren.Value)
             for (int i = 0, n = nodeParent.Nodes.Count; i < n; i++) {
                 TreeNode node = nodeParent.Nodes[i];
-                ECheckable check = IsCheckable(node);
                 if ((IsCheckable(node) == ECheckable.True) && (node.Checked != bChecked)) {
                     node.Checked = bChecked;
                 }
