@@ -318,9 +318,7 @@ namespace DuplicateRemover
                             nTablePos = arTable.GetLowerBound(1);
                             for ( ; nTablePos <= arTable.GetUpperBound(1); nTablePos++) {
                                 int nAddrOrder = (int)arTable[nAddrSrc, nTablePos];
-                                // capINVALID ends a row, so its value must be -1 for this test to
-                                // stop the scan.
-                                if (nAddrOrder == -1) // Empty item
+                                if (nAddrOrder == (int)EContactAddressProp.capINVALID) // Empty item
                                     break; // for nTablePos
                                 if (MergePropContactAddresses_IsEmpty(arSource[nAddrOrder])) {
                                     // Select first free position
@@ -654,9 +652,9 @@ namespace DuplicateRemover
                                 break; // for j
                             }
                         }
-                        Globals.Log.Assert(j >= 0 && j <= 3, "MergeDR.MergePropContactEmails", "4466");
+                        Globals.Log.Assert(j >= 0 && j <= MAX_EMAIL, "MergeDR.MergePropContactEmails", "4466");
                         // j reaching 3 means no free slot was found for this address.
-                        if (j == 3) {
+                        if (j == MAX_EMAIL) {
                             // In MergeSkipConflicts the loop goes on with the next address. Other
                             // modes stop here.
                             if (nMode == EMergeItemsMode.MergeSkipConflicts) 

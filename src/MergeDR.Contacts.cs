@@ -933,14 +933,14 @@ namespace DuplicateRemover
                 {
                     // PR_ACCOUNT is reached through its raw property tag and filled only when
                     // Item1 has none. It never conflicts and is never combined.
-                    string merged = (string)Item1.Fields[0x3A00001F];
+                    string merged = (string)Item1.Fields[Props.PR_ACCOUNT];
                     if (MergeDR.IsEmptyString(merged))
                     {
-                        merged = (string)Item2.Fields[0x3A00001F];
+                        merged = (string)Item2.Fields[Props.PR_ACCOUNT];
                         if (!MergeDR.IsEmptyString(merged))
                         {
                             MergeLogAction(propcur, EMergeLogAction.mlaSet, merged);
-                            Item1.Fields[0x3A00001F] = merged;
+                            Item1.Fields[Props.PR_ACCOUNT] = merged;
                             bItem1_Changed = true;
                         }
                     }
