@@ -541,7 +541,7 @@ namespace DuplicateRemover
                     case EProfileFieldValueType.ptString:
                         // Only strings are passed as wide text. Every other entry ID and file name
                         // in this wrapper goes through as ANSI.
-                        od.nFieldType = 31; // PT_UNICODE
+                        od.nFieldType = DuplicateRemover.Props.PT_UNICODE;
                         // This unmanaged copy is owned here and freed after Search_Create2
                         // returns. An empty value is sent as an allocated empty string rather than
                         // a null pointer.

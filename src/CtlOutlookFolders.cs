@@ -1499,7 +1499,7 @@ namespace DuplicateRemover
                     // takes x from the low 16 bits and y from the high 16 bits.
                     int lParam = (int)(long)m.LParam;
                     if ((HitTest(new Point(lParam)).Location & TreeViewHitTestLocations.StateImage) == TreeViewHitTestLocations.StateImage) {
-                        m.Msg = 0x0201;
+                        m.Msg = WinApi.WM_LBUTTONDOWN;
                     }
                 }
                 else if (m.Msg == 0x0204) {
