@@ -166,7 +166,7 @@ namespace DuplicateRemover
                 // Keys are separated by ';' with no per-key trimming. Only the whole string is
                 // trimmed, so "A; B" gives the key " B", which matches no known key.
                 m_arPropKeys = sPropKeys.Trim().Split(new char[] { ';' });
-                this.SoftInDisplayOrder();
+                this.SortInDisplayOrder();
 
                 // The grouping depends on the sorted keys, so its cache must be dropped after
                 // every reload.
@@ -220,7 +220,7 @@ namespace DuplicateRemover
                 }
             }
 
-            private void SoftInDisplayOrder()
+            private void SortInDisplayOrder()
             {
                 int nCount = m_arPropKeys == null ? 0 : m_arPropKeys.Length;
                 bool bNeedsSorting = false;
@@ -260,14 +260,14 @@ namespace DuplicateRemover
 
                     // List.Sort is not stable, so keys with equal rank, such as two unmapped keys,
                     // may come out in either order.
-                    lstPairs.Sort(SoftInDisplayOrder_Cmp);
+                    lstPairs.Sort(SortInDisplayOrder_Cmp);
 
                     // The sorted keys are written back into the same array. Indexes given out
                     // before Init are no longer valid.
                     for (int c = 0; c < nCount; ++c) { m_arPropKeys[c] = lstPairs[c].Key; }
                 }
             }
-            private static int SoftInDisplayOrder_Cmp(System.Collections.Generic.KeyValuePair<string, int> x, System.Collections.Generic.KeyValuePair<string, int> y)
+            private static int SortInDisplayOrder_Cmp(System.Collections.Generic.KeyValuePair<string, int> x, System.Collections.Generic.KeyValuePair<string, int> y)
             {
                 if (x.Value < y.Value) return -1;
                 if (x.Value > y.Value) return 1;
