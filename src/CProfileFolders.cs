@@ -190,10 +190,10 @@ namespace DuplicateRemover
             if (m_lst.Count < 2)
                 return;
 
-            m_lst.Sort(SortyByPathCmp);
+            m_lst.Sort(SortByPathCmp);
         }
 
-        private int SortyByPathCmp(CProfileFolder x, CProfileFolder y)
+        private int SortByPathCmp(CProfileFolder x, CProfileFolder y)
         {
             // Null paths sort as empty, before any named path; comparison ignores case.
             return String.Compare(x.Path ?? "", y.Path ?? "", true);
