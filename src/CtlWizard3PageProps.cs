@@ -696,7 +696,7 @@ namespace DuplicateRemover
                             CboAlgorithmItem item = (CboAlgorithmItem)cboAlgorithm.Items[i];
                             // A null value never reaches this loop; null and unknown values both
                             // end with SelectedIndex -1.
-                            if (value == item.Value) // Works for nullable ECompareEngine as well
+                            if (value == item.Value) // Works for nullable ECompareAlgorithm as well
                             {
                                 cboAlgorithm.SelectedIndex = i;
                                 return; // Found and done
