@@ -18,12 +18,13 @@ namespace DuplicateRemover.Tests
             Dk.CloseLeftOvers();
         }
 
-        [Fact]
-        public void WizardSetsUpFoldersPriorityOriginalAndActionThenOpensTheReview()
+        /// <summary>
+        /// As "Manually" in the selector opens the wizard with the explorer's folder (Tasks) chosen:
+        /// Tasks 2 added, items in any of the folders, Tasks 2 moved to the top of the priority.
+        /// </summary>
+        static FormWizard3 ShowWithTasks2First(RDOSession s)
         {
-            RDOSession s = Dk.TwoTaskFolders();
             RDOFolder tasks = TestEnv.Folder(s, "Tasks"), tasks2 = TestEnv.Folder(s, "Tasks 2");
-            // As "Manually" in the selector opens it, with the explorer's folder chosen.
             Globals.frmDummy.ShowFormWizard3(s.ProfileName, Dk.ID(tasks), Dk.ID(tasks), null, FormWizard3.EPageKey.Folders);
             FormWizard3 wiz = null;
             Dk.Pump(() => (wiz = Application.OpenForms.OfType<FormWizard3>().FirstOrDefault()) != null
@@ -38,6 +39,15 @@ namespace DuplicateRemover.Tests
             lvFolders.Items[1].Selected = true;
             Dk.Pump(() => Dk.Find<Button>(wiz.CurrentPage, "btnTop").Enabled);
             Dk.Click(wiz.CurrentPage, "btnTop");
+            return wiz;
+        }
+
+        [Fact]
+        public void WizardSetsUpFoldersPriorityOriginalAndActionThenOpensTheReview()
+        {
+            RDOSession s = Dk.TwoTaskFolders();
+            RDOFolder tasks = TestEnv.Folder(s, "Tasks"), tasks2 = TestEnv.Folder(s, "Tasks 2");
+            FormWizard3 wiz = ShowWithTasks2First(s);
             Assert.Null(Dk.Next(wiz));
             Assert.IsType<CtlWizard3PageProps>(wiz.CurrentPage);
             Assert.Null(Dk.Next(wiz));
@@ -63,21 +73,10 @@ namespace DuplicateRemover.Tests
         {
             RDOSession s = Dk.TwoTaskFolders();
             RDOFolder tasks = TestEnv.Folder(s, "Tasks"), tasks2 = TestEnv.Folder(s, "Tasks 2");
-            Globals.frmDummy.ShowFormWizard3(s.ProfileName, Dk.ID(tasks), Dk.ID(tasks), null, FormWizard3.EPageKey.Folders);
-            FormWizard3 wiz = null;
-            Dk.Pump(() => (wiz = Application.OpenForms.OfType<FormWizard3>().FirstOrDefault()) != null
-                && Dk.Find<CtlOutlookFolders>(wiz).SelectedFoldersCount == 1);
-            Assert.True(Dk.Find<CtlOutlookFolders>(wiz).SelectFolder(tasks2.EntryID, tasks2.StoreID));
-            Dk.Find<ComboBox>(wiz, "cboSeparatly").SelectedIndex = 1;
-            Assert.Null(Dk.Next(wiz));
-            ListView lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
-            lvFolders.SelectedItems.Clear();
-            lvFolders.Items[1].Selected = true;
-            Dk.Pump(() => Dk.Find<Button>(wiz.CurrentPage, "btnTop").Enabled);
-            Dk.Click(wiz.CurrentPage, "btnTop");
+            FormWizard3 wiz = ShowWithTasks2First(s);
             ((Button)wiz.GetWizardButton(EWizardButton.wbBackClassic)).PerformClick();
             Assert.Null(Dk.Next(wiz));
-            lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
+            ListView lvFolders = Dk.Find<ListView>(wiz.CurrentPage, "lvFolders");
             Assert.Equal(new[] { "Tasks 2", "Tasks" }, lvFolders.Items.Cast<ListViewItem>().Select(i => i.Text));
             // a click on the name column sorts the list back, and Next keeps that order
             typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lvFolders, new object[] { new ColumnClickEventArgs(0) });
