@@ -1321,7 +1321,6 @@ namespace DuplicateRemover
             } // if (!tagParent.HasChildren.Value)
             for (int i = 0, n = nodeParent.Nodes.Count; i < n; i++) {
                 TreeNode node = nodeParent.Nodes[i];
-                ECheckable check = IsCheckable(node);
                 if ((IsCheckable(node) == ECheckable.True) && (node.Checked != bChecked)) {
                     node.Checked = bChecked;
                 }
@@ -1500,7 +1499,7 @@ namespace DuplicateRemover
                     // takes x from the low 16 bits and y from the high 16 bits.
                     int lParam = (int)(long)m.LParam;
                     if ((HitTest(new Point(lParam)).Location & TreeViewHitTestLocations.StateImage) == TreeViewHitTestLocations.StateImage) {
-                        m.Msg = 0x0201;
+                        m.Msg = WinApi.WM_LBUTTONDOWN;
                     }
                 }
                 else if (m.Msg == 0x0204) {

@@ -43,14 +43,14 @@ namespace DuplicateRemover
             ctlFolder.FolderPath = "";
             // Major version 6 or later turns on the two-step progress-bar write in UpdateProgress.
             m_bVista = System.Environment.OSVersion.Version.Major >= 6;
-            m_dt1 = System.DateTime.Now; ;
+            m_dt1 = System.DateTime.Now;
             m_dt2 = m_dt1;
             picBanner.Cursor = WinApi.CursorHand;
         }
         /// <summary>Sets the banner image after the page was localized</summary>
         public override void OnPageLocalized()
         {
-            picBanner.Image = (Image)FreeVersionBanner_784x80;
+            picBanner.Image = FreeVersionBanner_784x80;
         }
         /// <summary>Initializes the wizard page before display</summary>
         public override void OnPageEnter()
@@ -178,7 +178,7 @@ namespace DuplicateRemover
                         }
                 }
                 // refresh the main progress chart and the wizard caption
-                int iValue = (int)(dCur * 1000);
+                int iValue = (int)(dCur * MAX_VALUE);
                 // Only a change in the bar value updates the controls, so repeated OnChange calls
                 // at the same value do no UI work.
                 if (m_nProgressValue != iValue)
@@ -242,8 +242,7 @@ namespace DuplicateRemover
             }
             else
             {
-                var dt = (m_dt2 - m_dt1);
-                var dtTotal = dt.TotalMilliseconds;
+                var dtTotal = (m_dt2 - m_dt1).TotalMilliseconds;
                 // A negative span means the clock moved backward, so a pump happens instead of
                 // waiting indefinitely.
                 bDoEvents = dtTotal >= nMaxInterval || dtTotal < 0; // extra: detect when time was set backward in current session

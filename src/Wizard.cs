@@ -553,8 +553,8 @@ namespace DuplicateRemover
 
         // Junk and similar-contact searches, and FormWizard2, work only on contact folders.
         // Non-contact folders are rejected below and the folder picker is limited to contacts.
-        bool bItemsfolder = nMode == EWizardMode.JunkContacts || nMode == EWizardMode.SimilarContacts;
-        bItemsfolder = bItemsfolder || (peWizard != null && peWizard == EWizard.FormWizard2);
+        bool bContactsFolderOnly = nMode == EWizardMode.JunkContacts || nMode == EWizardMode.SimilarContacts;
+        bContactsFolderOnly = bContactsFolderOnly || (peWizard != null && peWizard == EWizard.FormWizard2);
 
         if (nMode == EWizardMode.MergeConflicts)
         {
@@ -641,7 +641,7 @@ namespace DuplicateRemover
           if (oFolder != null)
           {
             bool bSupported = Globals.SupportedFolder(oFolder);
-            if (bSupported && bItemsfolder)
+            if (bSupported && bContactsFolderOnly)
               bSupported = Globals.IsContactFolder(oFolder);
 
             if (!bSupported)
@@ -666,7 +666,7 @@ namespace DuplicateRemover
           if (oFolder != null)
           {
             bool bSupported = Globals.SupportedFolder(oFolder);
-            if (bSupported && bItemsfolder)
+            if (bSupported && bContactsFolderOnly)
               bSupported = Globals.IsContactFolder(oFolder);
 
             if (!bSupported)
@@ -689,7 +689,7 @@ namespace DuplicateRemover
           }
 
           RDOFolder oDefaultFolder = null;
-          if (bItemsfolder)
+          if (bContactsFolderOnly)
           {
             try
             {
@@ -703,7 +703,7 @@ namespace DuplicateRemover
             oDefaultFolder,
             IntPtr.Zero,
             PickFolder4Team.EPickFolderFlags.pffDefaultDR_
-            | (bItemsfolder ? PickFolder4Team.EPickFolderFlags.pffAllowContacts : PickFolder4Team.EPickFolderFlags.pffAllowAll),
+            | (bContactsFolderOnly ? PickFolder4Team.EPickFolderFlags.pffAllowContacts : PickFolder4Team.EPickFolderFlags.pffAllowAll),
             wait);
 
           if (oDefaultFolder != null)
@@ -715,7 +715,7 @@ namespace DuplicateRemover
             return Wizard.fp.eWizardResult;
           }
 
-          if (bItemsfolder && !Globals.IsContactFolder(oFolder))
+          if (bContactsFolderOnly && !Globals.IsContactFolder(oFolder))
           {
             MessageBox.Show(Globals.Lang["LID_NEED_CONTACT_FOLDER"], Globals.Lang["LID_TITLE"]);
             Globals.ReleaseCOM(oFolder);
@@ -1027,7 +1027,7 @@ namespace DuplicateRemover
         Wizard.fp.eWizardResult = EWizardResult.errUnknown;
         Wizard.fp.tagWizard = tag;
         Wizard.fp.wndOwner = WinApi.GetActiveWin32Window(true);
-        Wizard.fp.RdoSession = Globals.Sessions.GetSession(sessionName, true); ;
+        Wizard.fp.RdoSession = Globals.Sessions.GetSession(sessionName, true);
         Wizard.fp.Bases = Globals.Sessions.GetBases(Wizard.fp.RdoSession.ProfileName, true);
         Wizard.fp.eWizard = EWizard.FormWizard3;
         Wizard.fp.nMode = EWizardMode.Normal; /*when wizard2 or clear profile*/
@@ -2801,7 +2801,6 @@ namespace DuplicateRemover
           throw new Exception("profile.search == null");
           
         rdoItemType rdDefaultItemType = Wizard.fp.oProfile.ItemType;
-        CCompareProperties oAllProps = null;
         CCompareProperties srcAllProps = null;
 
         // Builds the full property list with the profile's selected properties first, in profile
@@ -2859,8 +2858,7 @@ namespace DuplicateRemover
           }
         } //for (int i = 1; i <= srcAllProps.Count; i++)
 
-        oAllProps = srcAllProps;
-        Wizard.fp.colAllProps = oAllProps;
+        Wizard.fp.colAllProps = srcAllProps;
       } //private static void fp_colAllProps_Init()
 
       private static void fp_RemoveFoundJunk(string sEntryID, string sStoreID)
@@ -5498,10 +5496,10 @@ namespace DuplicateRemover
         try
         {
           bool bDirty = false;
-          // 2 is the flag-marked status. The item is saved only when something actually changed.
-          if (rdoItem.FlagStatus != 2) //olFlagMarked
+          // The item is saved only when something actually changed.
+          if (rdoItem.FlagStatus != (int)OlFlagStatusX.olFlagMarked)
           {
-            rdoItem.FlagStatus = 2;
+            rdoItem.FlagStatus = (int)OlFlagStatusX.olFlagMarked;
             bDirty = true;
           }
 

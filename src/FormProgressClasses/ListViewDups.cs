@@ -927,7 +927,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColAppoint.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColAppoint.Location:
                                     width = m_lang.TextAsInt(sKeyWidth, 128);
@@ -939,10 +939,10 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 224);
 									break;
                                 case EColAppoint.Recurring:
-                                    width = 32; iconType = EIconType.Recurring;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Recurring;
                                     break;
                                 case EColAppoint.Reminder:
-                                    width = 32; iconType = EIconType.Reminder;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Reminder;
                                     break;
                                 case EColAppoint.AllDayEvent:
                                     width = m_lang.TextAsInt(sKeyWidth, 170);
@@ -970,7 +970,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColContact.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColContact.Modified:
                                     width = m_lang.TextAsInt(sKeyWidth, 224);
@@ -1004,7 +1004,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     align = HorizontalAlignment.Center;
                                     break;
                                 case EColContact.Attachment:
-                                    width = 32; iconType = EIconType.Attachment;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Attachment;
                                     break;
 								default:
 									throw new Exception("invalid id");
@@ -1024,7 +1024,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColJournal.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColJournal.EntryType:
                                     width = m_lang.TextAsInt(sKeyWidth, 168);
@@ -1060,10 +1060,10 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColMail.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColMail.Attachment:
-                                    width = 32; iconType = EIconType.Attachment;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Attachment;
                                     break;
                                 case EColMail.From:
                                     width = m_lang.TextAsInt(sKeyWidth, 256);
@@ -1084,7 +1084,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 160);
 									break;
                                 case EColMail.FlagStatus:
-                                    width = 32; iconType = EIconType.FlagStatus;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.FlagStatus;
                                     break;
 								default:
 									throw new Exception("invalid id");
@@ -1104,7 +1104,7 @@ namespace DuplicateRemover.FormProgressClasses
                                     width = m_lang.TextAsInt(sKeyWidth, 300);
 									break;
                                 case EColNote.Processed:
-                                    width = 32; iconType = EIconType.Processed;
+                                    width = iDefExtraColumnWidth; iconType = EIconType.Processed;
                                     break;
                                 case EColNote.Created:
                                     width = m_lang.TextAsInt(sKeyWidth, 160);
@@ -1188,11 +1188,11 @@ namespace DuplicateRemover.FormProgressClasses
 
 				// The caption resource key is "col" plus the column name. The contact title column
 				// uses a separate key ending in "C".
-				string caption = string.Format("col{0}{1}", id, ((int)colId == 0 && ItemType == rdoItemType.olContact) ? "C" : "");
+				string caption = string.Format("col{0}{1}", id, (colId == ECol.DisplayTitle && ItemType == rdoItemType.olContact) ? "C" : "");
 				// The title caption gets a leading space, which leaves room for the header check
 				// box drawn at its left.
 				tag = new ColumnHeaderTag(colId, ItemType,
-					string.Format("{1}{0}", m_lang[caption], ((int)colId == 0) ? " " : ""),
+					string.Format("{1}{0}", m_lang[caption], (colId == ECol.DisplayTitle) ? " " : ""),
 					iconType, width.ScaleX(), iDefExtraColumnWidth.ScaleX());
 
 				// Icon columns show no caption text unless they are Photo or AllDayEvent; the icon
@@ -1973,8 +1973,8 @@ namespace DuplicateRemover.FormProgressClasses
 				{
 					ea.DrawDefault = false;
 					ListViewItem lvItem = ea.Item;
-					ListViewGroupTag tag2 = (ListViewGroupTag)lvItem.Group.Tag;
-					bool bOriginal = tag2.OriginalKey == lvItem.Name;
+					ListViewGroupTag groupTag = (ListViewGroupTag)lvItem.Group.Tag;
+					bool bOriginal = groupTag.OriginalKey == lvItem.Name;
 					Rectangle rcIcon = lvItem.GetBounds(ItemBoundsPortion.Icon);
 					Rectangle rcLabel = lvItem.GetBounds(ItemBoundsPortion.Label);
 
@@ -1983,13 +1983,13 @@ namespace DuplicateRemover.FormProgressClasses
 					// Draw checkbox
 					{
 						CheckBoxState? _chkboxState = null;
-						if (tag2.CheckboxState != null && IsItemCheckable(ea.Item))
+						if (groupTag.CheckboxState != null && IsItemCheckable(ea.Item))
 						{
 							// A checked original in a Mixed group is drawn with a mixed mark
 							// instead of a check.
 							if (bOriginal && lvItem.Checked)
 							{
-								if (tag2.CheckboxState == ECheckboxState.Mixed)
+								if (groupTag.CheckboxState == ECheckboxState.Mixed)
 								{
 									_chkboxState = CheckBoxState.MixedNormal;
 								}
@@ -2004,7 +2004,7 @@ namespace DuplicateRemover.FormProgressClasses
 							_chkboxState = lvItem.Checked ? CheckBoxState.CheckedDisabled : CheckBoxState.UncheckedDisabled;
 							if (bOriginal && lvItem.Checked)
 							{
-								if (tag2.CheckboxState != null && tag2.CheckboxState == ECheckboxState.Mixed || tag2.DisabledCheckboxState != null && tag2.DisabledCheckboxState == ECheckboxState.Mixed)
+								if (groupTag.CheckboxState != null && groupTag.CheckboxState == ECheckboxState.Mixed || groupTag.DisabledCheckboxState != null && groupTag.DisabledCheckboxState == ECheckboxState.Mixed)
 								{
 									_chkboxState = CheckBoxState.MixedDisabled;
 								}
@@ -3029,12 +3029,12 @@ namespace DuplicateRemover.FormProgressClasses
 			{
 				if (value != null)
 				{
-					m_checkboxState = (ECheckboxState)value.Value;
+					m_checkboxState = value.Value;
 					DisabledCheckboxState = null;
 				}
 				else if (m_checkboxState != null)
 				{
-					DisabledCheckboxState = (ECheckboxState)m_checkboxState.Value;
+					DisabledCheckboxState = m_checkboxState.Value;
 					m_checkboxState = null;
 				}
 			}
@@ -3076,12 +3076,12 @@ namespace DuplicateRemover.FormProgressClasses
 				HeaderIcon = -1;
 				switch (IconType)
 				{
-					case EIconType.Attachment:		HeaderIcon = 28; break;
-					case EIconType.Processed:		HeaderIcon = 25; break;
-					case EIconType.Recurring:		HeaderIcon = 31; break;
-					case EIconType.Reminder:		HeaderIcon = 32; break;
-					case EIconType.FlagStatus:		HeaderIcon = 29; break;
-					case EIconType.Priority:		HeaderIcon = 30; break;
+					case EIconType.Attachment:		HeaderIcon = (int)EImage.AttachHeader; break;
+					case EIconType.Processed:		HeaderIcon = (int)EImage.Processed; break;
+					case EIconType.Recurring:		HeaderIcon = (int)EImage.RecurringHeader; break;
+					case EIconType.Reminder:		HeaderIcon = (int)EImage.ReminderHeader; break;
+					case EIconType.FlagStatus:		HeaderIcon = (int)EImage.FlagHeader; break;
+					case EIconType.Priority:		HeaderIcon = (int)EImage.PriorityHeader; break;
 
 					case EIconType.None:
 					case EIconType.AllDayEvent:
@@ -3400,13 +3400,13 @@ namespace DuplicateRemover.FormProgressClasses
 
 				try
 				{
-                    int iConst, cSelectedConst, iGroupsConst;
+                    int cItems, cChecked, cGroups;
 
                     CSelection selection = this.Filter(ESelectionFilter.skipUncheckableAll);
-                    iConst = selection.GetItemsCount(out cSelectedConst);
-                    iGroupsConst = selection.Count;
+                    cItems = selection.GetItemsCount(out cChecked);
+                    cGroups = selection.Count;
 
-                    if (iConst == 1 || (iConst == 0 && iGroupsConst == 1))
+                    if (cItems == 1 || (cItems == 0 && cGroups == 1))
 					{
                         ListViewGroupTag oThisGroup = (ListViewGroupTag)selection[0].lvGroup.Tag;
 						action4Group = true;
@@ -3416,15 +3416,15 @@ namespace DuplicateRemover.FormProgressClasses
 						}
 						else
 						{
-							checkboState = ((ECheckboxState)oThisGroup.CheckboxState.Value);
+							checkboState = oThisGroup.CheckboxState.Value;
 						}
 						action4Group = true;
 					}
-					else if (iConst >= 2)
+					else if (cItems >= 2)
 					{
 						action4Group = false;
-						checkboState = (ECheckboxState)(cSelectedConst == 0 ? 
-							(int)ECheckboxState.Unchecked : (cSelectedConst < iConst) ? (int)ECheckboxState.Mixed : (int)ECheckboxState.Checked);
+						checkboState = cChecked == 0 ? 
+							ECheckboxState.Unchecked : (cChecked < cItems) ? ECheckboxState.Mixed : ECheckboxState.Checked;
 					}
 					return checkboState;
 				}

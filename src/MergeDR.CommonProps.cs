@@ -25,17 +25,17 @@ namespace DuplicateRemover {
             // 11 or later. Older versions always use cmcfNone.
             if (Globals.OutlookVersion >= 11)
             {
-                string oType = SafeString(Item1.MessageClass);
+                string sMessageClass = SafeString(Item1.MessageClass);
                 // A contact is either the exact class "IPM.Contact" or a subclass starting with
                 // "IPM.Contact.". The trailing dot keeps other classes that merely begin with
                 // "IPM.Contact" from matching.
-                bIsContact = StrComp(oType, "IPM.Contact", true) == 0 || oType.IndexOf("IPM.Contact.", StringComparison.OrdinalIgnoreCase) == 0;
+                bIsContact = StrComp(sMessageClass, "IPM.Contact", true) == 0 || sMessageClass.IndexOf("IPM.Contact.", StringComparison.OrdinalIgnoreCase) == 0;
             }
 
             CCompareProperties oProperties = new CCompareProperties();
             // Only the subject is registered as a compare property. The matrix is used here for
             // its attachment comparison, not for a property comparison.
-            oProperties.Add("Subject", false, "Subject").MAPIPropTag = 0x0037001F;
+            oProperties.Add("Subject", false, "Subject").MAPIPropTag = Props.PR_SUBJECT;
 
                     if (!Globals.CompareLib.Matrix_Create(Wizard.fp.RdoSession, oProperties, bIsContact ? ECmpMatrixCreateFlags.cmcfContactItem : ECmpMatrixCreateFlags.cmcfNone))
                     {
@@ -47,14 +47,14 @@ namespace DuplicateRemover {
                     // Matrix_AttachValue(1, …) and Matrix_AttachValue(2, …) below rely on that
                     // order.
                     rdoStore1 = Item1.Store;
-                    if (!Globals.CompareLib.Matrix_Add(Item1.EntryID, (string)rdoStore1.EntryID))
+                    if (!Globals.CompareLib.Matrix_Add(Item1.EntryID, rdoStore1.EntryID))
                     {
                         Globals.Log.Error("MergeDR.MergePropAttachments", 0, "Matrix_Add(original) failed");
                         goto Finished;
                     }
 
                     rdoStore2 = Item2.Store;
-                    if (!Globals.CompareLib.Matrix_Add(Item2.EntryID, (string)rdoStore2.EntryID))
+                    if (!Globals.CompareLib.Matrix_Add(Item2.EntryID, rdoStore2.EntryID))
                     {
                         Globals.Log.Error("MergeDR.MergePropAttachments", 0, "Matrix_Add(duplicate) failed");
                         goto Finished;
@@ -393,7 +393,7 @@ namespace DuplicateRemover {
         /// </summary>
         static private Boolean MergePropContacts(RDOMail Item1, RDOMail Item2) {
 
-            Boolean bB;
+            Boolean bAdd;
             Boolean bChanged = false;
             int c, l;
             string sLink;
@@ -414,7 +414,7 @@ namespace DuplicateRemover {
                 // The tag type 0x1F (Unicode string) is OR-ed into the ID returned for the named
                 // property, giving a full string property tag.
                 nLinks1SpecialFieldId = Item1.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586);
-                nLinks1SpecialFieldId = nLinks1SpecialFieldId | 0x1F;
+                nLinks1SpecialFieldId = nLinks1SpecialFieldId | Props.PT_UNICODE;
                 string sListSeparator = Globals.ListSeparator;
                 // The unresolved names are read before any links are added. That way names that
                 // become resolved by the additions below can still be filtered out later against
@@ -448,10 +448,10 @@ namespace DuplicateRemover {
                         for (c = 1; c <= rdoLinks2.Count; c++) {
                             RDOLink rdoLink2 = rdoLinks2.Item(c);
 
-                            string sSearchKey = (string)rdoLink2.SearchKey;
-                            string sName = (string)rdoLink2.Name;
+                            string sSearchKey = rdoLink2.SearchKey;
+                            string sName = rdoLink2.Name;
 
-                                    bB = true;
+                                    bAdd = true;
                                     for (l = 1; l <= rdoLinks1.Count; l++) {
                                         RDOLink rdoLink1 = rdoLinks1.Item(l);
                                         // A link counts as present when either its search key or
@@ -459,13 +459,13 @@ namespace DuplicateRemover {
                                         // same name are not both kept.
                                         if (sSearchKey == rdoLink1.SearchKey || StrComp(sName, rdoLink1.Name, true) == 0)
                                         {
-                                            bB = false;
+                                            bAdd = false;
                                             Globals.ReleaseCOM(rdoLink1, true);
                                             break;
                                         }
                                         Globals.ReleaseCOM(rdoLink1, true);
                                     }
-                                    if (bB) {
+                                    if (bAdd) {
 
                                                 bool bAdded = true;
                                                 try {
@@ -511,19 +511,19 @@ namespace DuplicateRemover {
                                     sLink = arrLinks2[i].Trim();
                                     if (sLink.Length > 0)
                                     {
-                                        bB = true;
+                                        bAdd = true;
                                         for (c = 1; c <= rdoLinks1.Count; c++)
                                         {
                                             RDOLink rdoLink1 = rdoLinks1.Item(c);
                                             if (StrComp(sLink, rdoLink1.Name, true) == 0)
                                             {
-                                                bB = false;
+                                                bAdd = false;
                                                 Globals.ReleaseCOM(rdoLink1, true);
                                                 break;
                                             }
                                             Globals.ReleaseCOM(rdoLink1, true);
                                         }
-                                        if (bB)
+                                        if (bAdd)
                                         {
                                             sUnresolved12Str += (sUnresolved12Str.Length > 0 ? sListSeparator + " " : "") + sLink;
                                         }
@@ -577,7 +577,7 @@ namespace DuplicateRemover {
             RDOLinks rdoLinks = null;
             try {
                 nLinks1SpecialFieldId = oItem.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8586);
-                nLinks1SpecialFieldId = nLinks1SpecialFieldId | 0x1F;
+                nLinks1SpecialFieldId = nLinks1SpecialFieldId | Props.PT_UNICODE;
                 sLinks1Special = (string)oItem.get_Fields(nLinks1SpecialFieldId);
                 if (sLinks1Special == null)
                 {
@@ -636,40 +636,41 @@ namespace DuplicateRemover {
                             return false;
                         }
 
-                        bool bGB1;
-                        bool bGB2;
+                        bool bHasReminderTime1;
+                        bool bHasReminderTime2;
                         int nSpecialFieldId1 = Item1.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
                         if (nSpecialFieldId1 == 0) {
                             Globals.Log.Error("MergeDR.MergePropReminder", 0, "GetIDsFromNames(ReminderTime) failed");
-                            bGB1 = true;
-                            bGB2 = true;
+                            bHasReminderTime1 = true;
+                            bHasReminderTime2 = true;
                         } else {
                             // The tag type 0x40 (PT_SYSTIME) is OR-ed into the ID. A null read
                             // means the item has no stored reminder time.
-                            nSpecialFieldId1 = nSpecialFieldId1 | 0x40;
+                            nSpecialFieldId1 = nSpecialFieldId1 | Props.PT_SYSTIME;
                             object v1 = Item1.get_Fields(nSpecialFieldId1);
-                            object v2 = Item2.get_Fields(nSpecialFieldId1);
-                            bGB1 = v1 != null;
-                            bGB2 = v2 != null;
+                            int nSpecialFieldId2 = Item2.GetIDsFromNames("{00062008-0000-0000-C000-000000000046}", 0x8502);
+                            object v2 = nSpecialFieldId2 == 0 ? null : Item2.get_Fields(nSpecialFieldId2 | Props.PT_SYSTIME);
+                            bHasReminderTime1 = v1 != null;
+                            bHasReminderTime2 = nSpecialFieldId2 == 0 || v2 != null;
                         }
 
                         if (!Item1.ReminderSet)
                         {
                             MergeLogAction("ReminderSet", EMergeLogAction.mlaSet, "true");
                             Item1.ReminderSet = true;
-                            if (bGB2) {
+                            if (bHasReminderTime2) {
                                 MergeLogAction("ReminderTime", EMergeLogAction.mlaSet, Item2.ReminderTime);
                                 Item1.ReminderTime = Item2.ReminderTime;
                             }
                             bChanged = true;
                         }
-                        else if (!bGB1 & bGB2)
+                        else if (!bHasReminderTime1 & bHasReminderTime2)
                         {
                             MergeLogAction("ReminderTime", EMergeLogAction.mlaSet, Item2.ReminderTime);
                             Item1.ReminderTime = Item2.ReminderTime;
                             bChanged = true;
                         }
-                        else if (bGB1 & bGB2 && Item1.ReminderTime != Item2.ReminderTime)
+                        else if (bHasReminderTime1 & bHasReminderTime2 && Item1.ReminderTime != Item2.ReminderTime)
                         {
                             // When both times are in the future, the earlier one wins. Otherwise
                             // the later one wins. Example: with today's date, reminders at +1h and

@@ -60,7 +60,7 @@ namespace DuplicateRemover
 				EContactType nType2 = GetContactType(Item2.FirstName, Item2.LastName, Item2.CompanyName);
 				// An empty contact type (value 0) on either side is not treated as a type
 				// conflict.
-				if(nType1 != nType2 && nType1 != 0 && nType2 != 0)
+				if(nType1 != nType2 && nType1 != EContactType.ctEmptyContact && nType2 != EContactType.ctEmptyContact)
 				{
 					MergeLogAction(
 						sAction, EMergeLogAction.mlaConflict, 
@@ -472,7 +472,7 @@ namespace DuplicateRemover
 						// Under company rules a department mismatch is always a conflict; there is
 						// no similar-name rule here.
 						if(nMode == EMergeItemsMode.MergeSkipConflicts)
-							goto Check_6;
+							goto Check_Phones;
 						
 						eRet = EMergeItemsResult.mirConflict;
 						goto Ex;
@@ -502,7 +502,7 @@ namespace DuplicateRemover
 				}
 				
 				
-				Check_6:
+				Check_Phones:
 				
 				sAction = "Phones";
 				nEx = MergePropContactPhones(oC1, oC2, nMode);
@@ -597,15 +597,15 @@ namespace DuplicateRemover
 				sAction = "WebPage:BusinessHomePage";
 				if(!bDetectOnly)
 				{
-					string sTitle = SafeString(Item1.BusinessHomePage);
+					string sHomePage = SafeString(Item1.BusinessHomePage);
 					// Home pages are compared as HTTP URLs, case-sensitively, and joined with " /
 					// ".
-					if(MergePropStrList(ref sTitle, SafeString(Item2.BusinessHomePage), " / ", EStrCompEx.sceHttpUrlCompare, sCleanTrash: true, bIgnoreCase: false))
+					if(MergePropStrList(ref sHomePage, SafeString(Item2.BusinessHomePage), " / ", EStrCompEx.sceHttpUrlCompare, sCleanTrash: true, bIgnoreCase: false))
 					{
 						MergeLogAction(
 							sAction, EMergeLogAction.mlaMerge,
-							SafeString(Item1.BusinessHomePage), SafeString(Item2.BusinessHomePage), sTitle);
-						Item1.BusinessHomePage = sTitle;
+							SafeString(Item1.BusinessHomePage), SafeString(Item2.BusinessHomePage), sHomePage);
+						Item1.BusinessHomePage = sHomePage;
 						bDirty = true;
 					}
 				}

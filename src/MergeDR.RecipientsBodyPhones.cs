@@ -195,7 +195,7 @@ namespace DuplicateRemover
                     string[] Body2Parts = null;
 
                     divider1 = new string[] { "\r\n________________________________\r\n" };
-                    bool bIdentical;
+                    bool bNotInBody1;
 
                     int nMergedBodyPartsCount = 0;
                     sBody3 = "";
@@ -217,17 +217,17 @@ namespace DuplicateRemover
                     {
                         if (Body2Parts[i].Length > 0)
                         {
-                            bIdentical = true;
+                            bNotInBody1 = true;
                             for (int j = Body1Parts.GetLowerBound(0); j <= Body1Parts.GetUpperBound(0); j++)
                             {
                                 if (StrComp(Body2Parts[i], Body1Parts[j], true) == 0)
                                 {// Body-Parts are identical
-                                    bIdentical = false;
+                                    bNotInBody1 = false;
                                     break;
                                 }
                             }
 
-                            if (bIdentical)
+                            if (bNotInBody1)
                             {// this Body2-Part is not identical with any Body1-Part - we add it to Body1
                                 sBody3 = sBody3 +
                                     "\r\n________________________________\r\n" +
@@ -285,7 +285,7 @@ namespace DuplicateRemover
             // yet.
             if (oPropInfo.MAPIPropTag == 0)
             {// MAPI-Tag is not put into oPropInfo yet
-                int nMAPIPropTag = oItem.GetIDsFromNames((object)oPropInfo.MAPINamedPropGUID, oPropInfo.MAPINamedPropID);
+                int nMAPIPropTag = oItem.GetIDsFromNames(oPropInfo.MAPINamedPropGUID, oPropInfo.MAPINamedPropID);
                 if (nMAPIPropTag == 0)
                 {// failed to get MAPI-Tag
                     throw new Exception("oItem.GetIDsFromNames failed for Prop.Key=" + oPropInfo.Key);
@@ -517,9 +517,9 @@ namespace DuplicateRemover
             bool[] aList1Modified = null;
             string[] aList2 = null;
 
-            string vs;
+            string sValue2;
             bool bOK;
-            string v2;
+            string sSlotValue1;
             string[] aResult = null;
             int i, j;
 
@@ -667,15 +667,15 @@ namespace DuplicateRemover
 
                     // The duplicate check below also sees numbers placed into Item1 earlier in
                     // this loop, so a number that Item2 holds in two slots is added once.
-                    vs = aList2[(int)oKeysArray[i]];
+                    sValue2 = aList2[(int)oKeysArray[i]];
                     aResult[(int)oKeysArray[i]] = "";
-                    if (!IsEmptyString(vs))
+                    if (!IsEmptyString(sValue2))
                     {// Item2 has '<Array>'-property
                         // check is '<Array>'-value is already present in Item1 (comparing by 7 last digits)
                         bOK = true;
                         for (j = aList1.GetLowerBound(0); j <= aList1.GetUpperBound(0); j++)
                         {
-                            if (StrCompEx(aList1[j], vs, EStrCompEx.scePhone7Compare) == 0)
+                            if (StrCompEx(aList1[j], sValue2, EStrCompEx.scePhone7Compare) == 0)
                             {
                                 bOK = false;
                                 break;
@@ -695,11 +695,11 @@ namespace DuplicateRemover
                                     break;
                                 }
 
-                                v2 = aList1[(int)oRulesArray[i, j]];
+                                sSlotValue1 = aList1[(int)oRulesArray[i, j]];
                                 aResult[(int)oKeysArray[i]] = aResult[(int)oKeysArray[i]] +
                                     (j == oRulesArray.GetLowerBound(1) ? "" : ", ") +
-                                    ContactPhoneProp2Str(oRulesArray[i, j]) + "(\"" + v2 + "\")";
-                                if (IsEmptyString(v2))
+                                    ContactPhoneProp2Str(oRulesArray[i, j]) + "(\"" + sSlotValue1 + "\")";
+                                if (IsEmptyString(sSlotValue1))
                                 {
                                     if (nUpdSubArrayIndex == -1)
                                     {
@@ -710,7 +710,7 @@ namespace DuplicateRemover
                         }
 
                         aResult[(int)oKeysArray[i]] = aResult[(int)oKeysArray[i]] +
-                            " <- " + ContactPhoneProp2Str(oKeysArray[i]) + "(\"" + vs + "\")";
+                            " <- " + ContactPhoneProp2Str(oKeysArray[i]) + "(\"" + sValue2 + "\")";
 
                         if (bOK)
                         {
@@ -741,12 +741,12 @@ namespace DuplicateRemover
                                 if (!bLogUpdatePropsOnly)
                                 {
                                     MergeLogAction("Phones." + ContactPhoneProp2Str(oRulesArray[i, nUpdSubArrayIndex], true), EMergeLogAction.mlaSet,
-                                        vs, "Rule={" + aResult[(int)oKeysArray[i]] + "} ", null,
+                                        sValue2, "Rule={" + aResult[(int)oKeysArray[i]] + "} ", null,
                                         "",
                                         EMergeLogActionFlags.mlfDontQuoteV2);
                                 }
                                 j = (int)oRulesArray[i, nUpdSubArrayIndex];
-                                aList1[j] = vs;
+                                aList1[j] = sValue2;
                                 aList1Modified[j] = true;
                                 PropsUpdateCount++;
                                 aResult[j] = aResult[(int)oKeysArray[i]];

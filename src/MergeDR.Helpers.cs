@@ -271,11 +271,11 @@ namespace DuplicateRemover
         {
             switch (n)
             {
-                case 0:
+                case (int)rdoImportance.olImportanceLow:
                     return "Low";
-                case 1:
+                case (int)rdoImportance.olImportanceNormal:
                     return "Normal";
-                case 2:
+                case (int)rdoImportance.olImportanceHigh:
                     return "High";
             }
             return "UnknownImportance(" + n.ToString() + ")";
@@ -567,7 +567,7 @@ namespace DuplicateRemover
         }
 
         /// <summary>
-        /// IContactProps over a preview copy (the other half is in MergeDR.9.cs).
+        /// IContactProps over a preview copy (the other half is in MergeDR.Types.cs).
         /// </summary>
         partial class PreviewContactProps : IContactProps
         {
