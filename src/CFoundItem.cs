@@ -155,6 +155,8 @@ namespace DuplicateRemover
             public void Init(string sPropKeys)
             {
                 m_arPropKeys = null;
+                // The grouping depends on the sorted keys, so its caches must be dropped on
+                // every reload.
                 m_lstGrouppedProps_ = null;
                 m_lstGrouppedPropsF_ = null;
                 // A null, empty or blank string leaves the item with no conflicts, so Count is 0.
@@ -167,10 +169,6 @@ namespace DuplicateRemover
                 // trimmed, so "A; B" gives the key " B", which matches no known key.
                 m_arPropKeys = sPropKeys.Trim().Split(new char[] { ';' });
                 this.SortInDisplayOrder();
-
-                // The grouping depends on the sorted keys, so its cache must be dropped after
-                // every reload.
-                m_lstGrouppedProps_ = null;
             }
 
             public int FindKey(string sKey)
