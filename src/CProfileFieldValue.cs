@@ -37,7 +37,6 @@ namespace DuplicateRemover
             // InvalidCastException.
             if(other.Value != null && other.Type != null)
             {
-                Type = other.Type;
                 switch(other.Type.Value)
                 {
                     case EProfileFieldValueType.ptBoolean:
