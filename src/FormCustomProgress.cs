@@ -42,10 +42,10 @@ namespace DuplicateRemover {
 
 			this.Scale(WinApi.PrimaryDPIScaleFactor);
 
-			// With a show delay the form starts as a 1x1 window far off screen, so it stays
-			// invisible while the work runs; the real size is kept in m_szForm for tmrShow_Tick.
+			// The real size is kept in m_szForm for tmrShow_Tick and Resume. With a show delay the
+			// form starts as a 1x1 window far off screen, so it stays invisible while the work runs.
+			m_szForm = this.Size;
 			if (m_nShowDelay > 0) {
-				m_szForm = this.Size;
 				this.StartPosition = FormStartPosition.Manual;
 				this.Size = new Size(1, 1);
 				this.Location = new Point(-5000, -5000);
